@@ -1,0 +1,14 @@
+using System;
+
+namespace belvaRix.Contracts.Enum.Branchement
+{
+    /// <summary>
+    /// NoneDone is zero, so the default value reads as nothing done yet.
+    /// </summary>
+    public enum BranchementStatus
+    {
+        NoneDone = 0,
+        InProgress = 1,
+        AllDoneForToday = 2
+    }
+}

@@ -1,0 +1,14 @@
+namespace belvaRix.Contracts.Enum
+{
+    /// <summary>
+    /// Only Commande is explicit. The others follow as Formulaire 1, RC 2 and FSS 3, so reordering
+    /// changes their values.
+    /// </summary>
+    public enum CommandeDocumentSectionEnum
+    {
+        Commande = 0,
+        Formulaire,
+        RC,
+        FSS,
+    }
+}

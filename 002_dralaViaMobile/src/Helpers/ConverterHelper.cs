@@ -1,0 +1,22 @@
+namespace dralaVia.Mobile.Helpers
+{
+	public static class ConverterHelper
+	{
+		/// <summary>
+		/// Valid when value is an int or enum and parameter is an int or enum value.
+		/// </summary>
+		public static bool AreFlagConverterParamsValid(object value, object parameter)
+		{
+			var typedParameter = parameter as int?;
+
+			if (value != null && (value is int || value.GetType().IsEnum))
+			{
+				// parameter cannot be null here: a null parameter fails the int cast, then GetType
+				// throws.
+				return typedParameter.HasValue || parameter.GetType().IsEnum;
+			}
+
+			return false;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace dralaVia.Mobile.Models
+{
+    public enum ToDoTabbedPageEnum
+    {
+        /// <summary>
+        /// Member order gives the values 0 to 2.
+        /// </summary>
+        PointsArrets,
+        Contacts,
+        MarquagePiquetage
+    }
+}

@@ -1,0 +1,24 @@
+using Android.App;
+using Android.Content;
+using AndroidX.AppCompat.App;
+
+namespace dralaVia.Mobile.Droid
+{
+    [Activity(Theme = "@style/MyTheme.Splash", MainLauncher = true, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
+	public class SplashActivity : AppCompatActivity
+    {
+		/// <summary>
+		/// Fires on every resume, so coming back to this screen opens the main screen again.
+		/// </summary>
+		protected override void OnResume()
+		{
+			StartActivity(new Intent(Application.Context, typeof(MainActivity)));
+			base.OnResume();
+		}
+
+        /// <summary>
+        /// Back is ignored so the splash cannot be dismissed by hand.
+        /// </summary>
+        public override void OnBackPressed() { }
+    }
+}
