@@ -16,5 +16,9 @@ namespace belvaRix.Contracts
 		Spreadsheet = 4,
 
 		Document = 5,
+		Pdf = 6,
+		Word = Document,
+		PowerPoint = Presentation,
+		Excel = Spreadsheet,
 	}
 }

@@ -31,9 +31,9 @@ namespace belvaRix.Contracts.Attributes
             Condition = condition;
         }
 
-        public DescriptionConditionalAttribute(string description, object condition, int rang) : this(description, condition)
+        public DescriptionConditionalAttribute(string description, object condition, int order) : this(description, condition)
         {
-            Rang = rang;
+            Rang = order;
         }
 
         /// <summary>

@@ -10,5 +10,15 @@ namespace belvaRix.Contracts.Enum
         Formulaire,
         RC,
         FSS,
+
+        // Names the callers use for the same values, with the same attributes.
+        Avenant = Commande,
+        ReleveVierge = Formulaire,
+        RelevésVierges = Formulaire,
+        ReleveContradictoireSigne = RC,
+        RelevesContradictoiresSignes = RC,
+        FicheSynoptiqueProjet = FSS,
+        FicheSynthese = FSS,
+        FeuillesSignatureSessions = FSS,
     }
 }

@@ -24,5 +24,8 @@ namespace belvaRix.Contracts.Enum
         /// 13 is skipped. Values are explicit, so the gap holds.
         /// </summary>
         CoordinationSecurite = 14,
+
+        // Name the callers use for the same value.
+        PPSPS = CoordinationSecurite,
     }
 }

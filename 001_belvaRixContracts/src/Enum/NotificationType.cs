@@ -9,5 +9,11 @@ namespace belvaRix.Contracts.Enum
         MarquagePiquetage = 1,
         Contact = 2,
         Controle = 3,
+
+        // Names the callers use for the same values.
+        Pa = PointDArret,
+        Mp = MarquagePiquetage,
+        Contacts = Contact,
+        Controles = Controle,
     }
 }

@@ -287,6 +287,16 @@ namespace belvaRix.Contracts.Enum
         /// <summary>Prestation</summary>
         [OgedDocName("Prestation Doc")]
         [EnumDisplayName("prestation_doc")]
-        prestation_doc = 200
+        prestation_doc = 200,
+
+        // Names the callers use for the same values, with the same attributes.
+        [OgedDocName("-")]
+        [EnumDisplayName("Non reconnu")]
+        None = NonIdentifié,
+        [OgedDocName("-")]
+        [EnumDisplayName("Non reconnu")]
+        NotSet = NonIdentifié,
+        [OgedTypeModel(TypeModeleDocumentOgedEnum.doss_tech_rac_net_doc)]
+        FichesComptageEtPhotosSoumises = doss_tech_rac_net_docFicheComptage,
     }
 }

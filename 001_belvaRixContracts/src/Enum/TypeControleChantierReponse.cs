@@ -35,7 +35,10 @@ namespace belvaRix.Contracts.Enum
         /// <summary>Non, non conforme</summary>
         Non = 0,
 
-
+        // Names the callers use for the same values, with the same attributes.
+        A_Corriger = NonObserve,
+        Refuse = NonConforme,
+        Valide = Conforme,
     }
 
 }

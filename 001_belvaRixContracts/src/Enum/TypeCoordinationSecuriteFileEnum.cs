@@ -11,6 +11,11 @@ namespace belvaRix.Contracts.Enum
         /// <summary>
         /// The codes are explicit, so reordering the members does not change any stored value.
         /// </summary>
-        PPR = 1, PPICP = 2, FAR = 3
+        PPR = 1, PPICP = 2, FAR = 3,
+
+        // Names the callers use for the same values, with the same attributes.
+        DemandeProtectionTravaux = PPR,
+        Habilitations = PPICP,
+        DemandeChantier = FAR,
     }
 }

@@ -56,5 +56,11 @@ namespace belvaRix.Contracts.Enum
         /// </summary>
         [Description("FSS")]
         fss_doc = 11,
+
+        // Names the callers use for the same values, with the same attributes.
+        [Description("Non spécifié")]
+        None = undefined,
+        [Description("Photo")]
+        PhotoObservation = photo_doc,
     }
 }

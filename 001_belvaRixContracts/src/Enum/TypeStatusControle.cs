@@ -28,6 +28,13 @@ namespace belvaRix.Contracts.Enum
         /// <summary>
         /// Sits well outside the 0 to 10 range of the other statuses.
         /// </summary>
-        ControleARealiser = 50
+        ControleARealiser = 50,
+
+        // Names the callers use for the same values, with the same attributes.
+        ARealiser = ControleARealiser,
+        Valide = Termine,
+        Pending = Brouillon,
+        OpenPending = Brouillon,
+        OpenSynced = EnAttenteReprise,
     }
 }

@@ -88,5 +88,25 @@ namespace belvaRix.Contracts.Enum
         [EnumDisplayName(displayName: "En cours d'avenant - soldée")]
         [DescriptionPortable(description: "En cours d'avenant - soldée")]
         EnCoursAvenantSoldee = 18,
+
+        // Names the callers use for the same values, with the same attributes.
+        [EnumDisplayName(displayName: "Inconnu")]
+        [DescriptionPortable(description: "Inconnu")]
+        Inconnu = 0,
+        [EnumDisplayName(displayName: "En cours d'avenant")]
+        [DescriptionPortable(description: "En cours d'avenant")]
+        EnCours = EnCoursAvenant,
+        [EnumDisplayName(displayName: "A SIGNER")]
+        [DescriptionPortable(description: "A signer")]
+        AttenteValidation = ASigner,
+        [EnumDisplayName(displayName: "Refus à justifier")]
+        [DescriptionPortable(description: "Refus à justifier")]
+        AttenteValidationInterne = RefusAJustifier,
+        [EnumDisplayName(displayName: "Chiffrage fourni")]
+        [DescriptionPortable(description: "Chiffrage fourni")]
+        ADevis = ChiffrageFourni,
+        [EnumDisplayName(displayName: "Refusée")]
+        [DescriptionPortable(description: "Refusée")]
+        Refuse = RefusMotive,
     }
 }

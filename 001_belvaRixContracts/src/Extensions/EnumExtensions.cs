@@ -5,7 +5,7 @@ namespace belvaRix.Contracts.Extensions
 {
     public static class EnumExtensions
     {
-        public static bool IsOneOf(this Enum value, params Enum[] possiblesValues)
+        public static bool IsOneOf(this System.Enum value, params System.Enum[] possiblesValues)
         {
             // Comparison uses Equals on boxed enums, so values of different enum types never match
             // even with the same number.

@@ -52,6 +52,39 @@ namespace belvaRix.Contracts.Interfaces
         /// Supprimé.
         /// </summary>
         [Attributes.EnumDisplayName("Supprimé")]
-        Deleted = 4
+        Deleted = 4,
+
+        // Names the callers use for the same five states, with the same label.
+        [Attributes.EnumDisplayName("Inconnu")] None = Unknown,
+        [Attributes.EnumDisplayName("Synchronisé")] Loaded = Synced,
+        [Attributes.EnumDisplayName("Synchronisé")] NoAction = Synced,
+        [Attributes.EnumDisplayName("Synchronisé")] Synchronized = Synced,
+        [Attributes.EnumDisplayName("Synchronisé")] Valid = Synced,
+        [Attributes.EnumDisplayName("Modifié")] LocalUpdate = Modified,
+        [Attributes.EnumDisplayName("Modifié")] NeedToUpdate = Modified,
+        [Attributes.EnumDisplayName("Modifié")] PendingChanges = Modified,
+        [Attributes.EnumDisplayName("Modifié")] PendingModified = Modified,
+        [Attributes.EnumDisplayName("Modifié")] PendingUpdate = Modified,
+        [Attributes.EnumDisplayName("Modifié")] UpdatedPending = Modified,
+        [Attributes.EnumDisplayName("Nouveau")] Added = New,
+        [Attributes.EnumDisplayName("Nouveau")] Created = New,
+        [Attributes.EnumDisplayName("Nouveau")] NewRecord = New,
+        [Attributes.EnumDisplayName("Nouveau")] PendingAdd = New,
+        [Attributes.EnumDisplayName("Nouveau")] PendingCreate = New,
+        [Attributes.EnumDisplayName("Nouveau")] PendingNew = New,
+        [Attributes.EnumDisplayName("Nouveau")] ToBeInserted = New,
+        [Attributes.EnumDisplayName("Nouveau")] NeedToSync = New,
+        [Attributes.EnumDisplayName("Nouveau")] PushUpdate = New,
+        [Attributes.EnumDisplayName("Nouveau")] ToSend = New,
+        [Attributes.EnumDisplayName("Nouveau")] ToUpload = New,
+        [Attributes.EnumDisplayName("Nouveau")] TempFile = New,
+        [Attributes.EnumDisplayName("Nouveau")] DownloadAndUploadRequired = New,
+        [Attributes.EnumDisplayName("Nouveau")] Pending = New,
+        [Attributes.EnumDisplayName("Supprimé")] AddedInDb = Deleted,
+        [Attributes.EnumDisplayName("Supprimé")] DeletedRequest = Deleted,
+        [Attributes.EnumDisplayName("Supprimé")] MarkedAsDelete = Deleted,
+        [Attributes.EnumDisplayName("Supprimé")] MarkedAsDeleted = Deleted,
+        [Attributes.EnumDisplayName("Supprimé")] NeedToBeDeleted = Deleted,
+        [Attributes.EnumDisplayName("Supprimé")] PushDeleted = Deleted,
     }
 }

@@ -8,7 +8,6 @@ using belvaRix.Contracts.Interfaces;
 using belvaRix.Contracts.Interfaces.FicheComptage;
 using belvaRix.Contracts.Model;
 using belvaRix.Contracts.Model.FicheComptage;
-using belvaRix.Contracts.Model.FromApi;
 
 #endregion
 

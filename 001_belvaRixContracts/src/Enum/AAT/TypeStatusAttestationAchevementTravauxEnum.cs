@@ -10,6 +10,11 @@ namespace belvaRix.Contracts.Enum.AAT
     {
         Brouillon = 1,
         ToValid = 2,
-        Valid = 3
+        Valid = 3,
+
+        // Names the callers use for the same values, with the same attributes.
+        Draft = Brouillon,
+        EnValidation = ToValid,
+        Signee = Valid,
     }
 }

@@ -21,5 +21,11 @@ namespace belvaRix.Contracts.Enum.AffaireCommande
         RattacheSigneSolrenor = 7,
         RattacheSigneFnr = 8,
         RattacheSigne = 9,
+
+        // Names the callers use for the same values, with the same attributes.
+        Draft = Brouillon,
+        Ready = SoumisValidationFrn,
+        Pushed = SoumisValidationSolrenor,
+        Validated = Valide,
     }
 }

@@ -9,6 +9,10 @@ namespace belvaRix.Contracts.Enum.Branchement
     {
         Normal = 0,
         High = 1,
-        Outdated = 2
+        Outdated = 2,
+
+        // Names the callers use for the same values, with the same attributes.
+        AssezUrgent = High,
+        TresUrgent = Outdated,
     }
 }

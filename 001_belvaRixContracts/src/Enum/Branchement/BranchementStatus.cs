@@ -9,6 +9,13 @@ namespace belvaRix.Contracts.Enum.Branchement
     {
         NoneDone = 0,
         InProgress = 1,
-        AllDoneForToday = 2
+        AllDoneForToday = 2,
+
+        // Names the callers use for the same values, with the same attributes.
+        Ok = NoneDone,
+        OnGoing = InProgress,
+        Calcule = InProgress,
+        CheckUp = AllDoneForToday,
+        StepVert = AllDoneForToday,
     }
 }

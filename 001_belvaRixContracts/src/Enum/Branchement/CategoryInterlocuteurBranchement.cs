@@ -9,6 +9,9 @@ namespace belvaRix.Contracts.Enum.Branchement
     {
         Solrenor = 0,
         Intervenant = 1,
-        Client = 2
+        Client = 2,
+
+        // Names the callers use for the same values, with the same attributes.
+        Prestataire = Intervenant,
     }
 }

@@ -28,6 +28,22 @@ namespace belvaRix.Contracts.Enum.Branchement
         /// sum of flags: 3 plus 4 would not give 5.
         /// </summary>
         [EnumDisplayName("Branchement et Terrassement")]
-        TRAV_BT = 5
+        TRAV_BT = 5,
+
+        // Names the callers use for the same values, with the same attributes.
+        [EnumDisplayName("Jalon non défini")]
+        Inconnue = Undef,
+        [EnumDisplayName("Branchement")]
+        Raccordement = TRAV_B,
+        [EnumDisplayName("Terrassement")]
+        Transformation = TRAV_T,
+        [EnumDisplayName("Branchement et Terrassement")]
+        TransfoRaccordement = TRAV_BT,
+        [EnumDisplayName("Terrassement")]
+        PoseRacco = TRAV_T,
+        [EnumDisplayName("Branchement")]
+        MiseEnService = TRAV_B,
+        [EnumDisplayName("Branchement et Terrassement")]
+        TransfoComptageMes = TRAV_BT,
     }
 }

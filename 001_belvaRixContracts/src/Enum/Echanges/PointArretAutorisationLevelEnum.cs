@@ -17,5 +17,9 @@ namespace belvaRix.Contracts.Enum.Echanges
 
         [EnumDisplayName("Réponse")]
         Writing = 2,
+
+        // Names the callers use for the same values, with the same attributes.
+        [EnumDisplayName("Réponse")]
+        Authorized = Writing,
     }
 }

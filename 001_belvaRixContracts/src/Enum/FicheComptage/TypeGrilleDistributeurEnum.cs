@@ -31,6 +31,19 @@ namespace belvaRix.Contracts.Enum.FicheComptage
         [DescriptionConditional("4 postes", "BranchementNeuf")]
         [DescriptionConditional("4 postes", "BranchementProvisoire")]
         [DescriptionConditional("4 postes", "ModificationDeBranchement")]
-        QuatrePostes = 3
+        QuatrePostes = 3,
+
+        // Names the callers use for the same values, with the same attributes.
+        [EnumDisplayName("--")]
+        [DescriptionConditional("--", "ModificationDeBranchement")]
+        Aucune = None,
+        [EnumDisplayName("--")]
+        [DescriptionConditional("--", "ModificationDeBranchement")]
+        Empty = None,
+        [EnumDisplayName("BASE")]
+        [DescriptionConditional("BASE", "BranchementNeuf")]
+        [DescriptionConditional("BASE", "BranchementProvisoire")]
+        [DescriptionConditional("BASE", "ModificationDeBranchement")]
+        BaseHp = Base,
     }
 }

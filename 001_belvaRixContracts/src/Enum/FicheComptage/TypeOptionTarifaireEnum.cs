@@ -58,6 +58,26 @@ namespace belvaRix.Contracts.Enum.FicheComptage
         [DescriptionConditional("EJP", "DeposeBp")]
         [DescriptionConditional("EJP", "ChangementCompteurSurExistant")]
         [DescriptionConditional("EJP", "DeposeDefinitive")]
-        EJP = 4
+        EJP = 4,
+
+        // Names the callers use for the same values, with the same attributes.
+        [EnumDisplayName("--")]
+        [DescriptionConditional("--", "None")]
+        [DescriptionConditional("--", "BranchementAvecMade")]
+        [DescriptionConditional("--", "BranchementHorsMade")]
+        [DescriptionConditional("--", "PoseBp")]
+        [DescriptionConditional("--", "DeposeBp")]
+        [DescriptionConditional("--", "ChangementCompteurSurExistant")]
+        [DescriptionConditional("--", "DeposeDefinitive")]
+        Aucune = None,
+        [EnumDisplayName("--")]
+        [DescriptionConditional("--", "None")]
+        [DescriptionConditional("--", "BranchementAvecMade")]
+        [DescriptionConditional("--", "BranchementHorsMade")]
+        [DescriptionConditional("--", "PoseBp")]
+        [DescriptionConditional("--", "DeposeBp")]
+        [DescriptionConditional("--", "ChangementCompteurSurExistant")]
+        [DescriptionConditional("--", "DeposeDefinitive")]
+        Empty = None,
     }
 }

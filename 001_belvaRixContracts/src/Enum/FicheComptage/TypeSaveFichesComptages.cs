@@ -12,6 +12,14 @@ namespace belvaRix.Contracts.Enum.FicheComptage
 
         Online = 2,
 
-        WithLr = 4
+        WithLr = 4,
+
+        // Names the callers use for the same values, with the same attributes.
+        SaveIfFullyCompleted = Full,
+        SaveApi = Full,
+        PushOnWeb = Online,
+        SaveDatabase = Online,
+        SubmitFicheComptage = WithLr,
+        UpdateJ7 = WithLr,
     }
 }

@@ -14,6 +14,26 @@ namespace belvaRix.Contracts.Enum.FicheComptage
         [EnumDisplayName("Soumise")]
         Valide = 2,
         [EnumDisplayName("Transmise")]
-        Transmise = 3
+        Transmise = 3,
+
+        // Names the callers use for the same values, with the same attributes.
+        [EnumDisplayName("Brouillon")]
+        Brouillon = EnCreation,
+        [EnumDisplayName("Brouillon")]
+        Created = EnCreation,
+        [EnumDisplayName("Brouillon")]
+        Complete = EnCreation,
+        [EnumDisplayName("Complétée")]
+        EnCours = Enregistre,
+        [EnumDisplayName("Complétée")]
+        InProgress = Enregistre,
+        [EnumDisplayName("Soumise")]
+        Soumise = Valide,
+        [EnumDisplayName("Soumise")]
+        Envoye = Valide,
+        [EnumDisplayName("Transmise")]
+        EnErreur = Transmise,
+        [EnumDisplayName("Transmise")]
+        ARectifier = Transmise,
     }
 }

@@ -14,6 +14,12 @@ namespace belvaRix.Contracts.Enum.FicheComptage
         [EnumDisplayName("Compteur électronique")]
         CBE = 2,
         [EnumDisplayName("Compteur électromécanique")]
-        CEM = 3
+        CEM = 3,
+
+        // Names the callers use for the same values, with the same attributes.
+        [EnumDisplayName("--")]
+        Aucune = None,
+        [EnumDisplayName("--")]
+        Empty = None,
     }
 }

@@ -14,6 +14,16 @@ namespace belvaRix.Contracts.Enum.FicheComptage
         Consommation = 1,
         
         [EnumDisplayName("Production")]
-        Production = 2
+        Production = 2,
+
+        // Names the callers use for the same values, with the same attributes.
+        [EnumDisplayName("Non défini")]
+        None = NonDefinie,
+        [EnumDisplayName("Non défini")]
+        Unknown = NonDefinie,
+        [EnumDisplayName("Consommation")]
+        CONSOMMATION = Consommation,
+        [EnumDisplayName("Production")]
+        PRODUCTION_AUTOCONSOMMATION = Production,
     }
 }

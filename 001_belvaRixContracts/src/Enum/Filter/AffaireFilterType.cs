@@ -14,5 +14,11 @@ namespace belvaRix.Contracts.Enum.Filter
         None = 0,
         Reseau = 1,
         Branchement = 2,
+
+        // Names the callers use for the same values, with the same attributes.
+        AucunChoix = None,
+        Reseaux = Reseau,
+        Branchements = Branchement,
+        Instructions = Reseau | Branchement,
     }
 }

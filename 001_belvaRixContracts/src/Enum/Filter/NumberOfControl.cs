@@ -11,5 +11,9 @@ namespace belvaRix.Contracts.Enum.Filter
         None = 0,
         NoControl = 01,
         AtLeastOne = 02,
+
+        // Names the callers use for the same values, with the same attributes.
+        Trois = NoControl | AtLeastOne,
+        All = NoControl | AtLeastOne,
     }
 }

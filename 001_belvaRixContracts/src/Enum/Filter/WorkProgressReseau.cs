@@ -24,5 +24,7 @@ namespace belvaRix.Contracts.Enum.Filter
         /// </summary>
         Finished = 4,
 
+        // Names the callers use for the same values, with the same attributes.
+        EnCoursCommandeOuChantier = NotStarted | InProgress,
     }
 }

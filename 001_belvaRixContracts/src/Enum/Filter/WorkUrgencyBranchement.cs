@@ -18,5 +18,10 @@ namespace belvaRix.Contracts.Enum.Filter
         /// En retard
         /// </summary>
         EnRetard = 2,
+
+        // Names the callers use for the same values, with the same attributes.
+        Urgent = Urgentes,
+        Late = EnRetard,
+        Tous = Urgentes | EnRetard,
     }
 }

@@ -8,8 +8,6 @@ using belvaRix.Contracts.Interfaces;
 using belvaRix.Contracts.Interfaces.FicheComptage;
 using belvaRix.Contracts.Interfaces.FicheComptage.Model;
 using belvaRix.Contracts.Interfaces.FicheComptage.ViewModel;
-using belvaRix.Contracts.Model.Common;
-using belvaRix.Contracts.Utils;
 
 namespace belvaRix.Contracts.Model.FicheComptage
 {

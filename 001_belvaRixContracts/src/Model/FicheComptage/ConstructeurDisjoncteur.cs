@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using belvaRix.Contracts.Attributes;
 using belvaRix.Contracts.Enum.FicheComptage;
 using belvaRix.Contracts.Interfaces.FicheComptage.Model;
-using belvaRix.Contracts.Utils;
 
 namespace belvaRix.Contracts.Model.FicheComptage
 {

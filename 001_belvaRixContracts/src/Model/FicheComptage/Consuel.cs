@@ -28,6 +28,22 @@ namespace belvaRix.Contracts.Model.FicheComptage
             FkIdFicheComptage = idFicheComptage;
         }
 
+        /// <summary>
+        /// Copy; as for the meter copy, another target sheet resets the id to 0.
+        /// </summary>
+        public Consuel(IConsuel other, int? fkIdFicheComptage = null)
+        {
+            var autreFiche = fkIdFicheComptage != null && fkIdFicheComptage != other.FkIdFicheComptage;
+            Id = autreFiche ? 0 : other.Id;
+            FkIdFicheComptage = autreFiche ? fkIdFicheComptage.Value : other.FkIdFicheComptage;
+            ConsuelRemis = other.ConsuelRemis;
+            NumeroConsuel = other.NumeroConsuel;
+            ConventionEnedisFranceTelecom = other.ConventionEnedisFranceTelecom;
+            TrancheeAvecFranceTelecom = other.TrancheeAvecFranceTelecom;
+            Commentaire = other.Commentaire;
+            IsModified = other.IsModified;
+        }
+
         [DataMember(Order = 1)] public int Id { get; set; }
 
         [DataMember(Order = 2)] public int FkIdFicheComptage { get; set; }

@@ -10,7 +10,6 @@ using belvaRix.Contracts.Interfaces;
 using belvaRix.Contracts.Interfaces.FicheComptage;
 using belvaRix.Contracts.Interfaces.FicheComptage.Model;
 using belvaRix.Contracts.Interfaces.FicheComptage.ViewModel;
-using belvaRix.Contracts.Utils;
 
 namespace belvaRix.Contracts.Model.FicheComptage
 {
@@ -20,7 +19,7 @@ namespace belvaRix.Contracts.Model.FicheComptage
     {
         public FicheComptage() { }
 
-        public FicheComptage(IFicheComptage other, bool copy)
+        public FicheComptage(IFicheComptage other, bool copy = false)
         {
             // A null source returns an object whose collections and sections are all left null.
             if (other == null) return;

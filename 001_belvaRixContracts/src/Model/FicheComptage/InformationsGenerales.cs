@@ -21,6 +21,27 @@ namespace belvaRix.Contracts.Model.FicheComptage
             => this.FkIdFicheComptage = idFicheComptage;
 
         /// <summary>
+        /// Copy, attached to the given sheet when there is one.
+        /// </summary>
+        public InformationsGenerales(IInformationsGenerales other, int? fkIdFicheComptage = null)
+            : this(fkIdFicheComptage ?? other.FkIdFicheComptage)
+        {
+            NumeroAffaire = other.NumeroAffaire;
+            AdresseTravaux = other.AdresseTravaux;
+            CodePostal = other.CodePostal;
+            Ville = other.Ville;
+            PuissanceRaccordement = other.PuissanceRaccordement;
+            TypeIntervention = other.TypeIntervention;
+            TechniqueBranchement = other.TechniqueBranchement;
+            TypeOperation = other.TypeOperation;
+            TypeTravaux = other.TypeTravaux;
+            NumeroPdl = other.NumeroPdl;
+            Latitude = other.Latitude;
+            Longitude = other.Longitude;
+            DateRealisationComptage = other.DateRealisationComptage;
+        }
+
+        /// <summary>
         /// A null vm is accepted and gives an object with only FkIdFicheComptage set, every other
         /// field left at its default.
         /// </summary>

@@ -21,6 +21,27 @@ namespace belvaRix.Contracts.Model.FicheComptage
         public OrganeCoupure(int idFicheComptage)
             => this.FkIdFicheComptage = idFicheComptage;
 
+        /// <summary>
+        /// Copy, attached to the given sheet when there is one.
+        /// </summary>
+        public OrganeCoupure(IOrganeCoupure other, int? fkIdFicheComptage = null)
+        {
+            FkIdFicheComptage = fkIdFicheComptage ?? other.FkIdFicheComptage;
+            Calibre = other.Calibre;
+            TypeFusible = other.TypeFusible;
+            CapaciteFusible = other.CapaciteFusible;
+            NbreFils = other.NbreFils;
+            AnneeFabrication = other.AnneeFabrication;
+            AccesCcpi = other.AccesCcpi;
+            CoupurePlusAccesssible = other.CoupurePlusAccesssible;
+            AlimentationApresCompteur = other.AlimentationApresCompteur;
+            EmplacementCcpi = other.EmplacementCcpi;
+            PointCoupureBranchement = other.PointCoupureBranchement;
+            TypeNatureOperation = other.TypeNatureOperation;
+            ModeExecution = other.ModeExecution;
+            IsModified = other.IsModified;
+        }
+
         /// <inheritdoc />
         [DataMember(Order = 1)]
         public int FkIdFicheComptage { get; set; }

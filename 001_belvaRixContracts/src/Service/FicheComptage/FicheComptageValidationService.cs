@@ -866,7 +866,7 @@ namespace belvaRix.Contracts.Service.FicheComptage
 
             errors.AddRange(IsValidConsuel(master, model, _ => _.ConsuelRemis));
             errors.AddRange(IsValidConsuel(master, model, _ => _.NumeroConsuel));
-            errors.AddRange(IsValidConsuel(master, model, _ => _.ConventionSolrenorFranceTelecom));
+            errors.AddRange(IsValidConsuel(master, model, _ => _.ConventionEnedisFranceTelecom));
             errors.AddRange(IsValidConsuel(master, model, _ => _.TrancheeAvecFranceTelecom));
             errors.AddRange(IsValidConsuel(master, model, _ => _.Commentaire));
             return errors;

@@ -21,6 +21,21 @@ namespace belvaRix.Models
         BranchementPposr=5,
         PureCarto=6,
         AppuisCommun=7,
-        MultiAffaireCarto = 8
+        MultiAffaireCarto = 8,
+
+        // Names the callers use for the same values, with the same attributes.
+        Dt = NonPrecise,
+        Reseau = VALNODEX,
+        AccesReseau = MOAER,
+        RaccordementClient = VALNODEXBranchement,
+        ModificationReseau = VALNODEXPosteSource,
+        RaccordementOperateur = BranchementPposr,
+        SuppressionReseau = PureCarto,
+        Mzo = AppuisCommun,
+        Pda = MultiAffaireCarto,
+        Branchement = VALNODEXBranchement,
+        BranchementEtude = VALNODEXBranchement,
+        ConsultationBranchement = VALNODEXBranchement,
+        BrancheTravaux = BranchementPposr,
     }
 }
