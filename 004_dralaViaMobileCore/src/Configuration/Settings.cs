@@ -452,7 +452,7 @@ namespace dralaVia.Mobile.Core.Configuration
         public DownloadSyncModeEnum DownloadSyncMode
         {
             // Stored as the enum's integer value because the generic reader does not handle enums.
-            get => (DownloadSyncModeEnum) GetValueOrDefault(nameof(DownloadSyncMode), (int)DownloadSyncModeEnum.ModeSync).Result;
+            get => (DownloadSyncModeEnum) GetValueOrDefault(nameof(DownloadSyncMode), (int)DownloadSyncModeEnum.WifiOnly).Result;
             set => AddOrUpdateValue(nameof(DownloadSyncMode), (int)value).Wait();
         }
 

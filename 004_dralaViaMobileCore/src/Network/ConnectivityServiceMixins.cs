@@ -15,10 +15,10 @@ namespace dralaVia.Mobile.Core.Network
 
             switch (d)
             {
-                case DownloadSyncModeEnum.Mobile:
+                case DownloadSyncModeEnum.AnyNetwork:
                     return svc.IsConnected;
-                case DownloadSyncModeEnum.WiFi:
-                    return svc.IsConnected && svc.State == ConnectivityState.Wifi;
+                case DownloadSyncModeEnum.WifiOnly:
+                    return svc.IsConnected && svc.State == ConnectivityState.WiFi;
                 default:
                     return false;
             }

@@ -65,8 +65,8 @@ namespace dralaVia.Mobile.Core.Repositories
         {
             lock (RepositoryLock)
             {
-                // Pending means anything not yet fully synchronised: Partial or Full sync state.
-                return Context.ControlesChantiers.Where(_ => _.SyncStatus == Table_ControleChantier.SyncStatusEnum.Partial || _.SyncStatus == Table_ControleChantier.SyncStatusEnum.Full).ToArray().Select(BuildOneControleChantier).Where(b => b != null).ToArray();
+                // Pending means anything not yet fully synchronised: Pending or UpdatedPending.
+                return Context.ControlesChantiers.Where(_ => _.SyncStatus == SyncStatus.Pending || _.SyncStatus == SyncStatus.UpdatedPending).ToArray().Select(BuildOneControleChantier).Where(b => b != null).ToArray();
             }
         }
 
@@ -241,10 +241,10 @@ namespace dralaVia.Mobile.Core.Repositories
             Table_ControleChantier[] ccl;
             lock (RepositoryLock)
             {
-                // Only server-known (positive id) inspections whose SyncStatus is Supplied are
+                // Only server-known (positive id) inspections whose SyncStatus is None (server copies) are
                 // removed, so offline or pending records for the project survive.
                 ccl = Context.ControlesChantiers.
-                    Where(_ => _.FkIdAffaire == id && _.Id > 0 && _.SyncStatus == Table_ControleChantier.SyncStatusEnum.Supplied).
+                    Where(_ => _.FkIdAffaire == id && _.Id > 0 && _.SyncStatus == SyncStatus.None).
                     ToArray();
             }
             // Each delete takes the lock and commits separately, so a failure partway leaves the

@@ -326,7 +326,7 @@ namespace dralaVia.Mobile.Core.Repositories
         {
             lock (RepositoryLock)
             {
-                return Context.Execute($"UPDATE TypeCategorieRisque SET LastSync = ? WHERE FkIdPlaqueVALNODEX = ?", dt, idPlaque);
+                return Context.Execute($"UPDATE TypeCategorieRisque SET LastSync = ? WHERE FkIdPlaqueERDF = ?", dt, idPlaque);
             }
         }
 
@@ -334,7 +334,7 @@ namespace dralaVia.Mobile.Core.Repositories
         {
             lock (RepositoryLock)
             {
-                return Context.Execute($"UPDATE TypeSousCategorieRisque SET LastSync = ? WHERE FkIdPlaqueVALNODEX = ?", dt, idPlaque);
+                return Context.Execute($"UPDATE TypeSousCategorieRisque SET LastSync = ? WHERE FkIdPlaqueERDF = ?", dt, idPlaque);
             }
         }
 
@@ -371,7 +371,7 @@ namespace dralaVia.Mobile.Core.Repositories
         {
             lock (RepositoryLock)
             {
-                var result = Context.TypeCategorieRisques.RemoveRange(_ => _.FkIdPlaqueVALNODEX == idPlaque);
+                var result = Context.TypeCategorieRisques.RemoveRange(_ => _.FkIdPlaqueERDF == idPlaque);
                 Context.SaveChanges();
 
                 return result;
@@ -382,7 +382,7 @@ namespace dralaVia.Mobile.Core.Repositories
         {
             lock (RepositoryLock)
             {
-                var risques = Context.TypeCategorieRisques.Where(_ => _.FkIdPlaqueVALNODEX == idPlaque).ToArray();
+                var risques = Context.TypeCategorieRisques.Where(_ => _.FkIdPlaqueERDF == idPlaque).ToArray();
 
                 return risques.Any() ? risques : Array.Empty<ITypeCategorieRisque>();
             }
@@ -400,7 +400,7 @@ namespace dralaVia.Mobile.Core.Repositories
         {
             lock (RepositoryLock)
             {
-                var risques = Context.TypeSousCategorieRisques.Where(_ => _.FkIdPlaqueVALNODEX == idPlaque).ToArray();
+                var risques = Context.TypeSousCategorieRisques.Where(_ => _.FkIdPlaqueERDF == idPlaque).ToArray();
 
                 return risques.Any() ? risques : Array.Empty<ITypeSousCategorieRisque>();
             }
@@ -436,7 +436,7 @@ namespace dralaVia.Mobile.Core.Repositories
         {
             lock (RepositoryLock)
             {
-                var result = Context.TypeSousCategorieRisques.RemoveRange(_ => _.FkIdPlaqueVALNODEX == idPlaque);
+                var result = Context.TypeSousCategorieRisques.RemoveRange(_ => _.FkIdPlaqueERDF == idPlaque);
                 Context.SaveChanges();
 
                 return result;

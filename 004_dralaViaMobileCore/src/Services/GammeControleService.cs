@@ -67,7 +67,7 @@ namespace dralaVia.Mobile.Core.Services
 
             // A null result skips the store but still advances LastSyncAll below, so the next call
             // inside the cache window returns whatever the repository holds.
-            gammes = await _webServiceGammeControle.GammeControleAll(ctk);
+            gammes = (await _webServiceGammeControle.GammeControleAll(ctk))?.ToArray();
 
             if (gammes != null)
             {

@@ -54,11 +54,12 @@ namespace dralaVia.Mobile.Core.Services
             {
                 // The local path is cleared before deleting the file, so a failed delete still
                 // leaves the record marked as not downloaded.
+                var localPath = one.LocalPath;
                 LocalPathSet(one.Id, null);
 
                 try
                 {
-                    var file = await fileSystem.GetFileFromPathAsync(one.LocalPath, ctk);
+                    var file = await fileSystem.GetFileFromPathAsync(localPath, ctk);
 
                     // A null result means there is nothing on disk to remove.
                     if (file != null)

@@ -12,6 +12,7 @@ using dralaVia.Mobile.Core.Services.Files;
 using dralaVia.Mobile.Core.Logging;
 using dralaVia.Mobile.Core.Services.Externes;
 using dralaVia.Mobile.Core.Configuration;
+using dralaVia.Mobile.Core.WebServices.Exceptions;
 
 namespace dralaVia.Mobile.Core.Synchronization
 {

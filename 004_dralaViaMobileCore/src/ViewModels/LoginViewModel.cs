@@ -1,6 +1,5 @@
 using System;
 
-using dralaVia.Mobile.Core.Services.Api;
 using dralaVia.Mobile.Core.Validation;
 
 namespace dralaVia.Mobile.Core.ViewModels

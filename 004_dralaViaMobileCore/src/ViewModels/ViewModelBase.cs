@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using dralaVia.Mobile.Core.Validation;
 
 namespace dralaVia.Mobile.Core.ViewModels
@@ -33,5 +34,7 @@ namespace dralaVia.Mobile.Core.ViewModels
         {
             PropertyChanged?.Invoke(this, e);
         }
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null) => TriggerPropertyChanged(propertyName);
+        protected void FirePropertyChanged(string propertyName) => TriggerPropertyChanged(propertyName);
     }
 }

@@ -5,6 +5,7 @@ using belvaRix.Contracts.Model;
 using dralaVia.Mobile.Core.Interfaces;
 using dralaVia.Mobile.Core.Serialization;
 using dralaVia.Mobile.Core.Storage;
+using dralaVia.Mobile.Core.WebServices.Exceptions;
 using Flurl;
 using Newtonsoft.Json;
 using System;
@@ -317,7 +318,7 @@ namespace dralaVia.Mobile.Core.WebServices
 		/// Either returns true or throws, because a failed status is already thrown by
 		/// EnsureSuccessStatusCode.
 		/// </summary>
-		protected async Task<bool> GetContentRequestAsync(ApiRequestParameters parameters, CancellationToken ctk)
+		protected async Task<bool> GetContentRequestAsync(ApiRequestParameters parameters, CancellationToken ctk = default)
 		{
 			try
 			{

@@ -1,6 +1,5 @@
 using belvaRix.Contracts.Interfaces;
 using belvaRix.Contracts.Model;
-using belvaRix.Contracts.User;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

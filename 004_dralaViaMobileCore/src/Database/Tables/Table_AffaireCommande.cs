@@ -71,9 +71,9 @@ namespace dralaVia.Mobile.Core.Database.Tables
 
             // Files whose section is not one of the three handled here are left out of the result.
             var docs = currentFiles.Where(x => x.CommandeNum == NumCommande);
-            apiAffaireCommande.CommandListReleveVierge = docs.Where(x => x.CommandeDocumentSectionEnum == CommandeDocumentSectionEnum.ReleveVierge).Select(x => x.ToApiGedDocument()).ToList();
-            apiAffaireCommande.CommandListReleveContradictoireSigne = docs.Where(x => x.CommandeDocumentSectionEnum == CommandeDocumentSectionEnum.ReleveContradictoireSigne).Select(x => x.ToApiGedDocument()).ToList();
-            apiAffaireCommande.CommandListFSS = docs.Where(x => x.CommandeDocumentSectionEnum == CommandeDocumentSectionEnum.FicheSynoptiqueProjet).Select(x => x.ToApiGedDocument()).ToList();
+            apiAffaireCommande.CommandListReleveVierge = docs.Where(x => x.CommandeDocumentSectionEnum == (int)CommandeDocumentSectionEnum.ReleveVierge).Select(x => x.ToApiGedDocument()).ToList();
+            apiAffaireCommande.CommandListReleveContradictoireSigne = docs.Where(x => x.CommandeDocumentSectionEnum == (int)CommandeDocumentSectionEnum.ReleveContradictoireSigne).Select(x => x.ToApiGedDocument()).ToList();
+            apiAffaireCommande.CommandListFSS = docs.Where(x => x.CommandeDocumentSectionEnum == (int)CommandeDocumentSectionEnum.FicheSynoptiqueProjet).Select(x => x.ToApiGedDocument()).ToList();
 
             return apiAffaireCommande;
         }

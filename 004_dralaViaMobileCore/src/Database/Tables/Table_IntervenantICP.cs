@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using belvaRix.Contracts.Interfaces;
-using belvaRix.Contracts.ReadOnly;
 
 namespace dralaVia.Mobile.Core.Database.Tables
 {

@@ -62,7 +62,7 @@ namespace dralaVia.Mobile.Core.Database.Tables
         /// </summary>
         public IUploadPieceJointe ToUploadPieceJointe()
         {
-            return new Contracts.Model.UploadPieceJointe(Name, LocalPath, LocalUri, true)
+            return new belvaRix.Contracts.Model.UploadPieceJointe(Name, LocalPath, LocalUri, true)
             {
                 Id = Id
             };

@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using belvaRix.Contracts.Interfaces;
-using belvaRix.Contracts.ReadOnly;
 
 namespace dralaVia.Mobile.Core.Database.Tables
 {
@@ -22,7 +21,7 @@ namespace dralaVia.Mobile.Core.Database.Tables
             if (other == null)
                 return;
             // Copies the contract properties onto this row before the measures are handled.
-            Contracts.Extensions.CopyCtorExtensions.CopyTo(other, this);
+            belvaRix.Contracts.Extensions.CopyCtorExtensions.CopyTo(other, this);
             // An empty list is treated like null, so the field stays null.
             if(other.GetMesurePrevention() != null && other.GetMesurePrevention().Any())
                 _mesurePrevention = other.GetMesurePrevention();

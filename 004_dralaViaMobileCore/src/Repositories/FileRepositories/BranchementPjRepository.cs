@@ -6,7 +6,6 @@ using belvaRix.Contracts.Model.FicheComptage;
 using dralaVia.EfCore;
 using dralaVia.Mobile.Core.Database.Tables.Externe;
 using dralaVia.Mobile.Core.Extensions;
-using dralaVia.Mobile.Core.Models.Interfaces;
 using dralaVia.Mobile.Core.Repositories.Base;
 
 namespace dralaVia.Mobile.Core.Repositories.FileRepositories

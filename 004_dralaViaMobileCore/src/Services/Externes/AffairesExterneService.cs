@@ -12,6 +12,7 @@ using dralaVia.Mobile.Core.Helpers;
 using dralaVia.Mobile.Core.Interfaces;
 using dralaVia.Mobile.Core.Repositories;
 using dralaVia.Mobile.Core.Repositories.FileRepositories;
+using dralaVia.Mobile.Core.WebServices.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,6 @@ using belvaRix.Contracts.Interfaces;
 using dralaVia.Mobile.Core.Helpers;
 using dralaVia.Mobile.Core.Interfaces;
 using dralaVia.Mobile.Core.Repositories.FileRepositories;
-using dralaVia.Mobile.Core.Ressources.Localization;
 
 namespace dralaVia.Mobile.Core.Services.Files
 {
@@ -145,13 +144,13 @@ namespace dralaVia.Mobile.Core.Services.Files
 
             foreach (var af in downloaded)
             {
+                // The path is kept first: af is the stored row that LocalPathSet clears.
+                var localPath = af.LocalPath;
                 LocalPathSet(af.Id, null);
 
                 try
                 {
-                    // af.LocalPath was read before LocalPathSet, so it still holds the path on
-                    // disk.
-                    var file = await fileSystem.GetFileFromPathAsync(af.LocalPath, ctk);
+                    var file = await fileSystem.GetFileFromPathAsync(localPath, ctk);
 
                     if (file != null)
                     {

@@ -48,10 +48,10 @@ namespace dralaVia.Mobile.Core.Services.Files
             var fileInfos = AllDownloaded(affaireId).ToArray();
             foreach (Table_AffaireCommandHistoDetail fileInfo in fileInfos)
             {
+                // The path is kept first: fileInfo is the stored row that SetLocalPath clears.
+                var localPath = fileInfo.LocalPath;
                 SetLocalPath(fileInfo.Id, null);
-                // LocalPath is read from the copy loaded before the loop, so clearing it in the
-                // store does not affect this call.
-                IFile file = await fileSystem.GetFileFromPathAsync(fileInfo.LocalPath, ctk);
+                IFile file = await fileSystem.GetFileFromPathAsync(localPath, ctk);
                 // A file already gone from disk is skipped; its path stays cleared.
                 if (file is null)
                     continue;

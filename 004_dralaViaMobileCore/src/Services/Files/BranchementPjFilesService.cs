@@ -7,9 +7,7 @@ using belvaRix.Contracts.Api;
 using belvaRix.Contracts.Model.FicheComptage;
 using dralaVia.Mobile.Core.Database.Tables.Externe;
 using dralaVia.Mobile.Core.Interfaces;
-using dralaVia.Mobile.Core.Model;
 using dralaVia.Mobile.Core.Repositories.FileRepositories;
-using dralaVia.Mobile.Core.ViewModels.Branchement;
 
 namespace dralaVia.Mobile.Core.Services.Files
 {
@@ -103,10 +101,10 @@ namespace dralaVia.Mobile.Core.Services.Files
             {
                 // The path is cleared before the file is removed, so the store never keeps a path
                 // to a deleted file.
+                // The path is kept first: fileInfo is the stored row that SetLocalPath clears.
+                var localPath = fileInfo.LocalPath;
                 SetLocalPath(fileInfo.Id, null);
-                // LocalPath comes from the snapshot taken before the loop, not from the row just
-                // cleared.
-                IFile file = await fileSystem.GetFileFromPathAsync(fileInfo.LocalPath, ctk);
+                IFile file = await fileSystem.GetFileFromPathAsync(localPath, ctk);
                 // Missing files are skipped, leaving only the path cleared.
                 if (file is null)
                     continue;

@@ -47,10 +47,10 @@ namespace dralaVia.Mobile.Core.Services.Files
             var fileInfos = AllDownloaded(affaireId).ToArray();
             foreach (Table_CommandeFile fileInfo in fileInfos)
             {
+                // The path is kept first: fileInfo is the stored row that SetLocalPath clears.
+                var localPath = fileInfo.LocalPath;
                 SetLocalPath(fileInfo.Id, null);
-                // Uses the path captured in the snapshot, since the stored one was just set to
-                // null.
-                IFile file = await fileSystem.GetFileFromPathAsync(fileInfo.LocalPath, ctk);
+                IFile file = await fileSystem.GetFileFromPathAsync(localPath, ctk);
                 // Files no longer on disk are skipped; their rows keep the cleared path.
                 if (file is null)
                     continue;

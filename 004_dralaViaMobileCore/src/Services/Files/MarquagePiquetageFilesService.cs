@@ -204,8 +204,9 @@ namespace dralaVia.Mobile.Core.Services.Files
             var children = AllDownloaded(affaireId).ToArray();
             foreach (var child in children)
             {
+                var localPath = child.LocalPath;
                 LocalPathSet(child.Id, null);
-                var local = await fileSystem.GetFileFromPathAsync(child.LocalPath, ctk);
+                var local = await fileSystem.GetFileFromPathAsync(localPath, ctk);
                 if (local != null)
                 {
                     await local.DeleteAsync(ctk);

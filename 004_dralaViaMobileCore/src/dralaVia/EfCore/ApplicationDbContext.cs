@@ -258,10 +258,12 @@ namespace dralaVia.EfCore
 		{
 			lock (_lock)
 			{
-				// The args fill {0}, {1}… placeholders in the query as SQL parameters. The return
-				// value is the number of rows affected. This runs outside the change tracker, so
-				// entities this context already loaded do not reflect the change.
-				return Database.ExecuteSqlRaw(query, args);
+				// The args fill the query's ? placeholders, in order, as SQL parameters (each ? is
+				// numbered into the {0}, {1}… form that ExecuteSqlRaw reads). The return value is
+				// the number of rows affected. This runs outside the change tracker, so entities
+				// this context already loaded do not reflect the change.
+				var index = 0;
+				return Database.ExecuteSqlRaw(System.Text.RegularExpressions.Regex.Replace(query, @"\?", _ => "{" + index++ + "}"), args);
 			}
 		}
 
