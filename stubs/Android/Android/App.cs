@@ -33,7 +33,16 @@ namespace Android.App
         public LaunchMode LaunchMode { get; set; }
     }
 
-    /// <summary>Manifest intent filter of an activity or receiver.</summary>
+    /// <summary>Declares a manifest service; GcmNetworkManager runs only declared task services.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ServiceAttribute : Attribute
+    {
+        public string Name { get; set; }
+        public bool Exported { get; set; }
+        public string Permission { get; set; }
+    }
+
+    /// <summary>Manifest intent filter of an activity, service or receiver.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class IntentFilterAttribute : Attribute
     {
@@ -151,7 +160,14 @@ namespace Android.App
 
         protected Service(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public global::Android.App.Application Application => ActivityThread.CurrentApplication;
+        global::Android.App.Application _application;
+
+        /// <summary>The application the service was created in (the process's one).</summary>
+        public global::Android.App.Application Application
+        {
+            get => _application ?? ActivityThread.CurrentApplication;
+            internal set => _application = value;
+        }
 
         public virtual void OnCreate() { }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Google Play services bindings (Xamarin.GooglePlayServices.Maps / Gcm) and for the
+// Stand-in for the Google Play services bindings (Xamarin.GooglePlayServices.Maps) and for the
 // cluster icon generator of the maps utility library. A GoogleMap here keeps its markers, camera and
 // settings and computes the visible region (Web Mercator, 256 dp tiles) from the camera and the view size;
 // it draws nothing. The host taps markers and info windows through ClickMarker / ClickInfoWindow / DragMarker.
@@ -352,21 +352,5 @@ namespace Maps.Utility.Droid.Ui
             var diameter = (int)Math.Ceiling((32 + 8 * Math.Max(0, text.Length - 2)) * _density);
             return new BitmapDescriptor(new Android.Graphics.Bitmap(diameter, diameter), text);
         }
-    }
-}
-
-namespace Android.Gms.Gcm
-{
-    public class TaskParams : Java.Lang.Object
-    {
-        public TaskParams(string tag) { Tag = tag; }
-
-        public string Tag { get; }
-    }
-
-    /// <summary>A service that runs tasks scheduled by tag.</summary>
-    public abstract class GcmTaskService : Android.App.Service
-    {
-        public abstract int OnRunTask(TaskParams @params);
     }
 }
