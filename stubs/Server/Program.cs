@@ -447,9 +447,10 @@ app.Run();
 sealed class Api(Store store)
 {
 	public const double NearKm = 30;
-	// Status of a marquage piquetage: TypeStatusMarquagePiquetageEnum (Brouillon, EnAttente, Soumis,
-	// Valide, as 002 uses it), which the contracts don't define yet.
-	public const int MpBrouillon = 0, MpSoumis = 2, MpValide = 3;
+	// Status of a marquage piquetage: TypeStatusMarquagePiquetageEnum (Soumis is EnAttente, the sent one).
+	public const int MpBrouillon = (int)global::belvaRix.Contracts.Enum.MarquagePiquetage.TypeStatusMarquagePiquetageEnum.Brouillon,
+		MpSoumis = (int)global::belvaRix.Contracts.Enum.MarquagePiquetage.TypeStatusMarquagePiquetageEnum.Soumis,
+		MpValide = (int)global::belvaRix.Contracts.Enum.MarquagePiquetage.TypeStatusMarquagePiquetageEnum.Valide;
 
 	public static string Name(JsonObject u) => (J.Str(u, "Prenom") + " " + J.Str(u, "Nom")).Trim();
 
