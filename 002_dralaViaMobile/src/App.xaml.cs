@@ -13,7 +13,6 @@ using System.Reflection;
 using System.Xml.Serialization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using dralaVia.Mobile.Services.Notification;
 using dralaVia.Mobile.Core;
 using dralaVia.Mobile.Core.Interfaces;
 using dralaVia.Mobile.Views;

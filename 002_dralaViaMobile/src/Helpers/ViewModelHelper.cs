@@ -1,4 +1,3 @@
-using belvaRix.Contracts.ExceptionExtentions;
 using belvaRix.Contracts.Interfaces;
 using Xamarin.Forms;
 using Autofac;

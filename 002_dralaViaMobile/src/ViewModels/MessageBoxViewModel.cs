@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using belvaRix.Contracts;
+using dralaVia.Mobile.Core.WebServices.Exceptions;
 using dralaVia.Mobile.Core.ViewModels;
 using dralaVia.Mobile.Models;
 using Xamarin.Forms;

@@ -39,7 +39,7 @@ namespace dralaVia.Mobile.Helpers.Specific
 			if (techEmpty)
 			{
 				typesCompteurs = typesCompteurs.Where((a) => a.TypeTechnologieCompteur == (short)technoCompteur);
-				if (nbFils != TypePuissanceSoutirageEnum.Empty)
+				if (nbFils != TypePuissanceSoutirageEnum.None)
 				{
 					typesCompteurs = typesCompteurs.Where((a) => a.TypeNombrePole == (short)nbFils);
 				}

@@ -7,7 +7,6 @@ using dralaVia.Mobile.Core.ViewModels;
 using Flurl.Util;
 using Xamarin.Forms;
 using dralaVia.Mobile.Views.CustomElements;
-using dralaVia.Mobile.Views.ExtensionViews;
 
 namespace dralaVia.Mobile.ViewModels.AAT
 {

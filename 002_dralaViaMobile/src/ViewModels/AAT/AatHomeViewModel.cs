@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using belvaRix.Contracts.Validators.AAT;
 using dralaVia.Mobile.Interfaces;
 
 namespace dralaVia.Mobile.ViewModels.AAT

@@ -114,7 +114,7 @@ namespace dralaVia.Mobile.ViewModels.Controles
             ConformiteVisibility = Niveau == 1;
             // This reads affaire without a null check, so every constructor that calls
             // SetProperties needs a non-null affaire.
-            IsReseau = affaire.TypeDossier == TypeDossier.Reseaux;
+            IsReseau = affaire.TypeDossier == (int)belvaRix.Models.TypeDossierEnum.Reseau;
             AffaireNumero = affaire.NumAffaire;
 
             // True whenever SyncStatus is anything other than Synced, so a record still waiting to

@@ -9,6 +9,7 @@ using belvaRix.Contracts.Enum;
 using belvaRix.Contracts.Interfaces;
 using belvaRix.Contracts.Repository;
 using dralaVia.Mobile.Core.Services;
+using dralaVia.Mobile.Core.WebServices.Exceptions;
 using dralaVia.Mobile.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -165,7 +166,7 @@ namespace dralaVia.Mobile.ViewModels.Controles
 
                 if (IsAffaire)
                 {
-                    Affaire = await AffairesService.OneAsync(_affaireId, cancellationToken: _cancellationTokenSource.Token);
+                    Affaire = await AffairesService.OneAsync(_affaireId, _cancellationTokenSource.Token);
                     // Project mode takes the contractor list from the single project; the
                     // all-pending mode below merges the lists of every project it finds.
                     PrestatairesMapping = Affaire.IntervenantsAffaire;
@@ -174,7 +175,7 @@ namespace dralaVia.Mobile.ViewModels.Controles
                 }
                 else
                 {
-                    var result = await ControlesService.ToDo(cancellationToken: _cancellationTokenSource.Token);
+                    var result = await ControlesService.ToDo(_cancellationTokenSource.Token);
                     // Sorted by project id and materialised so the sequence is not enumerated
                     // again by GetAffaires and the caller.
                     controles = result.OrderBy(a => a.FkIdAffaire).ToArray();
@@ -272,7 +273,7 @@ namespace dralaVia.Mobile.ViewModels.Controles
 
             try
             {
-                var result = await AffairesService.MultipleAsync(ids, cancellationToken: _cancellationTokenSource.Token);
+                var result = await AffairesService.MultipleAsync(ids, _cancellationTokenSource.Token);
                 affaires = result?.ToArray();
             }
             catch (TaskCanceledException) { return affaires; }

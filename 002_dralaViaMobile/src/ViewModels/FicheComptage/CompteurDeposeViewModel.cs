@@ -371,7 +371,7 @@ namespace dralaVia.Mobile.ViewModels.FicheComptage
             }
 
             var technologie = CompteurDepose?.Technologie ?? TypeTechnologieCompteur.Aucune;
-            var nbFilsTension = CompteurDepose?.NombreFilsTension ?? TypePuissanceSoutirageEnum.Aucune;
+            var nbFilsTension = CompteurDepose?.NombreFilsTension ?? TypePuissanceSoutirageEnum.None;
 
             TypeCompteurList = FicheComptageHelper.GetListTypeCompteur(idpPrefix, technologie, nbFilsTension, AllTypesCompteurs).ToList();
         }
@@ -475,7 +475,7 @@ namespace dralaVia.Mobile.ViewModels.FicheComptage
 
         /// <summary>
         /// After a technology change, a Linky meter with no grid gets BaseHp unless the
-        /// intervention is a meter installation; any other technology resets the tariff option to
+        /// intervention is a connection change; any other technology resets the tariff option to
         /// none. The index description is then realigned.
         /// </summary>
         public void SetDefaultOptionOrGrilleFromTechnoChange()
@@ -485,7 +485,7 @@ namespace dralaVia.Mobile.ViewModels.FicheComptage
                 // An already chosen grid is kept.
                 if (GrilleDistributeur == TypeGrilleDistributeurEnum.Aucune)
                 {
-                    var grille = _typeIntervention == TypeIntervention.PoseCompteur ? TypeGrilleDistributeurEnum.Aucune : TypeGrilleDistributeurEnum.BaseHp;
+                    var grille = _typeIntervention == TypeIntervention.ModificationDeBranchement ? TypeGrilleDistributeurEnum.Aucune : TypeGrilleDistributeurEnum.BaseHp;
                     SelectedGrilleDistributeur = DescriptionConditionalHelper.GetPickerItemFromEnum(grille, _typeIntervention.ToString());
                 }
             }
@@ -506,7 +506,7 @@ namespace dralaVia.Mobile.ViewModels.FicheComptage
         {
             // A null result means the scan was rejected; any message goes through ScanAlert and
             // the fields stay unchanged.
-            var idf = FicheComptageHelper.HandleScanResult(scanned, ScanAlert);
+            var idf = FicheComptageHelper.HandleScanResult(scanned, ScanAlert, null);
             if (idf == null)
                 return;
 

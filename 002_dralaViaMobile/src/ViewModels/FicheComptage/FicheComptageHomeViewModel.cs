@@ -8,7 +8,6 @@ using Autofac;
 using belvaRix.Contracts.Api;
 using belvaRix.Contracts.Enum.FicheComptage;
 using belvaRix.Contracts.Interfaces;
-using belvaRix.Contracts.Localization;
 using dralaVia.Mobile.Core.Configuration;
 using dralaVia.Mobile.Core.Services;
 using dralaVia.Mobile.Helpers.Specific;

@@ -3,7 +3,6 @@ using belvaRix.Contracts.Enum;
 using belvaRix.Contracts.Interfaces.FicheComptage.Model;
 using dralaVia.Mobile.Core.ViewModels;
 using dralaVia.Mobile.Models;
-using dralaVia.Mobile.ViewModels.FicheComptage.Equipment.Computer;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;

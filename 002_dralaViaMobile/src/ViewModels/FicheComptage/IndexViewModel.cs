@@ -1,6 +1,7 @@
 using System;
 using System.Linq.Expressions;
 using belvaRix.Contracts.Attributes;
+using belvaRix.Contracts.Interfaces.FicheComptage.Model;
 using belvaRix.Contracts.Interfaces.FicheComptage.ViewModel;
 using dralaVia.Mobile.Core.ViewModels;
 using dralaVia.Mobile.Helpers;
@@ -54,6 +55,16 @@ namespace dralaVia.Mobile.ViewModels.FicheComptage
 
             FkIdCompteur = idCompteur.Value;
             DescriptionKey = descriptionKey;
+        }
+
+        public IndexViewModel(IIndex index, string descriptionKey) : this(index.FkIdCompteur, descriptionKey)
+        {
+            BlancHp = index.BlancHp;
+            BlancHc = index.BlancHc;
+            BleuHp = index.BleuHp;
+            BleuHc = index.BleuHc;
+            RougeHp = index.RougeHp;
+            RougeHc = index.RougeHc;
         }
 
         private int _fkIdCompteurViewModel;

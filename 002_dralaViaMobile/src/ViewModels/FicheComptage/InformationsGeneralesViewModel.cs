@@ -116,7 +116,7 @@ namespace dralaVia.Mobile.ViewModels.FicheComptage
         {
             // Lazily built from the model's operation, or BrancementProvisoire when no model
             // exists, and cached afterwards.
-            get => _selectedTypeOperationItem ?? (_selectedTypeOperationItem = DescriptionConditionalHelper.GetPickerItemFromEnum(InformationsGenerales?.TypeOperation ?? TypeOperation.BrancementProvisoire, TypeIntervention.ToString()));
+            get => _selectedTypeOperationItem ?? (_selectedTypeOperationItem = DescriptionConditionalHelper.GetPickerItemFromEnum(InformationsGenerales?.TypeOperation ?? TypeOperation.None, TypeIntervention.ToString()));
             set
             {
                 if (Equals(_selectedTypeOperationItem, value))

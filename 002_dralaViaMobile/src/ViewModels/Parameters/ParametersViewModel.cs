@@ -6,6 +6,7 @@ using dralaVia.Mobile.Core.Interfaces;
 using dralaVia.Mobile.Core.Synchronization;
 using dralaVia.Mobile.Interfaces;
 using dralaVia.Mobile.Models;
+using dralaVia.Mobile.Services;
 using Xamarin.Forms;
 using Settings = dralaVia.Mobile.Core.Configuration.Settings;
 
@@ -88,7 +89,7 @@ namespace dralaVia.Mobile.ViewModels.Parameters
             // saved before the page reads it.
             if (FormsSettings.Current.DownloadCondition == DownloadSyncModeEnum.None)
             {
-                FormsSettings.Current.DownloadCondition = DownloadSyncModeEnum.OnlyWifi;
+                FormsSettings.Current.DownloadCondition = DownloadSyncModeEnum.WifiOnly;
                 FormsSettings.Save();
             }
 

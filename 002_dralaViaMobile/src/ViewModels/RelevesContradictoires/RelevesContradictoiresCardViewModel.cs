@@ -43,7 +43,7 @@ namespace dralaVia.Mobile.ViewModels.RelevesContradictoires
         /// Empty when there is no info or the FSS status is Aucun. The label wording depends on
         /// whether the user is internal.
         /// </summary>
-        public string FssStatusForDisplay => _rcbi?.StatusFss == TypeStatutAffaireCommandeRcFss.Aucun || _rcbi == null ? string.Empty : _rcbi?.StatusFss.ToLibelle(Settings.Current.IsInterne) ?? "";
+        public string FssStatusForDisplay => _rcbi?.StatusFss == belvaRix.Contracts.Enum.AffaireCommande.TypeStatutAffaireCommandeFSSEnum.None || _rcbi == null ? string.Empty : _rcbi?.StatusFss.ToLibelle(Settings.Current.IsInterne) ?? "";
         public string ReleveStatusForDisplay => _rcbi?.Status.ToLibelle(Settings.Current.IsInterne) ?? "";
 
         /// <summary>

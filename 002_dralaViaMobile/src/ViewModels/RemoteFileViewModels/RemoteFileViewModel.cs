@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
 using belvaRix.Contracts.Interfaces;
-using dralaVia.Mobile.Annotations;
 using dralaVia.Mobile.Core.Configuration;
 using dralaVia.Mobile.Core.Interfaces;
 using dralaVia.Mobile.Core.Network;

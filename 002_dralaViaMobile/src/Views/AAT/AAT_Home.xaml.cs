@@ -49,7 +49,7 @@ namespace dralaVia.Mobile.Views.AAT
             await _vm.Initialize(_affaireId, _canWrite);
             // Earlier pages are removed only after loading finishes.
             if (_popPrevious)
-                this.RemovePagesTo<AAT_Home>(true);
+                RemovePagesTo<AAT_Home>(this, true);
             base.OnAppearing();
         }
 

@@ -110,7 +110,7 @@ namespace dralaVia.Mobile.Views.Affaires
             var affaire = vm.Affaire;
 
             await AnimationHelper.TapButtonAnimation(sender);
-            await Navigation.PushAsync(new FicheComptageHome(affaire.Id, affaire.NumAffaire, affaire.FkIdPlaqueEnedis, typeUtilisation));
+            await Navigation.PushAsync(new FicheComptageHome(affaire.Id, affaire.NumAffaire, affaire.FkIdPlaqueSolrenor, typeUtilisation));
             
             TapLock = false;
         }

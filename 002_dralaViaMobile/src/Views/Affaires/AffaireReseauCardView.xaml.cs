@@ -1,5 +1,4 @@
 using System;
-using belvaRix.Contracts.Enums;
 using belvaRix.Contracts.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

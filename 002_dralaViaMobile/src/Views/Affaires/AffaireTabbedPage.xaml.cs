@@ -50,11 +50,25 @@ namespace dralaVia.Mobile.Views.Affaires
         public AffaireTabbedPage(int affaireId, TypeDossierEnum type)
         {
             _affaireId = affaireId;
-            _type = type;
+            _type = OverviewType(type);
             InitializeComponent();
             BuildViews();
             Carousel.ItemsSource = SubPages;
             Carousel.PositionSelected += CarouselOnPositionSelected;
+        }
+
+        /// <summary>
+        /// Callers give the affaire's kind (Reseau, Branchement, ConsultationBranchement, or the
+        /// affaire's own TypeDossier): the connection kinds get the connection overview
+        /// (BrancheTravaux), every other kind the network one (BranchementEtude).
+        /// </summary>
+        private static TypeDossierEnum OverviewType(TypeDossierEnum type)
+        {
+            return type == TypeDossierEnum.Branchement || type == TypeDossierEnum.ConsultationBranchement
+                   || type == TypeDossierEnum.RaccordementClient || type == TypeDossierEnum.RaccordementOperateur
+                   || type == TypeDossierEnum.BrancheTravaux
+                ? TypeDossierEnum.BrancheTravaux
+                : TypeDossierEnum.BranchementEtude;
         }
 
         private void BuildViews()
@@ -164,7 +178,7 @@ namespace dralaVia.Mobile.Views.Affaires
                 // A file that is not found yields id 0 and falls back to the BranchementEtude
                 // overview, so BuildViews still has a view model to initialize.
                 _affaireId = affaire?.Id ?? 0;
-                _type = (TypeDossierEnum?) affaire?.TypeDossier ?? TypeDossierEnum.BranchementEtude;
+                _type = affaire == null ? TypeDossierEnum.BranchementEtude : OverviewType((TypeDossierEnum) affaire.TypeDossier);
 
                 BuildViews();
 

@@ -1,6 +1,5 @@
 using System;
 using belvaRix.Contracts.Enum;
-using dralaVia.Mobile.Ui.Contracts.ViewModels;
 using dralaVia.Mobile.ViewModels;
 using dralaVia.Mobile.ViewModels.Base;
 using dralaVia.Mobile.ViewModels.Controles;

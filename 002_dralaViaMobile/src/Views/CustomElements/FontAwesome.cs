@@ -728,7 +728,8 @@ namespace dralaVia.Mobile.Views.CustomElements
             {AwesomeChar.FaSnowflakeO, '\uF2DC'},
             {AwesomeChar.FaSuperpowers, '\uF2DD'},
             {AwesomeChar.FaWpexplorer, '\uF2DE'},
-            {AwesomeChar.FaMeetup, '\uF2E0'}
+            {AwesomeChar.FaMeetup, '\uF2E0'},
+            {AwesomeChar.MdcPencil, '\uF040'}
         };
     }
 }

@@ -1,14 +1,9 @@
 using System;
 using belvaRix.Contracts;
 using dralaVia.Mobile.Helpers;
-using dralaVia.Mobile.HTMLParser;
 using dralaVia.Mobile.Models;
-using dralaVia.Mobile.Resources;
 using dralaVia.Mobile.Services;
-using dralaVia.Mobile.Utilities;
 using dralaVia.Mobile.ViewModels;
-using dralaVia.Mobile.ViewModels.Interfaces;
-using dralaVia.Mobile.ViewModels.RadioForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,5 @@
 using System;
 using dralaVia.Mobile.Models;
-using dralaVia.Mobile.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using Autofac;
 using dralaVia.Mobile.Core.Interfaces;
 using dralaVia.Mobile.Models;
-using dralaVia.Mobile.Models.EntityClasses;
 using dralaVia.Mobile.ViewModels.Documents;
 using dralaVia.Mobile.ViewModels.Documents.DocumentList;
 using System;

@@ -129,7 +129,7 @@ namespace dralaVia.Mobile.Views.FicheComptage
 			_comptDeposeVm.CompteurDepose.IsModified = true;
 			// The removed-meter list is rebuilt with this single meter, replacing any previous
 			// entry.
-			_fcVm.CompteurDeposesViewModel.Init(new List<Compteur> {_comptDeposeVm.CompteurDepose},
+			_fcVm.CompteurDeposesViewModel.Init(new List<Compteur> {(Compteur)_comptDeposeVm.CompteurDepose},
 				c => new CompteurDeposeViewModel(c, _fcVm.InformationsGenerales.TypeOperation,
 					_fcVm.InformationsGenerales.TypeIntervention));
 			_fcVm.UpdateCompteursFromVm(); 

@@ -123,7 +123,7 @@ namespace dralaVia.Mobile.Views.FicheComptage
 
 				// Only EnCours and Complete sheets open for editing, each on its own form page;
 				// any other status shows an on-page error instead.
-				switch (fcViewModel.FicheComptage.TypeStatutEnum)
+				switch ((TypeStatutFicheComptage) fcViewModel.FicheComptage.TypeStatutEnum)
                 {
                     case TypeStatutFicheComptage.EnCours:
 		                await Navigation.PushAsync(new FicheComptageInfosGe(fcViewModel));

@@ -106,19 +106,19 @@ namespace dralaVia.Mobile.Views.FicheComptage
 
 			return FicheComptageValidationHelper.ValidateProperty<string>(NumeroPdlElement, 
 					_ => _fcVm.InformationsGenerales.NumeroPdl, _fcVm, 
-					(IInformationGeneraleViewModel)BindingContext, errorMessages);
+					(IInformationGeneraleViewModel)BindingContext, errorMessages).ToList();
 		}
 
 		private List<string> ValidateTypeOperation()
 		{
 			return FicheComptageValidationHelper.ValidateProperty<TypeOperation>(TypeOperationElement,
-				_ => _fcVm.InformationsGenerales.TypeOperation, _fcVm, (IInformationGeneraleViewModel)BindingContext, null);
+				_ => _fcVm.InformationsGenerales.TypeOperation, _fcVm, (IInformationGeneraleViewModel)BindingContext, null).ToList();
 		}
 
 		private List<string> ValidateBpNatureBranchement()
 		{
 			return FicheComptageValidationHelper.ValidateProperty<TypeBpNatureBranchementEnum>(
-				BpNatureBranchementElement, _fcVm, _ => _.BpNatureBranchement);
+				BpNatureBranchementElement, _fcVm, _ => _.BpNatureBranchement).ToList();
 		}
 		
 		private bool AllFieldsValid()

@@ -267,7 +267,7 @@ namespace dralaVia.Mobile.Views.Home
                             // and this lookup is never cancelled.
                             var placesResult = await place.GetCoordianationPlace(autocompleteViewModel.placeId, _cancellationToken);
 
-                            if (placesResult == null || placesResult.Status != AutoCompleteResult.StatusCodes.Ok ||
+                            if (placesResult == null || placesResult.Status != GoogleApiStatus.Ok ||
                         placesResult.ResultCordination == null) return;
 
                             // Only the first result's coordinates are used. An empty result list
@@ -339,7 +339,7 @@ namespace dralaVia.Mobile.Views.Home
             // The hard casts assume the sender is a VisualElement bound to this view model type.
             // Any other binding throws.
             var affaire = (AffairePartialViewModel)((VisualElement)sender).BindingContext;
-            await Navigation.PushAsync(NavigationService.AffaireDetails(affaire.AffairePartial.Id, affaire.AffairePartial.TypeDossier));
+            await Navigation.PushAsync(NavigationService.AffaireDetails(affaire.AffairePartial.Id, (TypeDossierEnum)affaire.AffairePartial.TypeDossier));
             TapLock = false;
         }
 

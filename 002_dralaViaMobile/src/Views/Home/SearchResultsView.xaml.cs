@@ -81,7 +81,7 @@ namespace dralaVia.Mobile.Views.Home
             // With RecycleElement the card's BindingContext is the item currently shown in that
             // cell.
             var viewModel = (AffairePartialViewModel)((VisualElement)sender).BindingContext;
-            await Navigation.PushAsync(NavigationService.AffaireDetails(viewModel.AffairePartial.Id, viewModel.AffairePartial.TypeDossier));
+            await Navigation.PushAsync(NavigationService.AffaireDetails(viewModel.AffairePartial.Id, (belvaRix.Models.TypeDossierEnum)viewModel.AffairePartial.TypeDossier));
         }
 
         private void ShowMenuItems()

@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace dralaVia.Mobile.Views.Login
 {
-    [XamlFilePath("Views/Login/LoginView.xaml")]
     public partial class LoginView : ContentPageBase
     {
         private bool tapLock;

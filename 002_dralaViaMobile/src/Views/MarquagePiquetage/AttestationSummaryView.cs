@@ -1,5 +1,4 @@
 using dralaVia.Mobile.ViewModels.MarquagePiquetage;
-using dralaVia.Mobile.ViewModels.Root;
 using belvaRix.Contracts.Interfaces;
 using System.Linq;
 using WPF = Xamarin.Forms.PlatformConfiguration.WindowsSpecific;

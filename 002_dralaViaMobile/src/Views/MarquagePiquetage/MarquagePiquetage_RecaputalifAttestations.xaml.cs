@@ -5,7 +5,6 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
     using System.Threading.Tasks;
     using Autofac;
     using belvaRix.Contracts.Enum.MarquagePiquetage;
-    using belvaRix.Contracts.Model.Pcr;
     using dralaVia.Mobile.Core.Exceptions;
     using dralaVia.Mobile.Core.Services.Files;
     using dralaVia.Mobile.Extensions;
@@ -120,7 +119,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
                 TapLock = true;
                 // The button animation is started without being awaited so it runs alongside the
                 // alert and save; it is awaited only before navigating away.
-                var animation = sender.TapButtonAnimation();
+                var animation = AnimationHelper.TapButtonAnimation(sender);
 
                 // An invalid GU reference does not block the user: accepting the alert saves the
                 // attestations locally and opens the reference entry page instead of validating,
@@ -134,7 +133,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
                     
                     _vm.SaveAttestation();
                     await animation;
-                    await Navigation.PushAsync(new MarquagePiquetage_ReferenceGU(_vm.AffaireId, _vm.NumeroAffaire, _vm.MarquagePiquetage.Id, _vm.CanValidateMP, _vm.CanWrite, isViewMode:false, isNewFlow:false));
+                    await Navigation.PushAsync(new MarquagePiquetage_ReferenceGU(_vm.AffaireId, _vm.NumeroAffaire, _vm.MarquagePiquetage.Id, _vm.CanValidateMP, _vm.CanWrite, false, false));
                     return;
                 }
 
@@ -166,7 +165,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
             try
             {
                 TapLock = true;
-                await sender.TapButtonAnimation();
+                await AnimationHelper.TapButtonAnimation(sender);
                 if (!await DisplayAlert("Refuser", "Vous allez refuser l'attestation de marquage piquetage. Celle-ci va repasser en brouillon",
                     "OK", "ANNULER")) return;
                 await Save(MarquagePiquetageAction.RejectToBrouillon);
@@ -184,7 +183,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
             // Unlike Valider and Refuser, this handler has no try/finally, so TapLock stays set if
             // Save throws.
             TapLock = true;
-            var animation = sender.TapButtonAnimation();
+            var animation = AnimationHelper.TapButtonAnimation(sender);
             // The draft is always saved first; the validator choice page opens only if the view
             // model then allows a final submission.
             await Save(MarquagePiquetageAction.BrouillonToBrouillon);
@@ -198,7 +197,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
         {
             if (TapLock) return;
             TapLock = true;
-            var animation = sender.TapButtonAnimation();
+            var animation = AnimationHelper.TapButtonAnimation(sender);
             await Save(MarquagePiquetageAction.BrouillonToBrouillon);
             await animation;
             await PopAllMarquagePiquetage();

@@ -94,6 +94,11 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
                     }
                 }
             }
+            else
+            {
+                // Any other nature is ticked (its techniques chosen) or unticked.
+                await ChooseTechniqueSubscription(natureTravaux, animation);
+            }
             // The animation runs while the modal opens or the buttons are cleared, and is awaited
             // last so the lock holds until it ends.
             await animation;

@@ -1,4 +1,3 @@
-using dralaVia.Mobile.Themes;
 using dralaVia.Mobile.ViewModels;
 using dralaVia.Mobile.ViewModels.PointArret;
 using Xamarin.Forms;

@@ -24,7 +24,7 @@ namespace dralaVia.Mobile.Views.ToDo
         {
             var todoItemViewModel = (ToDoItemViewModel)item;
 
-            if (todoItemViewModel.ToDoType == ViewModels.Enums.ToDoType.PA)
+            if (todoItemViewModel.Type == ToDoType.PointDArret)
                 return PATemplate;
 
             // A template property left unset returns null here.

@@ -6,7 +6,6 @@ using dralaVia.Mobile.Models;
 using dralaVia.Mobile.ViewModels.ToDo;
 using dralaVia.Mobile.Views.CustomElements;
 using dralaVia.Mobile.Views.CustomViews;
-using dralaVia.Mobile.Views.Events;
 using Microsoft.AppCenter.Analytics;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -6,7 +6,6 @@ using belvaRix.Contracts.Api;
 using belvaRix.Contracts.Enum;
 using belvaRix.Contracts.Interfaces;
 using belvaRix.Contracts.Model.FicheComptage;
-using belvaRix.Contracts.Services.Api.Intervention;
 using dralaVia.Mobile.Models.Documents;
 using dralaVia.Mobile.ViewModels.RemoteFileViewModels;
 

@@ -6,7 +6,6 @@ using Autofac;
 using belvaRix.Contracts.Api;
 using belvaRix.Contracts.Enum;
 using belvaRix.Contracts.Interfaces;
-using dralaVia.Mobile.Core.IocRegistrations;
 using dralaVia.Mobile.Core.Services;
 
 namespace dralaVia.Mobile.ViewModels.Documents.DocumentList
