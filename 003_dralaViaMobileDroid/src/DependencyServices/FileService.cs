@@ -136,7 +136,7 @@ namespace dralaVia.Mobile.Droid.DependencyServices
                     //create a Uri object from the file path
                     var docURI =
                         FileProvider.GetUriForFile(global::Android.App.Application.Context,
-                            $"{global::Android.App.Application.Context.PackageName}.fileprovider", document);
+                            $"{(global::Android.App.Application.Context.PackageName)}.fileprovider", document);
 
                     var intent = new global::Android.Content.Intent(global::Android.Content.Intent.ActionView);
 

@@ -2,6 +2,9 @@ using Android.Views;
 using Google.Android.Material.BottomNavigation;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ResolutionGroupName(dralaVia.Mobile.Effects.NoShiftEffect.GroupName)]
+[assembly: Xamarin.Forms.ExportEffect(typeof(dralaVia.Mobile.Droid.Effects.NoShiftEffect), dralaVia.Mobile.Effects.NoShiftEffect.EffectName)]
+
 namespace dralaVia.Mobile.Droid.Effects
 {
     public class NoShiftEffect : PlatformEffect

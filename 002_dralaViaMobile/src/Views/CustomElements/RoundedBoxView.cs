@@ -11,7 +11,7 @@ namespace dralaVia.Mobile.Views.CustomElements
         public static readonly BindableProperty TabColorProperty = BindableProperty.Create(nameof(TabColor), typeof(Color), typeof(RoundedBoxView), Color.Default);
         public static readonly BindableProperty RadiusProperty = BindableProperty.Create(nameof(Radius), typeof(int), typeof(RoundedBoxView), 0);
         public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(RoundedBoxView), Color.Default);
-        public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(double), typeof(RoundedBoxView), 0d);
+        public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(float), typeof(RoundedBoxView), 0f);
         public static readonly BindableProperty HasTopProperty = BindableProperty.Create(nameof(HasTop), typeof(bool), typeof(RoundedBoxView), false);
 
         public Color TabColor
@@ -32,9 +32,9 @@ namespace dralaVia.Mobile.Views.CustomElements
             set => SetValue(BorderColorProperty, value);
         }
 
-        public double BorderWidth
+        public float BorderWidth
         {
-            get => (double)GetValue(BorderWidthProperty);
+            get => (float)GetValue(BorderWidthProperty);
             set => SetValue(BorderWidthProperty, value);
         }
 

@@ -79,7 +79,7 @@ namespace dralaVia.Mobile.Droid.Services.Receivers
                             pieceJointeService.LocalPathSet(pieceJointeId, pendingDownload.Path);
                             pieceJointeService.SizeSet(pieceJointeId, GetFileSizeSafe(pendingDownload.Path));
                             break;
-                        case RemoteFileType.AffaireFile:
+                        case RemoteFileType.Affaire:
                             var affaireFileService = scope.Resolve<Core.Services.Files.AffaireFilesService>();
                             var affaireFileId = pendingDownload.FkIdAffaireFile.Value;
 
@@ -91,7 +91,7 @@ namespace dralaVia.Mobile.Droid.Services.Receivers
                                 scope.Resolve<Core.Synchronization.FileSyncManager>().TriggerOnAffaireFileDownloaded(affaireFile);
                             }
                             break;
-                        case RemoteFileType.BranchementPj:
+                        case RemoteFileType.BranchementPieceJointe:
                             var branchementPjFilesService = scope.Resolve<Core.Services.Files.BranchementPjFilesService>();
                             var ogedDocumentId = pendingDownload.OgedDocumentId;
                             
