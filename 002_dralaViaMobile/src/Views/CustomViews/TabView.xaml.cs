@@ -9,10 +9,11 @@ namespace dralaVia.Mobile.Views.CustomViews
     public partial class TabView : Grid
     {
         /// <summary>
-        /// Binds two-way by default, so bound sources get text written back.
+        /// The tab's caption: binds one-way, so a formatted caption (StringFormat) is never written
+        /// back into the value it shows.
         /// </summary>
         public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string),
-            typeof(TabView), null, BindingMode.TwoWay);
+            typeof(TabView), null, BindingMode.OneWay);
 
         /// <summary>
         /// Plain fields, not bindable properties, so these values can be set but not bound as
