@@ -10,6 +10,7 @@ using belvaRix.Contracts.Model;
 using belvaRix.Contracts.Model.FicheComptage;
 using belvaRix.Contracts.Repository;
 using dralaVia.Mobile.Core.Repositories;
+using dralaVia.Mobile.Core.WebServices.Exceptions;
 using dralaVia.Mobile.Core.Repositories.FileRepositories;
 
 namespace dralaVia.Mobile.Core.Services
@@ -63,8 +64,17 @@ namespace dralaVia.Mobile.Core.Services
                 return OneFromCache(affaireNumber);
             }
 
-            var fetched = await _webServiceAffaires.AffairesOne(affaireNumber, ct);
-            return Store(fetched);
+            // An affaire opened by its number (app link) that the user may not see, or that does
+            // not exist, is no affaire: the page then shows that it is unavailable.
+            try
+            {
+                var fetched = await _webServiceAffaires.AffairesOne(affaireNumber, ct);
+                return Store(fetched);
+            }
+            catch (Exception e) when (e is ApiForbiddenException || e is ApiNotFoundException)
+            {
+                return null;
+            }
         }
 
         public IAffaire OneFromCache(string affaireNumber) => _store.OneByNumber(affaireNumber);

@@ -1,0 +1,114 @@
+using System;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using Autofac;
+using belvaRix.Contracts.Api;
+using dralaVia.Mobile.Core.Configuration;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace dralaVia.Tests.Host
+{
+    /// <summary>
+    /// Jobs 1 to 5 of the app run from its start as a user does them on the phone's screen
+    /// (stubs/AndroidHost), against the server replacement.
+    /// </summary>
+    [Collection("Host")]
+    public class JobsOnPhoneTests
+    {
+        static ILifetimeScope AppScope => ((dralaVia.Mobile.App)Xamarin.Forms.Application.Current).ApplicationScope;
+
+        [Fact]
+        public void SignIn_SyncsTheUsersAffaires_AndShowsTheHomeTabs()
+        {
+            using var phone = new AppOnPhone();
+            phone.SignIn("jdupont", "jdupont");
+            phone.Shows("Bienvenue sur e-Plans mobile");
+            Assert.NotNull(Settings.Current.LastSyncDate);
+            phone.Do("tap Me le Rappeler");
+            phone.Shows("Accueil *");
+            Assert.Contains("tabs: [1] Accueil * | [2] Carte | [3] Recherche | [4] À traiter", phone.Screen.Render());
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void SignIn_WithAWrongPassword_IsRefusedByTheSignInPage()
+        {
+            using var phone = new AppOnPhone();
+            phone.SignIn("jdupont", "nope");
+            phone.Shows("Identifiant ou mot de passe incorrect.");
+            phone.Do("back");
+            phone.Shows("Salarié(e) Solrenor");
+            Assert.False(AppScope.Resolve<IApiUserProvider>().IsLoggedIn);
+        }
+
+        [Fact]
+        public void SignIn_OfAUserWithoutTheAppsRight_StaysOnTheLoginPage()
+        {
+            using var phone = new AppOnPhone();
+            phone.SignIn("nodroit", "nodroit");
+            phone.Shows("Votre compte n'est pas raccordé à e-Plans");
+            Assert.DoesNotContain("browser", phone.Screen.Render());
+            Assert.False(AppScope.Resolve<IApiUserProvider>().IsLoggedIn);
+        }
+
+        [Fact]
+        public void Dashboard_ListsRecentAffaires_AndACardOpensTheAffaire()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Shows("DA-2024-0101");
+            phone.Do("tap BRANCHEMENT");
+            phone.Shows("BR-2024-0202");
+            phone.Do("tap Date prévisionnelle");
+            phone.Shows("Filtre Date et Contrat");
+            phone.Do($"type {phone.Number("(Numéro de contrat)")} C-7781", "tap Rechercher");
+            Assert.True(phone.Screen.Pump(() => !phone.Screen.Render().Contains("BR-2024-0202"), TimeSpan.FromSeconds(30)));
+            phone.Shows("BR-2024-0201");
+            phone.Do("tap BR-2024-0201");
+            phone.Shows("== Raccordement individuel 12 kVA ==");
+            phone.Shows("Points d'arrêt");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void Announcement_NePlusAfficher_IsSentBackToTheServer()
+        {
+            using var phone = new AppOnPhone();
+            phone.SignIn("jdupont", "jdupont");
+            phone.Shows("Le serveur local de démonstration est en service.");
+            phone.Do("tap Ne plus afficher");
+            phone.Shows("Accueil *");
+
+            using var http = new HttpClient();
+            var login = http.PostAsync(phone.Server.Url + "/0/Auth/LoginNew",
+                new StringContent("{\"Username\":\"jdupont\",\"Password\":\"jdupont\"}", Encoding.UTF8, "application/json")).Result;
+            var request = new HttpRequestMessage(HttpMethod.Get, phone.Server.Url + "/0/Info/Me");
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
+            Assert.Empty(JArray.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result));
+        }
+
+        [Fact]
+        public void Logout_ReturnsToTheLoginPage_AndForgetsTheUser()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap Configurer", "tap Déconnecter");
+            phone.Shows("Salarié(e) Solrenor");
+            Assert.False(AppScope.Resolve<IApiUserProvider>().IsLoggedIn);
+            Assert.Empty(Settings.Current.IdentityToken);
+        }
+
+        [Fact]
+        public void AppLink_OpensThatAffaire()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("link belvarix://open?numeroAffaire=BR-2024-0202");
+            phone.Shows("== Raccordement producteur 36 kVA ==");
+            phone.Shows("Etude Technique");
+            Assert.Empty(phone.Screen.Errors);
+        }
+    }
+}
