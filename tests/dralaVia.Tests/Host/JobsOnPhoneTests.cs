@@ -109,6 +109,11 @@ namespace dralaVia.Tests.Host
             phone.Shows("== Raccordement producteur 36 kVA ==");
             phone.Shows("Etude Technique");
             Assert.Empty(phone.Screen.Errors);
+
+            // An affaire of another plaque answers 403: the page says so instead of failing.
+            phone.Do("link belvarix://open?numeroAffaire=DA-2024-0103");
+            phone.Shows("Vous n'avez pas accès à cette affaire.");
+            Assert.Empty(phone.Screen.Errors);
         }
     }
 }

@@ -189,7 +189,7 @@ namespace dralaVia.Mobile.Views.Affaires
                     AffaireDetailsViewModel.AffaireUnavailableMessage = "Vous n'avez pas accès à cette affaire.";
 
                     // Afficher seulement l'aperçu
-                    AffaireReseauDetailsView view = new AffaireReseauDetailsView();
+                    AffaireReseauDetailsView view = new AffaireReseauDetailsView { BindingContext = AffaireDetailsViewModel };
                     view.MaskRefreshButton();
 
                     Carousel.ItemsSource = new List<ContentView> { view };
