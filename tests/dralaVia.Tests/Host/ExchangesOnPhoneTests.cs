@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace dralaVia.Tests.Host
+{
+    /// <summary>
+    /// Jobs 6, 10, 12, 17, 19 and 21 of the app run from its start as a user does them on the phone's
+    /// screen (stubs/AndroidHost), against the server replacement.
+    /// </summary>
+    [Collection("Host")]
+    public class ExchangesOnPhoneTests
+    {
+        [Fact]
+        public void Search_ByNumberOverAllAffaires_ListsThatAffaire_WhichOpens()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap Recherche");
+            phone.Shows("RECHERCHER");
+            phone.Do("tap Toutes les affaires", $"type {phone.Number("(Par numéro d'affaire)")} 0202", "tap RECHERCHER");
+            phone.Shows("BR-2024-0202");
+            Assert.DoesNotContain("DA-2024-0101", phone.Screen.Render());
+            phone.Do("tap BR-2024-0202");
+            phone.Shows("== Raccordement producteur 36 kVA ==");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void AffaireDetails_ShowTheSummaryAndSteps_AndRefresh()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap DA-2024-0101");
+            phone.Shows("Liste des intervenants (4)");
+            phone.Shows("Contrôle chantier · 1");
+            phone.Do("refresh");
+            phone.Shows("12 rue des Lilas / 59000 Lille");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void Documents_OfAnEtape_AFileTappedIsDownloadedToThePhone()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap DA-2024-0101", "tap VOIR TOUS LES DOCUMENTS");
+            phone.Shows("Documents cartographiques · 2 documents");
+            phone.Do("tap Documents cartographiques");
+            phone.Shows("Travaux · 1 document");
+            phone.Do("tap Travaux");
+            phone.Shows("attestation-mp-tranche1.txt");
+            phone.Do("tap attestation-mp-tranche1.txt");
+            phone.Shows("FaEye");
+            var device = Environment.GetEnvironmentVariable("DRALAVIA_DEVICE_DIR");
+            phone.Screen.Pump(() => Directory.GetFiles(device, "*attestation-mp-tranche1*", SearchOption.AllDirectories).Length > 0, TimeSpan.FromSeconds(15));
+            Assert.Single(Directory.GetFiles(device, "*attestation-mp-tranche1*", SearchOption.AllDirectories));
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void PointArret_SignaledOnATranche_IsHeldByTheServer_AndListed()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap DA-2024-0101", "tap Points d'arrêt", "tap Saisir un point d'arrêt");
+            phone.Shows("Réalisation");
+            // The étapes unfold level by level down to their tranches.
+            phone.Do("tap Réalisation");
+            phone.Shows("Conception");
+            phone.Do($"tap {phone.Number("Réalisation") + 1}");
+            phone.Shows("Travaux");
+            phone.Do("tap Travaux");
+            phone.Shows("Tranche 2 - impasse des Roses");
+            phone.Do("tap Tranche 2 - impasse des Roses");
+            phone.Shows("== Créer un point d'arrêt ==");
+            phone.Shows("Marie Martin (marie.martin@travaux-nord.example)");
+            phone.Do($"type {phone.Number("(Objet)")} Regard bouché",
+                $"type {phone.Number("(Problème)")} Le regard de la chambre 3 est rempli de gravats.",
+                "tap Signaler ce point d'arrêt");
+            phone.Shows("2 point(s) d'arrêt");
+            phone.Shows("Travaux tranche 2 · DA-2024-0101 · Regard bouché · Jean Dupont");
+
+            var pas = Get(phone, "/0/EchangePointArret/ByAffaire?idAffaire=101");
+            Assert.Contains(pas, p => (string)p["Objet"] == "Regard bouché" && (string)p["Probleme"] == "Le regard de la chambre 3 est rempli de gravats.");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void Contact_PostedOnAnAffaire_IsHeldByTheServer_AndListed()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap DA-2024-0101", "tap Contact", "tap Saisir un contact");
+            phone.Shows("Tranche 1 - rue des Lilas");
+            phone.Do($"tap {phone.Number("Travaux")}"); // the Travaux of tranche 1
+            phone.Shows("== Saisir un contact ==");
+            phone.Do($"type {phone.Number("(Destinataire)")} marie.martin@travaux-nord.example",
+                $"type {phone.Number("(Objet)")} Clôture de la tranchée",
+                $"type {phone.Number("(Message)")} La tranchée sera refermée jeudi.", "tap Envoyer");
+            phone.Shows("Contact crée avec succès");
+            phone.Do("alert yes", "refresh");
+            phone.Shows("2 contact(s)");
+            phone.Shows("Clôture de la tranchée");
+
+            var contacts = Get(phone, "/0/Contact/Affaire/101");
+            Assert.Contains(contacts, c => (string)c["Objet"] == "Clôture de la tranchée" && (string)c["Message"] == "La tranchée sera refermée jeudi.");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void ATraiter_CountsThePointsArretWaiting_AndListsThem()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap À traiter");
+            phone.Shows("Point d'arrêt · 1");
+            phone.Do("tap Point d'arrêt · 1");
+            phone.Shows("1 point(s) d'arrêt");
+            phone.Shows("Réseau non repéré · Marie Martin");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        /// <summary>What the server answers jdupont on that address.</summary>
+        static JArray Get(AppOnPhone phone, string path)
+        {
+            using var http = new HttpClient();
+            var login = http.PostAsync(phone.Server.Url + "/0/Auth/LoginNew",
+                new StringContent("{\"Username\":\"jdupont\",\"Password\":\"jdupont\"}", Encoding.UTF8, "application/json")).Result;
+            var request = new HttpRequestMessage(HttpMethod.Get, phone.Server.Url + path);
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
+            return JArray.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+        }
+    }
+}
