@@ -228,6 +228,9 @@ namespace dralaVia.Mobile.ViewModels.FicheComptage
                         MessageBox.Visible = true;
                         synchroReferentialFailed = true;
                     }
+                    else
+                        // A new sheet is built from this affaire's template, kept in the local store.
+                        await FicheComptageService.UpdateFicheComptageTemplate(IdAffaire, TypeUtilisation, _cancellationTokenSource.Token);
 
                     // Creation and editing are allowed only when the sync succeeded and the stored
                     // user setting also allows them. A failed sync always turns them off for this

@@ -18,7 +18,8 @@ namespace dralaVia.Mobile.Views.CustomViews
         public static readonly BindableProperty AwesomeIconProperty = BindableProperty.Create(nameof(AwesomeIcon), typeof(AwesomeChar?), typeof(Tag), null,
             propertyChanged: (b, o, n) => ((Tag)b).UpdateIcons());
         public static readonly BindableProperty LabelAutomationIdProperty = BindableProperty.Create(nameof(LabelAutomationId), typeof(string), typeof(Tag), null,
-            propertyChanged: (b, o, n) => ((Tag)b)._label.AutomationId = (string)n);
+            // Forms lets an AutomationId be set once: a row's tag keeps its first one when the row is unhooked.
+            propertyChanged: (b, o, n) => { if (((Tag)b)._label.AutomationId == null) ((Tag)b)._label.AutomationId = (string)n; });
 
         private readonly Label _label;
         private readonly IcoLabel _icon;

@@ -1,0 +1,204 @@
+using System;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using dralaVia.Mobile.Core.Configuration;
+using Xunit;
+
+namespace dralaVia.Tests.Host
+{
+    /// <summary>
+    /// Jobs of the app's forms and settings (jobs.md 22 to 34) run as a user does them on the phone's
+    /// screen (stubs/AndroidHost), against the server replacement.
+    /// </summary>
+    [Collection("Host")]
+    public class FormsOnPhoneTests
+    {
+        [Fact]
+        public void Preferences_SynchroniserMaintenant_RunsTheWholeSync()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            var signedIn = Settings.Current.LastSyncDate;
+            phone.Do("tap Configurer", "tap Préférences");
+            phone.Shows("Dernière synchronisation : ");
+            phone.Do("tap Synchroniser maintenant");
+            phone.Shows("Synchronisation en tache de fond démarrée");
+            // The date is set only once every step of the sync has gone through.
+            Assert.True(phone.Screen.Pump(() => Settings.Current.LastSyncDate > signedIn, TimeSpan.FromSeconds(30)));
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        /// <summary>What the server holds, read as jdupont.</summary>
+        static JToken Get(AppOnPhone phone, string path)
+        {
+            using var http = new HttpClient();
+            var login = http.PostAsync(phone.Server.Url + "/0/Auth/LoginNew",
+                new StringContent("{\"Username\":\"jdupont\",\"Password\":\"jdupont\"}", Encoding.UTF8, "application/json")).Result;
+            var request = new HttpRequestMessage(HttpMethod.Get, phone.Server.Url + path);
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
+            return JToken.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+        }
+
+        /// <summary>Job 22 up to the contrôle's page: a VPS on tranche 2 of DA-2024-0101, its question answered.</summary>
+        static void NewControle(AppOnPhone phone)
+        {
+            phone.ToHome();
+            phone.Do("tap DA-2024-0101");
+            phone.Shows("Contrôle chantier");
+            phone.Do("tap Contrôle chantier");
+            phone.Shows("FaPlus");
+            phone.Do("tap FaPlus");
+            phone.Shows("Saisissez le libellé du contrôle");
+            phone.Do("type 1 Contrôle fouille", "tap ÉTAPE SUIVANTE");
+            phone.Shows("Travaux du Nord");
+            phone.Do("tap Travaux du Nord");
+            phone.Shows("Tranche 2 - impasse des Roses");
+            phone.Do("tap Tranche 2 - impasse des Roses", "tap ÉTAPE SUIVANTE");
+            phone.Shows("Sélectionnez la gamme");
+            phone.Do("tap Visite préalable sécurité (VPS)", "tap ÉTAPE SUIVANTE");
+            phone.Shows("Port des EPI");
+            phone.Do("tap Port des EPI");
+            phone.Shows("Non observé");
+            phone.Do("tap Conforme", "tap Valider");
+            phone.Shows("Points contrôlés : 1/1");
+        }
+
+        [Fact]
+        public void ControleChantier_NewVpsAnswered_IsSavedAsADraftOnTheServer()
+        {
+            using var phone = new AppOnPhone();
+            NewControle(phone);
+            phone.Do("tap Enregistrer brouillon");
+            phone.Shows("# Brouillons");
+            phone.Shows("Contrôle fouille");
+            var draft = (JObject)Get(phone, "/0/ControleChantier/Me")[0];
+            Assert.Equal(("Contrôle fouille", 0, 2, 26), ((string)draft["Libelle"], (int)draft["Status"], (int)draft["Tranche"], (int)draft["FkIdGammeControle"]));
+            Assert.Equal(1, (int)draft["Items"][0]["Value"]);
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void ControleChantier_SentToAValidator_AwaitsHisValidation()
+        {
+            using var phone = new AppOnPhone();
+            NewControle(phone);
+            phone.Do("tap Valider et envoyer");
+            phone.Shows("Choix du valideur");
+            phone.Do("tap Sélectionner");
+            phone.Shows("Luc Valideur");
+            phone.Do("tap Luc Valideur");
+            phone.Shows("Valider et envoyer");
+            phone.Do("tap Valider et envoyer");
+            phone.Shows("Vous ne pourrez plus le modifier");
+            phone.Do("alert yes");
+            Assert.True(phone.Screen.Pump(() => !phone.Screen.Render().Contains("Choix du valideur"), TimeSpan.FromSeconds(30)));
+            var sent = Get(phone, "/0/ControleChantier/Me")[0];
+            Assert.Equal(2, (int)sent["Status"]);
+            Assert.Equal("33333333-3333-3333-3333-333333333333", (string)sent["FkIdValideurVoulu"]);
+            Assert.Empty(phone.Screen.Errors);
+        }
+        [Fact]
+        public void MarquagePiquetage_NewTravauxAttestation_IsSavedAsADraftOnTheServer()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap DA-2024-0101");
+            phone.Shows("Marquage piquetage");
+            phone.Do("tap Marquage piquetage");
+            phone.Shows("FaPlus");
+            phone.Do("tap FaPlus");
+            phone.Shows("Type de Marquage Piquetage");
+            phone.Do("tap Travaux", "tap Valider");
+            phone.Shows("Référence GU");
+            phone.Do("type 1 DICT2026120001", "tap DT/DICT conjointe");
+            phone.Shows("Affleurants visibles");
+            phone.Do("tap Réponses aux DT", "tap Valider");
+            phone.Shows("ÉTAPE SUIVANTE");
+            phone.Do("tap ÉTAPE SUIVANTE");
+            phone.Shows("Nature des travaux");
+            phone.Do("tap Terrassement / fouille / excavation");
+            phone.Shows("Quelles sont les techniques à employer ?");
+            phone.Do("tap Trancheuse", "tap Valider");
+            phone.Shows("ÉTAPE SUIVANTE");
+            phone.Do("tap ÉTAPE SUIVANTE");
+            phone.Shows("Zone du marquage");
+            phone.Do("type 3 Rue des Lilas, côté pair", "tap ÉTAPE SUIVANTE");
+            phone.Shows("Réseaux et exploitants");
+            phone.Do("tap Electricité");
+            phone.Shows("Nom de l'exploitant");
+            phone.Do("alert Enedis", "tap SUIVANT");
+            phone.Shows("Sauvegarder en brouillon");
+            phone.Do("tap Sauvegarder en brouillon");
+            phone.Shows("Rue des Lilas, côté pair · Brouillon · Travaux");
+            var draft = Get(phone, "/0/MarquagePiquetage/ByAffaire?idAffaire=101").Last;
+            Assert.Equal(("DICT2026120001", "Rue des Lilas, côté pair", "Enedis"),
+                ((string)draft["GuichetUnique"], (string)draft["Lieu"], (string)draft["Exploitants"][0]["Libelle"]));
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void FicheComptage_NewConsommationSheet_IsSavedOnTheServer()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap BRANCHEMENT");
+            phone.Shows("BR-2024-0201");
+            phone.Do("tap BR-2024-0201");
+            phone.Shows("Fiche comptage Consommation");
+            phone.Do("tap Fiche comptage Consommation");
+            phone.Shows("Fiches Comptage Consommation");
+            phone.Do("tap FaPlus");
+            phone.Shows("Sélectionnez les tâches à effectuer :");
+            phone.Do("tap Suivant");
+            phone.Shows("Choisissez la tâche à compléter :");
+            phone.Do("tap Enregistrer");
+            phone.Shows("Rédigée par jean.dupont@solrenor.example · Brouillon");
+            var saved = Get(phone, "/0/FicheComptage/ByAffaire?idAffaire=201&typeUtilisation=1").Last;
+            Assert.Equal("BR-2024-0201", (string)saved["InformationsGenerales"]["NumeroAffaire"]);
+            Assert.Equal(1, (int)saved["Disjoncteurs"][0]["TypeGeste"]);
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void Storage_ForgettingAnOpenedAffaire_RemovesItFromTheDevice()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap DA-2024-0101");
+            phone.Shows("Contrôle chantier");
+            phone.Do("back");
+            phone.Shows("Accueil *");
+            phone.Do("tap Configurer", "tap Espace Utilisé");
+            phone.Shows("DA-2024-0101 · Lille");
+            phone.Do("tap FaSquareO");
+            phone.Shows("1 affaire(s) sélectionnée(s)");
+            phone.Do("tap Oublier");
+            phone.Shows("Effacer toutes les données des affaires sélectionnées.");
+            phone.Do("alert yes");
+            phone.Shows("Aucune affaire n'est enregistrée sur l'appareil");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void Aat_ForANewTranche_IsSavedAsADraftOnTheServer()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap DA-2024-0101");
+            phone.Shows("AAT");
+            phone.Do("tap AAT");
+            phone.Shows("Attestation d'achèvement des travaux");
+            phone.Do("tap FaPlus");
+            phone.Shows("Sélectionnez une tranche");
+            phone.Do("tap Tranche 2 - impasse des Roses");
+            phone.Shows("Sauvegarder en Brouillon");
+            phone.Do("tap Sauvegarder en Brouillon");
+            Assert.True(phone.Screen.Pump(() => Get(phone, "/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101") is JArray { Count: 2 }, TimeSpan.FromSeconds(30)));
+            var draft = Get(phone, "/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101").Last;
+            Assert.Equal(("Tranche 2 - impasse des Roses", 1), ((string)draft["TrancheName"], (int)draft["Status"]));
+            Assert.Empty(phone.Screen.Errors);
+        }
+    }
+}
