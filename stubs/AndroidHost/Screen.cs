@@ -1,18 +1,25 @@
 // Part of the host (stubs/AndroidHost), standing in for the phone's screen and touch: it prints what the
-// app shows on top (the Forms page, the open alert, toasts, or the device's browser) as text, numbering
-// what can be touched, and performs typed commands on it. Program.cs (the console) and the tests drive it.
-// It walks the Forms visual tree by reflection over the Forms types, so it knows no page of the app.
+// app shows on top (the Forms page with its map's markers, the open alert, toasts, other apps started, a
+// file asked for, or the device's browser) as text, numbering what can be touched, and performs typed
+// commands on it, including the phone's file chooser and network switch. Program.cs (the console) and the
+// tests drive it. It walks the Forms visual tree by reflection over the Forms types, so it knows no page of the app.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Android.App;
 using Android.Content;
+using Android.Gms.Maps;
+using Android.Gms.Maps.Model;
 using Android.OS;
+using Plugin.Connectivity;
+using Plugin.Connectivity.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
@@ -30,11 +37,15 @@ namespace dralaVia.AndroidHost
     public sealed class Screen
     {
         public const string Help =
-            "tap <n|text>        tap a button, row, tab, toolbar item, anything numbered (an entry: press Enter)\n" +
+            "tap <n|text>        tap a button, row, tab, toolbar item, anything numbered (an entry or editor: focus it)\n" +
             "type <n> <text>     type into an entry, editor or the browser's field\n" +
             "pick <n> <item>     choose an item of a picker\n" +
             "select <n|text>     select a list row\n" +
-            "back                the Back key (closes the browser: sign-in cancelled)\n" +
+            "marker <n>          tap marker n of the map\n" +
+            "drag <n> <lat> <lng> drag marker n of the map to that position (a marker the app made movable)\n" +
+            "file <path>         choose the file the app asks for (a path in the phone's storage, or a full path)\n" +
+            "network off|on      switch the phone's network off, or on (Wi-Fi)\n" +
+            "back                the Back key (closes the browser: sign-in cancelled; a file asked for: none chosen)\n" +
             "alert yes|no|<btn>  answer the open alert, action sheet or prompt\n" +
             "link <url|?query>   open an app link (belvarix://...?numeroAffaire=...)\n" +
             "refresh             pull the list down to refresh\n" +
@@ -54,8 +65,12 @@ namespace dralaVia.AndroidHost
         readonly List<Handle> _handles = new List<Handle>();
         readonly List<Exception> _errors = new List<Exception>();
         readonly ConditionalWeakTable<Cell, object> _appeared = new ConditionalWeakTable<Cell, object>();
+        readonly List<(GoogleMap Map, Marker Marker)> _markers = new List<(GoogleMap, Marker)>();
         DeviceBrowser _browser;
-        int _externalSeen, _toastsSeen, _errorsShown;
+        VisualElement _focused;
+        string _fileKind;
+        TaskCompletionSource<string> _file;
+        int _externalSeen, _appsShown, _toastsSeen, _errorsShown;
         bool _quit;
 
         /// <summary>Starts the app as Android does at launch (its [Application], then the MainLauncher activity)
@@ -68,9 +83,12 @@ namespace dralaVia.AndroidHost
             System.IO.Directory.CreateDirectory(files);
             System.Environment.SetEnvironmentVariable("HOME", files);
             System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
+            // A phone starts on its Wi-Fi.
+            CrossConnectivity.Current.Set(ConnectionType.WiFi);
             var application = ActivityThread.Start(app);
             created?.Invoke(application);
             var screen = new Screen();
+            Xamarin.Essentials.MediaPicker.Chooser = screen.AskFile;
             screen.Pump();
             return screen;
         }
@@ -127,6 +145,7 @@ namespace dralaVia.AndroidHost
                 Render();
             // The screen shows the toasts and errors that came since the last command.
             _toastsSeen = Toast.ShownToasts.Count;
+            _appsShown = ActivityThread.ExternalIntents.Count;
             _errorsShown = _errors.Count;
             switch (verb)
             {
@@ -144,6 +163,33 @@ namespace dralaVia.AndroidHost
                     var h = Find(parts[0], numberOnly: true);
                     var value = parts.Length > 1 ? parts[1] : "";
                     ((verb == "type" ? h.Type : h.Pick) ?? throw new ScreenException($"Can't {verb} there."))(value);
+                    break;
+                case "marker":
+                    var tapped = FindMarker(rest);
+                    tapped.Map.ClickMarker(tapped.Marker);
+                    break;
+                case "drag":
+                    var to = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (to.Length != 3 || !double.TryParse(to[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat)
+                                       || !double.TryParse(to[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var lng))
+                        throw new ScreenException("drag <n> <lat> <lng>, e.g. drag 1 50.63 3.06");
+                    var dragged = FindMarker(to[0]);
+                    if (!dragged.Marker.Draggable)
+                        throw new ScreenException("That marker can't be moved.");
+                    dragged.Map.DragMarker(dragged.Marker, new LatLng(lat, lng));
+                    break;
+                case "file":
+                    var path = System.IO.Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, rest);
+                    if (_file == null)
+                        throw new ScreenException("The app asks for no file.");
+                    if (rest.Length == 0 || !System.IO.File.Exists(path))
+                        throw new ScreenException($"No file {path}.");
+                    GiveFile(path);
+                    break;
+                case "network":
+                    if (rest != "on" && rest != "off")
+                        throw new ScreenException("network off|on");
+                    CrossConnectivity.Current.Set(rest == "on" ? new[] { ConnectionType.WiFi } : new ConnectionType[0]);
                     break;
                 case "back":
                     Back();
@@ -185,6 +231,33 @@ namespace dralaVia.AndroidHost
                    ?? throw new ScreenException($"Nothing showing \"{target}\".");
         }
 
+        (GoogleMap Map, Marker Marker) FindMarker(string number) =>
+            int.TryParse(number, out var n) && n >= 1 && n <= _markers.Count ? _markers[n - 1] : throw new ScreenException($"No marker {number} on the map.");
+
+        /// <summary>MediaPicker's chooser: the screen shows that the app asks for a file until one is given or Back.</summary>
+        Task<string> AskFile(string kind)
+        {
+            _fileKind = kind;
+            _file = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
+            return _file.Task;
+        }
+
+        void GiveFile(string path)
+        {
+            var file = _file;
+            _file = null;
+            file.SetResult(path);
+        }
+
+        /// <summary>A tap on an entry or editor gives it the focus (and takes it from the one that had it).</summary>
+        void Focus(VisualElement v)
+        {
+            if (_focused != v)
+                _focused?.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+            _focused = v;
+            v.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+        }
+
         void Back()
         {
             if (_browser != null)
@@ -192,6 +265,8 @@ namespace dralaVia.AndroidHost
                 _browser = null;
                 Xamarin.Essentials.WebAuthenticator.Cancel();
             }
+            else if (_file != null)
+                GiveFile(null);
             else if (PopupManager.Current != null)
                 PopupManager.Dismiss();
             else
@@ -264,7 +339,10 @@ namespace dralaVia.AndroidHost
         public string Render()
         {
             _handles.Clear();
+            _markers.Clear();
             var sb = new StringBuilder();
+            if (!CrossConnectivity.Current.IsConnected)
+                sb.AppendLine("(network off)");
             if (_browser != null)
                 _browser.Render(sb, (label, tap, type) => Add(label, tap, type: type));
             else if (TopPage() is Page page)
@@ -286,6 +364,12 @@ namespace dralaVia.AndroidHost
                     sb.AppendLine($"-- prompt: {p.Title} --").AppendLine(Clean(p.Message)).AppendLine($"   alert <text> ({p.Accept}) | alert no ({p.Cancel})");
                     break;
             }
+            if (_file != null)
+                sb.AppendLine($"-- the app asks for a file ({_fileKind}) --").AppendLine("   file <path> | back");
+            var intents = ActivityThread.ExternalIntents;
+            for (var i = Math.Min(_appsShown, intents.Count); i < intents.Count; i++)
+                if (!(intents[i].Action == Intent.ActionView && DeviceBrowser.Shows(intents[i].Data?.ToString())))
+                    sb.AppendLine($"other app started: {intents[i].Action} {intents[i].Data}");
             var toasts = Toast.ShownToasts;
             for (var i = Math.Min(_toastsSeen, toasts.Count); i < toasts.Count; i++)
                 sb.AppendLine("toast: " + toasts[i].Text);
@@ -360,10 +444,22 @@ namespace dralaVia.AndroidHost
                     return;
                 case Entry en:
                     sb.AppendLine(pad + Add(Field("entry", en.IsPassword && !string.IsNullOrEmpty(en.Text) ? "****" : en.Text, en.Placeholder),
-                        Touch(en, en.SendCompleted), type: s => Touch(en, () => en.Text = s)()) + Disabled(en));
+                        Touch(en, () => Focus(en)), type: s => Touch(en, () => en.Text = s)()) + Disabled(en));
                     return;
                 case Editor ed:
-                    sb.AppendLine(pad + Add(Field("editor", ed.Text, ed.Placeholder), null, type: s => Touch(ed, () => ed.Text = s)()) + Disabled(ed));
+                    sb.AppendLine(pad + Add(Field("editor", ed.Text, ed.Placeholder), Touch(ed, () => Focus(ed)), type: s => Touch(ed, () => ed.Text = s)()) + Disabled(ed));
+                    return;
+                case Xamarin.Forms.Maps.Map map:
+                    var native = (Platform.GetRenderer(map) as ViewRenderer<Xamarin.Forms.Maps.Map, MapView>)?.Control?.Map;
+                    var markers = native?.Markers ?? Array.Empty<Marker>();
+                    sb.AppendLine(pad + $"map: {markers.Count} marker(s)");
+                    foreach (var m in markers)
+                    {
+                        _markers.Add((native, m));
+                        sb.AppendLine(pad + $"  marker {_markers.Count}: {m.Title ?? "cluster of " + m.Icon?.Label} "
+                                      + string.Format(CultureInfo.InvariantCulture, "({0:0.#####}, {1:0.#####})", m.Position.Latitude, m.Position.Longitude)
+                                      + (m.Draggable ? " (movable)" : ""));
+                    }
                     return;
                 case SearchBar sbar:
                     sb.AppendLine(pad + Add(Field("search", sbar.Text, sbar.Placeholder), Touch(sbar, sbar.OnSearchButtonPressed), type: s => Touch(sbar, () => sbar.Text = s)()));

@@ -33,9 +33,12 @@ namespace Android.App
         /// <summary>The package name: the [Application] Name without its class part, unless set.</summary>
         public static string PackageName { get; set; }
 
-        /// <summary>URI schemes that other apps on this device open (browser, viewers, dialer, maps, mail).</summary>
-        public static ISet<string> ExternalSchemes { get; } =
-            new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "http", "https", "content", "file", "tel", "geo", "mailto", "google.navigation" };
+        /// <summary>URI schemes that the phone's own apps open (browser, viewers, dialer, maps, mail, store).</summary>
+        static readonly string[] PhoneSchemes = { "http", "https", "content", "file", "tel", "geo", "mailto", "google.navigation", "market" };
+
+        /// <summary>URI schemes that other apps on this device open: the phone's own, and at process start those of
+        /// the apps installed besides, listed by DRALAVIA_APPS (comma-separated schemes, e.g. "waze,erc").</summary>
+        public static ISet<string> ExternalSchemes { get; } = new HashSet<string>(PhoneSchemes, StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Intents that went to another app of the device, oldest first.</summary>
         public static IReadOnlyList<Intent> ExternalIntents
@@ -80,6 +83,9 @@ namespace Android.App
             Receivers.Clear();
             External.Clear();
             Services.Clear();
+            ExternalSchemes.Clear();
+            ExternalSchemes.UnionWith(PhoneSchemes.Concat((System.Environment.GetEnvironmentVariable("DRALAVIA_APPS") ?? "")
+                .Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)));
             CurrentApplication = app ?? throw new ArgumentNullException(nameof(app));
             manifest ??= app.GetType().Assembly;
             _manifestTypes = TypesOf(manifest);

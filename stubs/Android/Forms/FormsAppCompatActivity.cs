@@ -32,7 +32,7 @@ namespace Xamarin.Forms.Platform.Android
             _application = application ?? throw new ArgumentNullException(nameof(application));
             FormsApplication.SetCurrentApplication(application);
             _platform?.Detach();
-            _platform = new PlatformNavigation(application);
+            _platform = new PlatformNavigation(application, this);
         }
 
         protected override void OnStart()

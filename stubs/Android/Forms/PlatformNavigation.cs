@@ -1,7 +1,10 @@
 // Stand-in for Xamarin.Forms.Platform.Android's Platform (the part that is not drawing): it shows the
 // Application's MainPage and the modal pages pushed over it, marks the shown elements platform-enabled (so
 // pages can display alerts) and sends the pages' Appearing / Disappearing when they come on or leave the
-// screen: MainPage changes, modal push and pop, NavigationPage push and pop, tab changes.
+// screen: MainPage changes, modal push and pop, NavigationPage push and pop (a pop finishing on a later turn
+// of the main loop), tab changes. A map shown gets
+// its renderer (the one the app exports for its type), laid out over the screen on the next turn of the
+// main loop; the other views are not drawn here and get none.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,13 +16,15 @@ namespace Xamarin.Forms.Platform.Android
     sealed class PlatformNavigation : INavigation
     {
         readonly Application _application;
+        readonly global::Android.Content.Context _context;
         readonly List<Page> _modals = new List<Page>();
         readonly ConditionalWeakTable<Element, object> _hooked = new ConditionalWeakTable<Element, object>();
         Page _shown;
 
-        public PlatformNavigation(Application application)
+        public PlatformNavigation(Application application, global::Android.Content.Context context)
         {
             _application = application;
+            _context = context;
             application.NavigationProxy.Inner = this;
             application.PropertyChanged += OnApplicationPropertyChanged;
             application.DescendantAdded += OnDescendantAdded;
@@ -82,6 +87,8 @@ namespace Xamarin.Forms.Platform.Android
                                 e.Page.SendAppearing();
                             }
                         };
+                        // The pop's task completes on a later turn of the main loop, as a device's after its transition.
+                        ((INavigationPageController)nav).PopRequested += (s, e) => e.Task = Later();
                         nav.Popped += (s, e) => Replace(nav, e.Page);
                         nav.PoppedToRoot += (s, e) => Replace(nav, ((PoppedToRootEventArgs)e).PoppedPages.ToArray());
                         break;
@@ -94,10 +101,23 @@ namespace Xamarin.Forms.Platform.Android
                                 tabs.CurrentPage?.SendAppearing();
                         };
                         break;
+                    case Maps.Map map:
+                        var renderer = Platform.CreateRendererWithContext(map, _context);
+                        Platform.SetRenderer(map, renderer);
+                        var metrics = renderer.View.Resources.DisplayMetrics;
+                        global::Android.OS.Looper.MainLooper.Post(() => renderer.View.Layout(0, 0, metrics.WidthPixels, metrics.HeightPixels));
+                        break;
                 }
             }
             foreach (var child in ((IElementController)element).LogicalChildren.ToArray())
                 Enable(child);
+        }
+
+        static Task<bool> Later()
+        {
+            var done = new TaskCompletionSource<bool>();
+            global::Android.OS.Looper.MainLooper.Post(() => done.SetResult(true));
+            return done.Task;
         }
 
         void Replace(NavigationPage nav, params Page[] removed)

@@ -1,7 +1,7 @@
-// Stand-in for Xamarin.Forms.Platform.Android (renderer bases, fast label renderer, app-compat button
-// renderer, effects, colour conversion and image source handlers). A renderer is an Android view bound to
-// its Forms element: SetElement raises OnElementChanged and forwards the element's property changes to
-// OnElementPropertyChanged; native controls become its child view. Nothing is drawn.
+// Stand-in for Xamarin.Forms.Platform.Android (renderer bases, the Platform's renderer of an element, fast
+// label renderer, app-compat button renderer, effects, colour conversion and image source handlers). A
+// renderer is an Android view bound to its Forms element: SetElement raises OnElementChanged and forwards the
+// element's property changes to OnElementPropertyChanged; native controls become its child view. Nothing is drawn.
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -28,13 +28,41 @@ namespace Xamarin.Forms.Platform.Android
         public TElement NewElement { get; }
     }
 
-    public abstract class VisualElementRenderer<TElement> : AViewGroup where TElement : VisualElement
+    public interface IVisualElementRenderer
+    {
+        AView View { get; }
+
+        void SetElement(VisualElement element);
+    }
+
+    /// <summary>The renderer of each element that has one, created with the exported renderer for its type.</summary>
+    public static class Platform
+    {
+        public static readonly BindableProperty RendererProperty =
+            BindableProperty.CreateAttached("Renderer", typeof(IVisualElementRenderer), typeof(Platform), null);
+
+        public static IVisualElementRenderer GetRenderer(VisualElement bindable) => (IVisualElementRenderer)bindable.GetValue(RendererProperty);
+
+        public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value) => bindable.SetValue(RendererProperty, value);
+
+        public static IVisualElementRenderer CreateRendererWithContext(VisualElement element, Context context)
+        {
+            var type = Internals.Registrar.Registered.GetHandlerTypeForObject(element);
+            var renderer = (IVisualElementRenderer)Activator.CreateInstance(type, context);
+            renderer.SetElement(element);
+            return renderer;
+        }
+    }
+
+    public abstract class VisualElementRenderer<TElement> : AViewGroup, IVisualElementRenderer where TElement : VisualElement
     {
         protected VisualElementRenderer(Context context) : base(context) { }
 
         public TElement Element { get; private set; }
 
         public event EventHandler<ElementChangedEventArgs<TElement>> ElementChanged;
+
+        public AView View => this;
 
         public void SetElement(VisualElement element)
         {

@@ -30,6 +30,9 @@ namespace Android.Gms.Maps
             AddView(controls);
         }
 
+        /// <summary>The map once asked for (the host's touch reaches its markers through it).</summary>
+        public GoogleMap Map => _map;
+
         /// <summary>The map is handed to the callback on the main thread once ready.</summary>
         public void GetMapAsync(IOnMapReadyCallback callback)
         {

@@ -1,10 +1,14 @@
 using System;
 using System.IO;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
 using System.Text.RegularExpressions;
 using Android.App;
 using dralaVia.AndroidHost;
 using dralaVia.Mobile.Core.WebServices;
 using dralaVia.Tests.Core;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -20,16 +24,20 @@ namespace dralaVia.Tests.Host
     sealed class AppOnPhone : IDisposable
     {
         static readonly TimeSpan Long = TimeSpan.FromSeconds(60);
-        static readonly string[] Variables = { "DRALAVIA_DEVICE_DIR", "HOME", "XDG_DOCUMENTS_DIR" };
+        static readonly string[] Variables = { "DRALAVIA_DEVICE_DIR", "HOME", "XDG_DOCUMENTS_DIR", "DRALAVIA_APPS", "DRALAVIA_GPS" };
         readonly string _device = Path.Combine(Path.GetTempPath(), "dralavia-phone-" + Guid.NewGuid().ToString("N"));
         readonly string[] _variables = Array.ConvertAll(Variables, Environment.GetEnvironmentVariable);
 
         public StubServer Server { get; } = new StubServer();
         public Screen Screen { get; }
 
-        public AppOnPhone()
+        /// <param name="apps">DRALAVIA_APPS: the other apps installed, by scheme (e.g. "waze,erc").</param>
+        /// <param name="gps">DRALAVIA_GPS: the phone's position ("lat,lng").</param>
+        public AppOnPhone(string apps = null, string gps = null)
         {
             Environment.SetEnvironmentVariable("DRALAVIA_DEVICE_DIR", _device);
+            Environment.SetEnvironmentVariable("DRALAVIA_APPS", apps);
+            Environment.SetEnvironmentVariable("DRALAVIA_GPS", gps);
             // The app takes its server address from AppConfig.xml when MainActivity creates it; each
             // activity created points it at this phone's server instead.
             Screen = Screen.Launch(typeof(dralaVia.Mobile.Droid.MainActivity).Assembly,
@@ -69,6 +77,17 @@ namespace dralaVia.Tests.Host
             Shows("Me le Rappeler");
             Do("tap Me le Rappeler");
             Shows("Accueil *");
+        }
+
+        /// <summary>What the server holds, read as jdupont.</summary>
+        public JToken Get(string path)
+        {
+            using var http = new HttpClient();
+            var login = http.PostAsync(Server.Url + "/0/Auth/LoginNew",
+                new StringContent("{\"Username\":\"jdupont\",\"Password\":\"jdupont\"}", Encoding.UTF8, "application/json")).Result;
+            var request = new HttpRequestMessage(HttpMethod.Get, Server.Url + path);
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
+            return JToken.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
         }
 
         public void Dispose()
