@@ -143,6 +143,12 @@ namespace dralaVia.AndroidHost
             var rest = space < 0 ? "" : words.Substring(space + 1).Trim();
             if (_handles.Count == 0)
                 Render();
+            // Another page on top has taken the focus away.
+            Element page = _focused;
+            while (page != null && !(page is Page))
+                page = page.Parent;
+            if (_focused != null && page != Leaf(TopPage()))
+                Focus(null);
             // The screen shows the toasts and errors that came since the last command.
             _toastsSeen = Toast.ShownToasts.Count;
             _appsShown = ActivityThread.ExternalIntents.Count;
@@ -255,7 +261,7 @@ namespace dralaVia.AndroidHost
             if (_focused != v)
                 _focused?.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
             _focused = v;
-            v.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            v?.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
         }
 
         void Back()
