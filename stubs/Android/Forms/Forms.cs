@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -32,6 +33,8 @@ namespace Xamarin.Forms
 #pragma warning disable CS0618
             Context = activity ?? throw new ArgumentNullException(nameof(activity));
 #pragma warning restore CS0618
+            // The renderers of the activity's assembly, which may have loaded after an earlier Init.
+            Registrar.RegisterRenderers(activity.GetType().Assembly.GetCustomAttributes<ExportRendererAttribute>().ToArray<HandlerAttribute>());
             if (IsInitialized)
                 return;
             if (Looper.MainLooper.Thread == null)
