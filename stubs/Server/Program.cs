@@ -217,7 +217,7 @@ Post("/0/Branchement/UploadPieceJointePpOsrApi", async c =>
 	var a = api.Affaire(U(c), J.Int(data, "AffaireId"));
 	if (files.Count == 0)
 		throw new ApiError(400, "fichier attendu");
-	var id = "OG-" + Enumerable.Range(store.Set("OgedDocuments").Count + 1, 1000).First(n => !store.Set("OgedDocuments").Any(d => J.Str(d, "Id") == "OG-" + n));
+	var id = api.NewOgedId();
 	data["Id"] = id;
 	data["Name"] = J.Str(data, "Name") ?? files[0].Key;
 	data["NumAffaire"] = J.Str(a, "NumAffaire");
@@ -1002,7 +1002,7 @@ sealed class Api(Store store)
 		if (old != null && J.Int(old, "TypeStatutEnum") >= (int)TypeStatutFicheComptage.Valide)
 			return new JsonObject { ["FicheComptage"] = null, ["Messages"] = new JsonArray(FicheComptageHelper.FcStatusSaveNotAllowedMsg) };
 		var messages = new JsonArray();
-		var full = J.HasFlag(saveType, "SaveIfFullyCompleted", 0) || J.HasFlag(saveType, "Full", 1);
+		var full = Enum.TryParse<TypeSaveFichesComptages>(saveType, true, out var st) && st.HasFlag(TypeSaveFichesComptages.SaveIfFullyCompleted);
 		if (full)
 			foreach (var part in J.Objs(fc, "Compteurs").Concat(J.Objs(fc, "Disjoncteurs")))
 				if (J.Str(part, "Identifiant") is { } ident && ident.Length != FicheComptageHelper.IdComptDisjStandardRequiredLength
@@ -1028,7 +1028,7 @@ sealed class Api(Store store)
 	}
 
 	/// <summary>Submits a completed fiche comptage (right by plaque) and files its summary among the
-	/// affaire's documents.</summary>
+	/// affaire's branchement documents (Branchement/Documents).</summary>
 	public object SubmitFicheComptage(JsonObject u, int id)
 	{
 		var fc = store.Get("FichesComptage", id, "Fiche comptage");
@@ -1041,10 +1041,16 @@ sealed class Api(Store store)
 			return Validity(false, "La fiche comptage doit être complétée avant d'être soumise");
 		fc["TypeStatutEnum"] = (int)TypeStatutFicheComptage.Valide;
 		fc["Modified"] = DateTime.Now;
-		var etape = OfAffaire("Etapes", "FkIdAffaire", a).FirstOrDefault(e => J.Bool(store.Find("Workflows", J.Int(e, "FkIdWorkflowEtape")), "DossierBranchement"));
-		var summary = $"Fiche comptage {id} - {J.Str(a, "NumAffaire")} - {(TypeUtilisationEnum)J.Int(fc, "TypeUtilisation")}\nSoumise le {DateTime.Now:dd/MM/yyyy HH:mm} par {Name(u)}\n\n{fc.ToJsonString(new JsonSerializerOptions { WriteIndented = true })}";
-		store.AddFile("Files", $"fiche-comptage-{id}.txt", Encoding.UTF8.GetBytes(summary), new JsonObject
-			{ ["AffaireId"] = J.Int(a, "Id"), ["EtapeId"] = J.Int(etape, "Id"), ["ChampsId"] = J.Int(J.Objs(store.Find("Workflows", J.Int(etape, "FkIdWorkflowEtape")), "Fichiers").FirstOrDefault(), "Id") });
+		var summary = Encoding.UTF8.GetBytes($"Fiche comptage {id} - {J.Str(a, "NumAffaire")} - {(TypeUtilisationEnum)J.Int(fc, "TypeUtilisation")}\nSoumise le {DateTime.Now:dd/MM/yyyy HH:mm} par {Name(u)}\n\n{fc.ToJsonString(new JsonSerializerOptions { WriteIndented = true })}");
+		var doc = new JsonObject
+		{
+			["Id"] = NewOgedId(), ["AffaireId"] = J.Int(a, "Id"), ["NumAffaire"] = J.Str(a, "NumAffaire"), ["Name"] = $"fiche-comptage-{id}.txt", ["Title"] = $"Fiche de comptage {id}",
+			["TypeCodeDoc"] = (int)TypeCodeDocumentOgedEnum.FichesComptageEtPhotosSoumises, ["TypeCodeDocId"] = (int)TypeCodeDocumentOgedEnum.FichesComptageEtPhotosSoumises,
+			["Modele"] = "doss_tech_rac_net_doc", ["TypeDoc"] = "doss_tech_rac_net_doc", ["TypeDocLabel"] = "Fiche de comptage", ["Email"] = J.Str(u, "Mail"),
+			["Date"] = DateTime.Now, ["DateC"] = DateTime.Now, ["Size"] = summary.Length,
+		};
+		store.Set("OgedDocuments").Add(doc);
+		store.SaveBlob("OgedDocuments", J.Str(doc, "Id"), summary);
 		return Validity(true, "Fiche comptage soumise");
 	}
 
@@ -1064,6 +1070,8 @@ sealed class Api(Store store)
 			&& (J.Str(p, "DestinatairesA") ?? "").Split(';').Any(m => J.Same(m.Trim(), J.Str(u, "Mail")) || J.Same(m.Trim(), J.Str(u, "Id")))));
 		return new JsonObject { ["Items"] = items };
 	}
+
+	public string NewOgedId() => "OG-" + Enumerable.Range(store.Set("OgedDocuments").Count + 1, 1000).First(n => !store.Set("OgedDocuments").Any(d => J.Str(d, "Id") == "OG-" + n));
 
 	public IResult Serve(string set, string id, string name)
 	{

@@ -42,10 +42,6 @@ static class J
 	public static JsonArray Arr(IEnumerable<JsonNode> items) => new(items.Select(i => i?.DeepClone()).ToArray());
 
 	public static bool Same(string a, string b) => a != null && string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
-
-	/// <summary>An enum query value given as a name or an int: is flag (or member) named/valued so set?</summary>
-	public static bool HasFlag(string value, string name, int bit) => value != null &&
-		(int.TryParse(value, out var i) ? (i & bit) == bit : value.Split(',').Any(p => J.Same(p.Trim(), name)));
 }
 
 sealed class Store
