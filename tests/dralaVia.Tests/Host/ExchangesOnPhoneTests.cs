@@ -49,10 +49,10 @@ namespace dralaVia.Tests.Host
             using var phone = new AppOnPhone();
             phone.ToHome();
             phone.Do("tap DA-2024-0101", "tap VOIR TOUS LES DOCUMENTS");
-            phone.Shows("Documents cartographiques · 2 documents");
-            phone.Do("tap Documents cartographiques");
-            phone.Shows("Travaux · 1 document");
+            phone.Shows("Travaux · 2 documents");
             phone.Do("tap Travaux");
+            phone.Shows("Attestation de marquage piquetage · 1 document");
+            phone.Do("tap Attestation de marquage piquetage");
             phone.Shows("attestation-mp-tranche1.txt");
             phone.Do("tap attestation-mp-tranche1.txt");
             phone.Shows("FaEye");
