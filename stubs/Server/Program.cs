@@ -919,13 +919,15 @@ sealed class Api(Store store)
 		if (to.Count == 0) errors["Destinataires"] = "Au moins un destinataire est obligatoire";
 		if (errors.Count > 0)
 			return errors;
+		// The app sends recipients by DestinataireSimple.Key ("{Role}:{IsInterne}:{Intervenant}:{IsBal}"): kept as the intervenant's mail.
+		string Mail(string key) => OfAffaire("Intervenants", "FkIdAffaire", a).FirstOrDefault(i => key.Split(':') is [_, _, var id, _] && J.Same(J.Str(i, "Id"), id)) is { } i ? J.Str(i, "Email") : key;
 		var prestation = store.Set("PointArretPrestations").FirstOrDefault(p => J.Int(p, "AffaireEtapeId") == J.Int(etape, "Id"));
 		var stored = store.Save("PointsArret", new JsonObject
 		{
 			["IdAffaire"] = J.Int(a, "Id"), ["IdEtape"] = J.Int(etape, "Id"), ["EtapeLibelle"] = J.Str(etape, "Libelle"), ["IdEntreprise"] = J.Str(etape, "FkIdEntreprise"),
 			["NumeroIEP"] = J.Str(a, "NumAffaire"), ["TitreAffaire"] = J.Str(a, "Libelle"), ["Created"] = DateTime.Now, ["Author"] = Name(u), ["AuthorId"] = J.Str(u, "Id"),
 			["Objet"] = J.Str(data, "Objet"), ["Probleme"] = J.Str(data, "Probleme"), ["SolutionProposee"] = J.Str(data, "SolutionProposee"),
-			["DestinatairesA"] = string.Join(";", to), ["DestinatairesCc"] = string.Join(";", (data["DestinatairesNotification"] as JsonArray ?? []).Select(d => (string)d)),
+			["DestinatairesA"] = string.Join(";", to.Select(Mail)), ["DestinatairesCc"] = string.Join(";", (data["DestinatairesNotification"] as JsonArray ?? []).Select(d => Mail((string)d))),
 			["PrestationLibelle"] = J.Str(prestation, "PrestationLibelle"), ["Autorisation"] = 2,
 		});
 		AddFiles("PiecesJointes", files, key => (key, new JsonObject { ["Author"] = Name(u), ["FkIdQuestionPa"] = J.Int(stored, "Id") }));
