@@ -944,7 +944,7 @@ sealed class Api(Store store)
 		if (J.Int(p, "Autorisation") < 2)
 			throw new ApiError(403, "Vous ne pouvez que consulter ce point d'arrêt");
 		if (string.IsNullOrWhiteSpace(J.Str(data, "Reponse")))
-			return new JsonObject { ["Reponse"] = "La réponse est obligatoire" };
+			return new JsonObject { [""] = "La réponse est obligatoire" };
 		p["Reponse"] = J.Str(data, "Reponse");
 		p["AuthorReponse"] = Name(u);
 		p["Closed"] = DateTime.Now;
