@@ -708,8 +708,8 @@ sealed class Api(Store store)
 		return copy;
 	}
 
-	/// <summary>A new contact (posted by the user) or the reply to a stored one; "Closed" set in a reply
-	/// closes ("solde") the contact.</summary>
+	/// <summary>A new contact (posted by the user) or the reply to a stored one; the app's "Contact soldé"
+	/// reply (ToDoEditView's Solder) closes ("solde") the contact.</summary>
 	public JsonObject SaveContact(JsonObject u, (JsonObject Data, List<(string Key, byte[] Bytes)> Files) contact, bool reply)
 	{
 		var (data, files) = contact;
@@ -719,12 +719,12 @@ sealed class Api(Store store)
 			k = Bound(u, store.Get("Contacts", J.Int(data, "Id"), "Contact"), "FkIdAffaire");
 			if (k["Closed"] != null)
 				throw new ApiError(409, "Ce contact est soldé");
-			if (string.IsNullOrWhiteSpace(J.Str(data, "Reponse")) && data["Closed"] == null)
+			if (string.IsNullOrWhiteSpace(J.Str(data, "Reponse")))
 				throw new ApiError(400, "La réponse est obligatoire");
 			k["Reponse"] = J.Str(data, "Reponse");
 			k["ReponseAuthor"] = Name(u);
 			k["ReponseAuthorId"] = J.Str(u, "Id");
-			if (data["Closed"] != null)
+			if (J.Str(data, "Reponse") == "Contact soldé")
 			{
 				if (!J.Bool(k, "CanSolderContact"))
 					throw new ApiError(403, "Ce contact ne peut pas être soldé");
