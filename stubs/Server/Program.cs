@@ -757,8 +757,9 @@ sealed class Api(Store store)
 		return WithPjs(k);
 	}
 
+	/// <summary>As the app's ControleChantierRepository.ToDo: own drafts, and contrôles to carry out as inspector.</summary>
 	public bool IsToDo(JsonObject u, JsonObject k) =>
-		J.Int(k, "Status") == (int)TypeStatusControle.EnAttenteValidation && J.Same(J.Str(k, "FkIdValideurVoulu"), J.Str(u, "Id"))
+		J.Int(k, "Status") == (int)TypeStatusControle.Brouillon && J.Same(J.Str(k, "AuthorId"), J.Str(u, "Id"))
 		|| J.Int(k, "Status") == (int)TypeStatusControle.ControleARealiser && J.Same(J.Str(k, "FkIdControleur"), J.Str(u, "Id"));
 
 	/// <summary>A contrôle saved as a draft, or sent: to the chosen validator (en attente de validation),
