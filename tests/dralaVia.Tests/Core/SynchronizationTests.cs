@@ -45,7 +45,7 @@ namespace dralaVia.Tests.Core
             store = host.Get<AffairesRepository>();
             Assert.Equal(new[] { 101 }, store.AllIds());
             Assert.Equal("Extension réseau BT rue des Lilas", store.OneById(101).Libelle);
-            Assert.Equal(4, host.Get<IAffaireService>().EtapesFromCache(101).Count());
+            Assert.Equal(5, host.Get<IAffaireService>().EtapesFromCache(101).Count());
             Assert.Equal(3, host.Get<AffaireFilesRepository>().AllByIdAffaire(101).Count);
         }
 
