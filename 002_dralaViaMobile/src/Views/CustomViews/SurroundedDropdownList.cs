@@ -78,6 +78,8 @@ namespace dralaVia.Mobile.Views.CustomViews
         {
             _updating = true;
             _picker.SelectedItem = SelectedItem;
+            // A choice that the owner left out of Items still shows, in the picker's title.
+            _picker.Title = _picker.SelectedIndex < 0 && SelectedItem != null ? SelectedItem.ToString() : Placeholder;
             _updating = false;
         }
 
@@ -90,8 +92,13 @@ namespace dralaVia.Mobile.Views.CustomViews
         private void Picker_OnSelectedIndexChanged(object sender, System.EventArgs e)
         {
             if (_updating || _picker.SelectedIndex < 0) return;
-            SelectedItem = _picker.SelectedItem;
-            ValueChanged?.Invoke(this);
+            // Passed on once the picker has finished its own change, as the owner may rebuild Items.
+            var item = _picker.SelectedItem;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                SelectedItem = item;
+                ValueChanged?.Invoke(this);
+            });
         }
     }
 }
