@@ -79,7 +79,13 @@ namespace dralaVia.Mobile.ViewModels.InfoUtilisateur
         {
             _infoIndex++;
 
-            return _infoIndex < _infos.Count;
+            if (_infoIndex >= _infos.Count)
+                return false;
+
+            OnPropertyChanged(nameof(InfoTitle));
+            OnPropertyChanged(nameof(InfoText));
+            OnPropertyChanged(nameof(InfoUpdateBlockUser));
+            return true;
         }
     }
 }
