@@ -64,14 +64,14 @@ namespace dralaVia.Mobile.Core.Services
                 return OneFromCache(affaireNumber);
             }
 
-            // An affaire opened by its number (app link) that the user may not see, or that does
-            // not exist, is no affaire: the page then shows that it is unavailable.
+            // An affaire opened by its number (app link) that the user may not see (or not signed
+            // in), or that does not exist, is no affaire: the page then shows that it is unavailable.
             try
             {
                 var fetched = await _webServiceAffaires.AffairesOne(affaireNumber, ct);
                 return Store(fetched);
             }
-            catch (Exception e) when (e is ApiForbiddenException || e is ApiNotFoundException)
+            catch (Exception e) when (e is ApiForbiddenException || e is ApiNotFoundException || e is ApiUnauthorizedException)
             {
                 return null;
             }
