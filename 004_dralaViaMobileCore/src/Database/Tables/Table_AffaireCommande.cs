@@ -79,8 +79,8 @@ namespace dralaVia.Mobile.Core.Database.Tables
         }
 
         /// <summary>
-        /// Every amendment is added to Avenants. If several are flagged IsMaster, the last one in
-        /// the sequence becomes MasterCommande; if none is, MasterCommande is left unset.
+        /// Every amendment but the master is added to Avenants. If several are flagged IsMaster, the
+        /// last one in the sequence becomes MasterCommande; if none is, MasterCommande is left unset.
         /// </summary>
         private static void SetAvenants(List<Table_CommandeFile> currentFiles, IEnumerable<Table_AffaireCommandHistoDetail> avenants, ApiAffaireCommande apiCommande)
         {
@@ -95,6 +95,7 @@ namespace dralaVia.Mobile.Core.Database.Tables
                 if (avenant.IsMaster)
                 {
                     apiCommande.MasterCommande = apiAv;
+                    continue;
                 }
 
                 avs.Add(apiAv);

@@ -39,6 +39,7 @@ namespace dralaVia.Mobile.ViewModels.Documents.DocumentList
             var commandesResults = await AffairesExterneService.Commandes(idAffaire, force, CancellationTokenSource.Token);
 
             _commandes = commandesResults.Commandes;
+            _numAffaire = AffaireService.OneFromCache(idAffaire)?.NumAffaire;
         }
 
         protected override async Task Refresh(bool force)
@@ -81,8 +82,6 @@ namespace dralaVia.Mobile.ViewModels.Documents.DocumentList
 
         private void SetGedDocuments(IEnumerable<ApiGedDocument> apiGedDocuments, string folderTitle)
         {
-            // _numAffaire is never assigned in this class, so every file view model gets its
-            // default value.
             var viewModels = apiGedDocuments.Select(x => new GedFileViewModel(x, _numAffaire, _numCommande)).ToList();
 
             Documents = new List<DocumentDetailsSection>
