@@ -423,6 +423,7 @@ namespace dralaVia.Mobile.ViewModels.Parameters
             // The base OrderDirection is not changed here; only ValidateOrdering copies the
             // direction across.
             OrderSpec = AffaireManageFilterOrderSpecification.None;
+            Refresh();
         }
 
         public void ValidateOrdering()
@@ -432,6 +433,7 @@ namespace dralaVia.Mobile.ViewModels.Parameters
             // Only confirmed choices reach the base sort used by FilterAndSortItems.
             OrderSpec = SelectedOrderCriteria;
             OrderDirection = SelectedOrderDirection;
+            Refresh();
         }
 
         #endregion
@@ -596,6 +598,7 @@ namespace dralaVia.Mobile.ViewModels.Parameters
             CheckMesAffaires = CheckAutresAffaires = CheckAffairesEnedis = CheckAffairesEr = CheckAffairesBranchement = CheckTousSynchro = CheckSparseSynchro = CheckNoSynchro = true;
             _oldCheckMesAffaires = _oldCheckAutresAffaires = _oldCheckAffairesEnedis = _oldCheckAffairesEr = _oldCheckAffairesBranchement = _oldCheckTousSynchro = _oldCheckSparseSynchro = _oldCheckNoSynchro = true;
             FilterSpec = AffaireManageFilterSpec.All;
+            Refresh();
         }
 
         #endregion
