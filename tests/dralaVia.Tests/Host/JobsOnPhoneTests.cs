@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Text.RegularExpressions;
 using Autofac;
 using belvaRix.Contracts.Api;
 using dralaVia.Mobile.Core.Configuration;
@@ -11,7 +13,7 @@ using Xunit;
 namespace dralaVia.Tests.Host
 {
     /// <summary>
-    /// Jobs 1 to 5 of the app run from its start as a user does them on the phone's screen
+    /// Jobs 1 to 5, 15 and 34 of the app run from its start as a user does them on the phone's screen
     /// (stubs/AndroidHost), against the server replacement.
     /// </summary>
     [Collection("Host")]
@@ -113,6 +115,79 @@ namespace dralaVia.Tests.Host
             // An affaire of another plaque answers 403: the page says so instead of failing.
             phone.Do("link belvarix://open?numeroAffaire=DA-2024-0103");
             phone.Shows("Vous n'avez pas accès à cette affaire.");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void Announcements_RemindMe_ShowsTheNext_ABlockingUpdateOffersOnlyTheStore()
+        {
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/Server/data.json")).Replace("\"DoneBy\": [] }",
+                "\"DoneBy\": [] }, { \"Id\": 2, \"Title\": \"Mise à jour obligatoire\", \"HtmlText\": \"<p>Installez la nouvelle version.</p>\", \"UpdateBlockUser\": true, \"DoneBy\": [] }"));
+            // The server replacement reads its data file from Server__DataFile when it starts.
+            Environment.SetEnvironmentVariable("Server__DataFile", file);
+            using var phone = new AppOnPhone();
+            Environment.SetEnvironmentVariable("Server__DataFile", null);
+            File.Delete(file);
+            phone.SignIn("jdupont", "jdupont");
+            phone.Shows("Me le Rappeler");
+            phone.Do("tap Me le Rappeler");
+            phone.Shows("Installez la nouvelle version.");
+            phone.Do("back", "tap Aller sur le store pour faire la mise à jour");
+            phone.Shows("other app started: android.intent.action.VIEW market://details?id=com.solrenor.belvarix.droid");
+            Assert.DoesNotContain("Me le Rappeler", phone.Screen.Render());
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void AppLink_OpenedSignedOut_IsNoAffaire_AndTheLoginPageStillSignsIn()
+        {
+            using var phone = new AppOnPhone();
+            phone.Do("link belvarix://open?numeroAffaire=BR-2024-0202");
+            phone.Shows("Vous n'avez pas accès à cette affaire.");
+            phone.Do("back");
+            phone.ToHome();
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void Commande_HistoryShowsItsVersionOnce_AndABlankReleveOpens()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap DA-2024-0101", "tap Commande");
+            phone.Shows("Relevés vierges (1)");
+            phone.Do("tap Historique de la commande");
+            phone.Shows("Date signature");
+            Assert.Single(Regex.Matches(phone.Screen.Render(), "Signataire Solrenor : Jean Dupont"));
+            phone.Shows("· Refus à justifier");
+            phone.Do("back", "tap Relevés vierges");
+            phone.Do("tap releve-vierge-cmd1.txt");
+            phone.Shows("other app started: android.intent.action.VIEW content://");
+            Assert.Contains("/DA-2024-0101/Commandes/CMD-101-01/releve-vierge-cmd1.txt", phone.Screen.Render());
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void Storage_SortedByNumeroDescending_AndFilterReset_ShowTheAffaires()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            foreach (var numero in new[] { "DA-2024-0101", "DA-2024-0102" })
+            {
+                phone.Do("tap " + numero);
+                phone.Shows("Contrôle chantier");
+                phone.Do("back");
+                phone.Shows("Accueil *");
+            }
+            phone.Do("tap Configurer", "tap Espace Utilisé");
+            phone.Shows("DA-2024-0102 · Roubaix");
+            phone.Do("tap Trier", "tap Numéro d'affaire", "tap Décroissant", "tap Valider");
+            Assert.Matches("DA-2024-0102 ·(.|\n)*DA-2024-0101 ·", phone.Screen.Render());
+            phone.Do("tap Filtrer", "tap Mes affaires", "tap Autres affaires", "tap Valider");
+            phone.Shows("Aucune affaire n'est enregistrée sur l'appareil");
+            phone.Do("tap Filtrer", "tap Réinitialiser");
+            phone.Shows("DA-2024-0101 · Lille");
             Assert.Empty(phone.Screen.Errors);
         }
     }
