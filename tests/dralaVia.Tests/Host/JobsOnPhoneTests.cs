@@ -160,7 +160,7 @@ namespace dralaVia.Tests.Host
             phone.Do("tap Historique de la commande");
             phone.Shows("Date signature");
             Assert.Single(Regex.Matches(phone.Screen.Render(), "Signataire Solrenor : Jean Dupont"));
-            phone.Shows("· Refus à justifier");
+            phone.Shows("· Signée");
             phone.Do("back", "tap Relevés vierges");
             phone.Do("tap releve-vierge-cmd1.txt");
             phone.Shows("other app started: android.intent.action.VIEW content://");
