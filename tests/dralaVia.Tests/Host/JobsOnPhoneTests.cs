@@ -158,7 +158,7 @@ namespace dralaVia.Tests.Host
             phone.Do("tap DA-2024-0101", "tap Commande");
             phone.Shows("Relevés vierges (1)");
             phone.Do("tap Historique de la commande");
-            phone.Shows("Date signature");
+            phone.Shows("Date signature : 05/11/2026");
             Assert.Single(Regex.Matches(phone.Screen.Render(), "Signataire Solrenor : Jean Dupont"));
             phone.Shows("· Signée");
             phone.Do("back", "tap Relevés vierges");
