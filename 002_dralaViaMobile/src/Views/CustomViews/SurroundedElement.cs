@@ -51,7 +51,7 @@ namespace dralaVia.Mobile.Views.CustomViews
         /// list.
         /// </summary>
         public static readonly BindableProperty SuggestionLengthProperty = BindableProperty.Create(nameof(SuggestionLength), typeof(int), typeof(SurroundedElement), 8, BindingMode.OneWay);
-        public static readonly BindableProperty ValidationProperty = BindableProperty.Create(nameof(Validation), typeof(string), typeof(SurroundedElement), default(string), BindingMode.OneWay);
+        public static readonly BindableProperty ValidationProperty = BindableProperty.Create(nameof(Validation), typeof(string), typeof(SurroundedElement), default(string), BindingMode.OneWay, propertyChanged: (b, o, n) => ValidationHelper.CallErrorManager(b, (string)n));
         public static readonly BindableProperty RequiredMsgProperty = BindableProperty.Create(nameof(RequiredMsg), typeof(string), typeof(SurroundedElement), default(string), BindingMode.TwoWay);
         public static readonly BindableProperty RequiredNeededProperty = BindableProperty.Create(nameof(RequiredNeeded), typeof(string), typeof(SurroundedElement), default(string), BindingMode.TwoWay);
         public static readonly BindableProperty ExactLengthMsgProperty = BindableProperty.Create(nameof(ExactLengthMsg), typeof(string), typeof(SurroundedElement), default(string), BindingMode.TwoWay);
