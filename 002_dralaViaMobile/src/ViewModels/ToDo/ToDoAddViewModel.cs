@@ -11,6 +11,7 @@ using belvaRix.Contracts.Model.EchangeInformation;
 using dralaVia.Mobile.Core.Services;
 using dralaVia.Mobile.Core.WebServices.Exceptions;
 using dralaVia.Mobile.Models;
+using Xamarin.Forms;
 
 namespace dralaVia.Mobile.ViewModels.ToDo
 {
@@ -188,6 +189,8 @@ namespace dralaVia.Mobile.ViewModels.ToDo
             };
 
             var result = await Scope.Resolve<ContactService>().DeposeAsync(contact, PiecesJointes.ToList(), CancellationTokenSource.Token);
+            // The affaire's Contact tab reloads on this message.
+            if (result != null) MessagingCenter.Send(nameof(ToDoAddViewModel), "AddNew", ToDoType);
             return result != null;
         }
 
