@@ -80,10 +80,8 @@ namespace dralaVia.Mobile.Core.Services
                 if (ret != null)
                 {
                     await Task.Run(() => InsertOrUpdate(ret));
-                    // Only the online path does this cast, so ContactMe must hand back an
-                    // IReadOnlyList of Model.Contact; any other sequence type throws
-                    // InvalidCastException here, after the contacts have already been cached.
-                    return await FillPiecesJointesAsync((IReadOnlyList<Model.Contact>)ret);
+                    // The server's contacts already carry their attachments.
+                    return ret;
                 }
             }
             else
