@@ -14,8 +14,8 @@ namespace dralaVia.Mobile.Views.Controles
         public ControleValideurListView(ControleDetailsViewModel controleDetailsViewModel)
         {
             InitializeComponent();
-            BindingContext = controleDetailsViewModel;
             _controleDetailsViewModel = controleDetailsViewModel;
+            BindingContext = controleDetailsViewModel;
         }
 
         protected override async void OnAppearing()
