@@ -1,20 +1,35 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
 using Xunit;
 
 namespace dralaVia.Tests.Host
 {
     /// <summary>
-    /// Jobs 6, 10, 12, 17, 19 and 21 of the app run from its start as a user does them on the phone's
+    /// Jobs 6, 10, 12, 17 to 21 of the app run from its start as a user does them on the phone's
     /// screen (stubs/AndroidHost), against the server replacement.
     /// </summary>
     [Collection("Host")]
     public class ExchangesOnPhoneTests
     {
+        /// <summary>A new phone is a new process: the pages of earlier phones' apps (their scopes disposed) hear
+        /// no more messages, such as the "AddNew" that a contact sent gives an affaire's page.</summary>
+        public ExchangesOnPhoneTests()
+        {
+            var subscriptions = (IDictionary)typeof(MessagingCenter).GetField("_subscriptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MessagingCenter.Instance);
+            foreach (IList list in subscriptions.Values)
+                for (var i = list.Count - 1; i >= 0; i--)
+                    if (((WeakReference)list[i].GetType().GetProperty("Subscriber").GetValue(list[i])).Target is Element)
+                        list.RemoveAt(i);
+        }
+
         [Fact]
         public void Search_ByNumberOverAllAffaires_ListsThatAffaire_WhichOpens()
         {
@@ -103,7 +118,8 @@ namespace dralaVia.Tests.Host
                 $"type {phone.Number("(Objet)")} Clôture de la tranchée",
                 $"type {phone.Number("(Message)")} La tranchée sera refermée jeudi.", "tap Envoyer");
             phone.Shows("Contact crée avec succès");
-            phone.Do("alert yes", "refresh");
+            // The Contact tab shows the new contact without being pulled.
+            phone.Do("alert yes");
             phone.Shows("2 contact(s)");
             phone.Shows("Clôture de la tranchée");
 
@@ -125,15 +141,70 @@ namespace dralaVia.Tests.Host
             Assert.Empty(phone.Screen.Errors);
         }
 
+        [Fact]
+        public void PointArret_AnsweredFromATraiter_AnEmptyAnswerIsRefused_TheAnswerIsHeldByTheServer()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            phone.Do("tap À traiter");
+            phone.Shows("Point d'arrêt · 1");
+            phone.Do("tap Point d'arrêt · 1");
+            phone.Shows("Réseau non repéré · Marie Martin");
+            phone.Do("tap Réseau non repéré · Marie Martin");
+            phone.Shows("Envoyer votre réponse");
+            phone.Do("tap Envoyer votre réponse");
+            phone.Shows("La réponse est obligatoire");
+            phone.Do("alert yes", "type 1 Tranchée déviée de 2 m.", "tap Envoyer votre réponse");
+            phone.Shows("1 point(s) d'arrêt");
+            Assert.Contains(Get(phone, "/0/EchangePointArret/ByAffaire?idAffaire=101"), p => (string)p["Reponse"] == "Tranchée déviée de 2 m.");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void Contact_FromATraiter_ListsEachAttachmentOnce_AndSolderContactClosesIt()
+        {
+            using var phone = new AppOnPhone();
+            // Marie Martin sends Jean Dupont a contact with two files.
+            using (var http = As(phone, "mmartin"))
+                Assert.True(http.PostAsync(phone.Server.Url + "/0/Contact/DeposeMultipart", new MultipartFormDataContent
+                {
+                    { new StringContent("{\"FkIdAffaireEtape\":1002,\"Objet\":\"Plans de la tranchée\",\"Message\":\"Les plans sont joints.\",\"DestinataireId\":\"11111111-1111-1111-1111-111111111111\"}"), "contact" },
+                    { new ByteArrayContent(new byte[] { 1 }), "file", "plan-a.txt" },
+                    { new ByteArrayContent(new byte[] { 2 }), "file", "plan-b.txt" }
+                }).Result.IsSuccessStatusCode);
+            phone.ToHome();
+            phone.Do("tap À traiter");
+            phone.Shows("Contact · 1");
+            phone.Do("tap Contact · 1");
+            phone.Shows("Plans de la tranchée");
+            phone.Do("tap Plans de la tranchée");
+            phone.Shows("Solder Contact");
+            Assert.Equal(2, Regex.Matches(phone.Screen.Render(), @"\] plan-.\.txt").Count);
+            phone.Do("tap Envoyer votre réponse");
+            phone.Shows("La réponse est obligatoire");
+            phone.Do("tap Solder Contact");
+            phone.Shows("Réponse envoyée avec succès");
+            phone.Do("alert yes");
+            phone.Shows("0 contact(s)");
+            Assert.Contains(Get(phone, "/0/Contact/Affaire/101"), c => (string)c["Objet"] == "Plans de la tranchée" && (string)c["Closed"] != null);
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        /// <summary>A client of the server signed in as that user.</summary>
+        static HttpClient As(AppOnPhone phone, string user)
+        {
+            var http = new HttpClient();
+            var login = http.PostAsync(phone.Server.Url + "/0/Auth/LoginNew",
+                new StringContent($"{{\"Username\":\"{user}\",\"Password\":\"{user}\"}}", Encoding.UTF8, "application/json")).Result;
+            http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
+            return http;
+        }
+
         /// <summary>What the server answers jdupont on that address.</summary>
         static JArray Get(AppOnPhone phone, string path)
         {
-            using var http = new HttpClient();
-            var login = http.PostAsync(phone.Server.Url + "/0/Auth/LoginNew",
-                new StringContent("{\"Username\":\"jdupont\",\"Password\":\"jdupont\"}", Encoding.UTF8, "application/json")).Result;
-            var request = new HttpRequestMessage(HttpMethod.Get, phone.Server.Url + path);
-            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
-            return JArray.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+            using var http = As(phone, "jdupont");
+            return JArray.Parse(http.GetStringAsync(phone.Server.Url + path).Result);
         }
     }
 }

@@ -88,6 +88,9 @@ namespace dralaVia.Tests.Host
             phone.Shows("Choix du valideur");
             phone.Do("tap Sélectionner");
             phone.Shows("Luc Valideur");
+            // Chosen after a search, removed, and the list opened again with the search kept.
+            phone.Do("type 2 luc", "tap Luc Valideur", "tap 1", "tap Sélectionner");
+            phone.Shows("search: \"luc\"");
             phone.Do("tap Luc Valideur");
             phone.Shows("Valider et envoyer");
             phone.Do("tap Valider et envoyer");
