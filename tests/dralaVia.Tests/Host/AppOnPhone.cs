@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using Android.App;
@@ -9,6 +11,7 @@ using dralaVia.AndroidHost;
 using dralaVia.Mobile.Core.WebServices;
 using dralaVia.Tests.Core;
 using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -98,6 +101,13 @@ namespace dralaVia.Tests.Host
             Xamarin.Essentials.WebAuthenticator.Cancel();
             ActivityThread.FinishAll();
             Screen.Pump();
+            // A new phone is a new process: the pages of this app (its scope disposed) hear no more
+            // messages, such as the "AddNew" that a contact sent gives an affaire's page.
+            var subscriptions = (IDictionary)typeof(MessagingCenter).GetField("_subscriptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MessagingCenter.Instance);
+            foreach (IList list in subscriptions.Values)
+                for (var i = list.Count - 1; i >= 0; i--)
+                    if (((WeakReference)list[i].GetType().GetProperty("Subscriber").GetValue(list[i])).Target is Element)
+                        list.RemoveAt(i);
             Server.Dispose();
             // The host set the device's folders for the process (Screen.Launch).
             for (var i = 0; i < Variables.Length; i++)

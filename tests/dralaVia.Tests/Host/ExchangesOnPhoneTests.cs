@@ -1,13 +1,10 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
-using Xamarin.Forms;
 using Xunit;
 
 namespace dralaVia.Tests.Host
@@ -19,17 +16,6 @@ namespace dralaVia.Tests.Host
     [Collection("Host")]
     public class ExchangesOnPhoneTests
     {
-        /// <summary>A new phone is a new process: the pages of earlier phones' apps (their scopes disposed) hear
-        /// no more messages, such as the "AddNew" that a contact sent gives an affaire's page.</summary>
-        public ExchangesOnPhoneTests()
-        {
-            var subscriptions = (IDictionary)typeof(MessagingCenter).GetField("_subscriptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MessagingCenter.Instance);
-            foreach (IList list in subscriptions.Values)
-                for (var i = list.Count - 1; i >= 0; i--)
-                    if (((WeakReference)list[i].GetType().GetProperty("Subscriber").GetValue(list[i])).Target is Element)
-                        list.RemoveAt(i);
-        }
-
         [Fact]
         public void Search_ByNumberOverAllAffaires_ListsThatAffaire_WhichOpens()
         {
