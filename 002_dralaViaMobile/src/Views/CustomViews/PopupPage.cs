@@ -58,6 +58,14 @@ namespace dralaVia.Mobile.Views.CustomViews
             set => SetValue(PageContentProperty, value);
         }
 
+        // The content, built before the XAML sets the template, takes the binding context a popup sets
+        // before InitializeComponent (the template's presenter passes none on).
+        protected override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            SetInheritedBindingContext(Content, BindingContext);
+        }
+
         private async void Close_OnClicked(object sender, EventArgs e)
         {
             if (TapLock) return;
