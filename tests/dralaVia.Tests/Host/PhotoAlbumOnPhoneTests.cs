@@ -21,7 +21,7 @@ namespace dralaVia.Tests.Host
             phone.Do("tap BR-2024-0201");
             phone.Shows("Photos de l'affaire");
             phone.Do("tap Photos de l'affaire");
-            phone.Shows("Choisir une image");
+            phone.Shows("Photo coffret");
             foreach (var (take, file, type) in new[] { ("Choisir une image", "coffret.jpg", "Photo de situation"), ("Prendre une photo", "tranchee.jpg", "Photo client") })
             {
                 phone.Do("tap " + take);
@@ -36,7 +36,7 @@ namespace dralaVia.Tests.Host
             var sent = phone.Get("/0/Branchement/Documents?id=201")["PJs"];
             Assert.Contains(sent, d => (string)d["Name"] == "coffret.jpg" && (int)d["IdPrestation"] == 301);
             Assert.Contains(sent, d => (string)d["Name"] == "tranchee.jpg");
-            phone.Do("tap Supprimer");
+            phone.Do($"tap {phone.Number("coffret.jpg") + 1}");
             phone.Shows("Voulez-vous vraiment supprimer cette photo ?");
             phone.Do("alert yes");
             Assert.True(phone.Screen.Pump(() => !phone.Screen.Render().Contains("coffret.jpg"), System.TimeSpan.FromSeconds(30)));
