@@ -7,8 +7,7 @@ using dralaVia.Mobile.Core.Services.Files;
 namespace dralaVia.Mobile.ViewModels.RemoteFileViewModels
 {
     /// <summary>
-    /// View model for a safety coordination file; its path comes from the file record instead of a
-    /// generator.
+    /// View model for a safety coordination file; its stored path comes from the file record.
     /// </summary>
     public class CoordinationSecuriteFileViewModel: RemoteFileViewModel
     {
@@ -33,14 +32,12 @@ namespace dralaVia.Mobile.ViewModels.RemoteFileViewModels
 
         protected override string GetLocalPathFromDb()
         {
-            // Both lookup and generation return the record's own LocalPath, null if there is no
-            // record.
             return _coordinationSecuriteFile?.LocalPath;
         }
 
         protected override string GenerateLocalPath()
         {
-            return _coordinationSecuriteFile?.LocalPath;
+            return AffaireFileStoragePathGenerator.GenerateCoordinationSecuriteFilePath(NumAffaire, _coordinationSecuriteFile);
         }
 
         protected override async Task DownloadFile(string finalPath)

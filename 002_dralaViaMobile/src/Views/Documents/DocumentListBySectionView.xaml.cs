@@ -61,11 +61,9 @@ namespace dralaVia.Mobile.Views.Documents
             // Subscribing here and unsubscribing in OnDisappearing keeps the page from rebuilding
             // views while hidden and avoids stacking duplicate handlers when the page reappears.
             _vm.PropertyChanged += VmOnPropertyChanged;
-            // IsBusy drives both the refresh spinner and the hidden content in the XAML, so the
-            // list stays invisible until Initialize completes.
-            _vm.IsBusy = true;
+            // IsBusy is left alone here: bound to the RefreshView's IsRefreshing, setting it would run
+            // RefreshCommand beside Initialize, two loads writing the same files at once.
             await _vm.Initialize();
-            _vm.IsBusy = false;
 
             base.OnAppearing();
         }
