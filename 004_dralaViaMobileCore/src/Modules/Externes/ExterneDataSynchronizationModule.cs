@@ -42,7 +42,8 @@ namespace dralaVia.Mobile.Core.Modules.Externes
             }).AsSelf().AsImplementedInterfaces();
 
             // The file system is a constructor argument here, while the other dependencies are set
-            // as properties after construction, so the constructor cannot use them.
+            // as properties after construction, so the constructor cannot use them. One instance,
+            // so that a page listening to OnAffaireDocumentDownloaded hears the download receiver.
             builder.Register(b => new FileSyncManager(b.Resolve<IFileSystem>())
             {
                 AffairesService = b.Resolve<AffairesService>(),
@@ -56,7 +57,7 @@ namespace dralaVia.Mobile.Core.Modules.Externes
                 AffaireFileStoragePathGenerator = b.Resolve<AffaireFileStoragePathGenerator>(),
                 DownloadService = b.Resolve<IBackgroundDownloadService>(),
                 Logger = b.ResolveOptional<CategoryLoggerWrapper>(new NamedParameter("type", "FileSyncManager"))
-            }).AsSelf().AsImplementedInterfaces();
+            }).AsSelf().AsImplementedInterfaces().SingleInstance();
         }
     }
 }
