@@ -46,6 +46,12 @@ namespace dralaVia.Mobile.Droid.Services
 
         public CategoryLoggerWrapper Logger { get; set; }
 
+        /// <summary>
+        /// Held from queuing a background download to writing its pending record; the completion
+        /// broadcast reads the record under it, so a quick download's record is there.
+        /// </summary>
+        public readonly object Scheduling = new object();
+
         private DownloadManager DownloadManager =>
             _context.GetSystemService(Context.DownloadService).JavaCast<DownloadManager>();
 
@@ -90,8 +96,12 @@ namespace dralaVia.Mobile.Droid.Services
         /// </summary>
         public void AffaireFileBackgroundSchedule(IAffaireFileLocal file, string path)
         {
-            var id = Enqueue(_webServiceDownload.GenerateAffaireFileDownloadUri(file.Id), path);
-            _pendingDownloadService.AddAffaireFileDownload(id, file.AffaireId, file.Id, path);
+            long id;
+            lock (Scheduling)
+            {
+                id = Enqueue(_webServiceDownload.GenerateAffaireFileDownloadUri(file.Id), path);
+                _pendingDownloadService.AddAffaireFileDownload(id, file.AffaireId, file.Id, path);
+            }
             Logger?.Debug($"Affaire file {file.Id} scheduled as download {id}");
         }
 

@@ -41,8 +41,11 @@ namespace dralaVia.Mobile.Droid.Services.Receivers
         private void OnDownloadCompleted(ILifetimeScope scope, long id)
         {
             var pendingDownloadService = scope.Resolve<PendingDownloadService>();
+            var svc = scope.Resolve<AndroidDownloadService>();
 
-            var pendingDownload = pendingDownloadService.OneById(id);
+            IPendingDownload pendingDownload;
+            lock (svc.Scheduling)
+                pendingDownload = pendingDownloadService.OneById(id);
             // Downloads with no pending record are ignored. This includes a second broadcast for a
             // download whose record was already deleted.
             if (pendingDownload == null)
@@ -61,8 +64,6 @@ namespace dralaVia.Mobile.Droid.Services.Receivers
 
                 cursor.Close();
             }
-
-            var svc = scope.Resolve<AndroidDownloadService>();
 
             // Only Successful and Failed are final here. Any other status leaves the pending
             // record in place.
