@@ -8,8 +8,8 @@ namespace dralaVia.Mobile.Droid.Services
     /// <summary>
     /// Schedules the background synchronisation (SyncTaskService) while a user is signed in, every
     /// Settings.SyncFrequency minutes, through the Play services task manager; a sign-out or a
-    /// frequency of 0 ("Jamais") stops it. The sign-in at each start schedules it again, so a
-    /// frequency changed in the parameters applies from the next start.
+    /// frequency of 0 ("Jamais") stops it. The sign-in at each start schedules it again, and the
+    /// parameters page tells it of a frequency changed.
     /// </summary>
     public class ServiceManager : IApiUserChangedListener
     {

@@ -3,6 +3,7 @@ using Android.App;
 using Android.Gms.Gcm;
 using Autofac;
 using dralaVia.Mobile.Core.Interfaces;
+using dralaVia.Mobile.Core.Synchronization;
 using dralaVia.Mobile.Droid.App;
 
 namespace dralaVia.Mobile.Droid.Services
@@ -22,6 +23,8 @@ namespace dralaVia.Mobile.Droid.Services
             try
             {
                 Scope.Resolve<IDataSyncManagerBase>().DefaultSynchronization().GetAwaiter().GetResult();
+                // Then the documents of the affaires kept in sync, as "Synchroniser maintenant" does.
+                Scope.Resolve<FileSyncManager>().ScheduleAllMissingAffaireDocumentDownloads().GetAwaiter().GetResult();
                 return GcmNetworkManager.ResultSuccess;
             }
             catch (Exception)

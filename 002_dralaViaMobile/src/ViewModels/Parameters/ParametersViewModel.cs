@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Autofac;
+using belvaRix.Contracts.Api;
 using dralaVia.Mobile.Core.Configuration;
 using dralaVia.Mobile.Core.Interfaces;
 using dralaVia.Mobile.Core.Synchronization;
@@ -36,6 +38,11 @@ namespace dralaVia.Mobile.ViewModels.Parameters
                 // the mapped value the sync engine reads.
                 Core.Configuration.Settings.Current.SyncFrequency = FormsSettings.SyncFrequenciesValues[value];
                 FormsSettings.Save();
+                // The background sync is scheduled on each user change: told again, it takes the new
+                // frequency now.
+                var scope = ((App) Application.Current).ApplicationScope;
+                foreach (var listener in scope.Resolve<IEnumerable<IApiUserChangedListener>>())
+                    listener.OnUserChanged(scope.Resolve<IApiUserProvider>().ApiUser);
                 // The display text depends on the selection, so both raise change notifications.
                 OnPropertyChanged(nameof(Frequencytext));
                 OnPropertyChanged(nameof(SelectedSyncFrequency));
