@@ -163,11 +163,12 @@ namespace dralaVia.Mobile.Droid.Renderers
 
         /// <summary>
         /// Finds the site's marker through its pin index and makes it draggable with a red icon, or
-        /// fixed with its normal icon.
+        /// fixed with its normal icon. The pin is matched by Id, since a refresh of the zone (the
+        /// tap on the marker moves the camera) gives new affaire objects.
         /// </summary>
         private async void CustomMapOnMoveAffaireEvent(IAffairePartial affairePartial, bool move)
         {
-            var pin = _pins?.FirstOrDefault(x => x.AffairePartial == affairePartial);
+            var pin = _pins?.FirstOrDefault(x => x.AffairePartial?.Id == affairePartial?.Id);
             if (pin == null) return;
 
             var index = _pins.IndexOf(pin);
