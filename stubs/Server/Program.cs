@@ -217,7 +217,7 @@ Post("/0/Branchement/UploadPieceJointePpOsrApi", async c =>
 	var a = api.Affaire(U(c), J.Int(data, "AffaireId"));
 	if (files.Count == 0)
 		throw new ApiError(400, "fichier attendu");
-	var id = "OG-" + Enumerable.Range(store.Set("OgedDocuments").Count + 1, 1000).First(n => !store.Set("OgedDocuments").Any(d => J.Str(d, "Id") == "OG-" + n));
+	var id = api.NewOgedId();
 	data["Id"] = id;
 	data["Name"] = J.Str(data, "Name") ?? files[0].Key;
 	data["NumAffaire"] = J.Str(a, "NumAffaire");
@@ -708,8 +708,8 @@ sealed class Api(Store store)
 		return copy;
 	}
 
-	/// <summary>A new contact (posted by the user) or the reply to a stored one; "Closed" set in a reply
-	/// closes ("solde") the contact.</summary>
+	/// <summary>A new contact (posted by the user) or the reply to a stored one; the app's "Contact soldé"
+	/// reply (ToDoEditView's Solder) closes ("solde") the contact.</summary>
 	public JsonObject SaveContact(JsonObject u, (JsonObject Data, List<(string Key, byte[] Bytes)> Files) contact, bool reply)
 	{
 		var (data, files) = contact;
@@ -719,12 +719,12 @@ sealed class Api(Store store)
 			k = Bound(u, store.Get("Contacts", J.Int(data, "Id"), "Contact"), "FkIdAffaire");
 			if (k["Closed"] != null)
 				throw new ApiError(409, "Ce contact est soldé");
-			if (string.IsNullOrWhiteSpace(J.Str(data, "Reponse")) && data["Closed"] == null)
+			if (string.IsNullOrWhiteSpace(J.Str(data, "Reponse")))
 				throw new ApiError(400, "La réponse est obligatoire");
 			k["Reponse"] = J.Str(data, "Reponse");
 			k["ReponseAuthor"] = Name(u);
 			k["ReponseAuthorId"] = J.Str(u, "Id");
-			if (data["Closed"] != null)
+			if (J.Str(data, "Reponse") == "Contact soldé")
 			{
 				if (!J.Bool(k, "CanSolderContact"))
 					throw new ApiError(403, "Ce contact ne peut pas être soldé");
@@ -757,8 +757,9 @@ sealed class Api(Store store)
 		return WithPjs(k);
 	}
 
+	/// <summary>As the app's ControleChantierRepository.ToDo: own drafts, and contrôles to carry out as inspector.</summary>
 	public bool IsToDo(JsonObject u, JsonObject k) =>
-		J.Int(k, "Status") == (int)TypeStatusControle.EnAttenteValidation && J.Same(J.Str(k, "FkIdValideurVoulu"), J.Str(u, "Id"))
+		J.Int(k, "Status") == (int)TypeStatusControle.Brouillon && J.Same(J.Str(k, "AuthorId"), J.Str(u, "Id"))
 		|| J.Int(k, "Status") == (int)TypeStatusControle.ControleARealiser && J.Same(J.Str(k, "FkIdControleur"), J.Str(u, "Id"));
 
 	/// <summary>A contrôle saved as a draft, or sent: to the chosen validator (en attente de validation),
@@ -919,13 +920,15 @@ sealed class Api(Store store)
 		if (to.Count == 0) errors["Destinataires"] = "Au moins un destinataire est obligatoire";
 		if (errors.Count > 0)
 			return errors;
+		// The app sends recipients by DestinataireSimple.Key ("{Role}:{IsInterne}:{Intervenant}:{IsBal}"): kept as the intervenant's mail.
+		string Mail(string key) => OfAffaire("Intervenants", "FkIdAffaire", a).FirstOrDefault(i => key.Split(':') is [_, _, var id, _] && J.Same(J.Str(i, "Id"), id)) is { } i ? J.Str(i, "Email") : key;
 		var prestation = store.Set("PointArretPrestations").FirstOrDefault(p => J.Int(p, "AffaireEtapeId") == J.Int(etape, "Id"));
 		var stored = store.Save("PointsArret", new JsonObject
 		{
 			["IdAffaire"] = J.Int(a, "Id"), ["IdEtape"] = J.Int(etape, "Id"), ["EtapeLibelle"] = J.Str(etape, "Libelle"), ["IdEntreprise"] = J.Str(etape, "FkIdEntreprise"),
 			["NumeroIEP"] = J.Str(a, "NumAffaire"), ["TitreAffaire"] = J.Str(a, "Libelle"), ["Created"] = DateTime.Now, ["Author"] = Name(u), ["AuthorId"] = J.Str(u, "Id"),
 			["Objet"] = J.Str(data, "Objet"), ["Probleme"] = J.Str(data, "Probleme"), ["SolutionProposee"] = J.Str(data, "SolutionProposee"),
-			["DestinatairesA"] = string.Join(";", to), ["DestinatairesCc"] = string.Join(";", (data["DestinatairesNotification"] as JsonArray ?? []).Select(d => (string)d)),
+			["DestinatairesA"] = string.Join(";", to.Select(Mail)), ["DestinatairesCc"] = string.Join(";", (data["DestinatairesNotification"] as JsonArray ?? []).Select(d => Mail((string)d))),
 			["PrestationLibelle"] = J.Str(prestation, "PrestationLibelle"), ["Autorisation"] = 2,
 		});
 		AddFiles("PiecesJointes", files, key => (key, new JsonObject { ["Author"] = Name(u), ["FkIdQuestionPa"] = J.Int(stored, "Id") }));
@@ -942,7 +945,7 @@ sealed class Api(Store store)
 		if (J.Int(p, "Autorisation") < 2)
 			throw new ApiError(403, "Vous ne pouvez que consulter ce point d'arrêt");
 		if (string.IsNullOrWhiteSpace(J.Str(data, "Reponse")))
-			return new JsonObject { ["Reponse"] = "La réponse est obligatoire" };
+			return new JsonObject { [""] = "La réponse est obligatoire" };
 		p["Reponse"] = J.Str(data, "Reponse");
 		p["AuthorReponse"] = Name(u);
 		p["Closed"] = DateTime.Now;
@@ -1002,7 +1005,7 @@ sealed class Api(Store store)
 		if (old != null && J.Int(old, "TypeStatutEnum") >= (int)TypeStatutFicheComptage.Valide)
 			return new JsonObject { ["FicheComptage"] = null, ["Messages"] = new JsonArray(FicheComptageHelper.FcStatusSaveNotAllowedMsg) };
 		var messages = new JsonArray();
-		var full = J.HasFlag(saveType, "SaveIfFullyCompleted", 0) || J.HasFlag(saveType, "Full", 1);
+		var full = Enum.TryParse<TypeSaveFichesComptages>(saveType, true, out var st) && st.HasFlag(TypeSaveFichesComptages.SaveIfFullyCompleted);
 		if (full)
 			foreach (var part in J.Objs(fc, "Compteurs").Concat(J.Objs(fc, "Disjoncteurs")))
 				if (J.Str(part, "Identifiant") is { } ident && ident.Length != FicheComptageHelper.IdComptDisjStandardRequiredLength
@@ -1028,7 +1031,7 @@ sealed class Api(Store store)
 	}
 
 	/// <summary>Submits a completed fiche comptage (right by plaque) and files its summary among the
-	/// affaire's documents.</summary>
+	/// affaire's branchement documents (Branchement/Documents).</summary>
 	public object SubmitFicheComptage(JsonObject u, int id)
 	{
 		var fc = store.Get("FichesComptage", id, "Fiche comptage");
@@ -1041,10 +1044,16 @@ sealed class Api(Store store)
 			return Validity(false, "La fiche comptage doit être complétée avant d'être soumise");
 		fc["TypeStatutEnum"] = (int)TypeStatutFicheComptage.Valide;
 		fc["Modified"] = DateTime.Now;
-		var etape = OfAffaire("Etapes", "FkIdAffaire", a).FirstOrDefault(e => J.Bool(store.Find("Workflows", J.Int(e, "FkIdWorkflowEtape")), "DossierBranchement"));
-		var summary = $"Fiche comptage {id} - {J.Str(a, "NumAffaire")} - {(TypeUtilisationEnum)J.Int(fc, "TypeUtilisation")}\nSoumise le {DateTime.Now:dd/MM/yyyy HH:mm} par {Name(u)}\n\n{fc.ToJsonString(new JsonSerializerOptions { WriteIndented = true })}";
-		store.AddFile("Files", $"fiche-comptage-{id}.txt", Encoding.UTF8.GetBytes(summary), new JsonObject
-			{ ["AffaireId"] = J.Int(a, "Id"), ["EtapeId"] = J.Int(etape, "Id"), ["ChampsId"] = J.Int(J.Objs(store.Find("Workflows", J.Int(etape, "FkIdWorkflowEtape")), "Fichiers").FirstOrDefault(), "Id") });
+		var summary = Encoding.UTF8.GetBytes($"Fiche comptage {id} - {J.Str(a, "NumAffaire")} - {(TypeUtilisationEnum)J.Int(fc, "TypeUtilisation")}\nSoumise le {DateTime.Now:dd/MM/yyyy HH:mm} par {Name(u)}\n\n{fc.ToJsonString(new JsonSerializerOptions { WriteIndented = true })}");
+		var doc = new JsonObject
+		{
+			["Id"] = NewOgedId(), ["AffaireId"] = J.Int(a, "Id"), ["NumAffaire"] = J.Str(a, "NumAffaire"), ["Name"] = $"fiche-comptage-{id}.txt", ["Title"] = $"Fiche de comptage {id}",
+			["TypeCodeDoc"] = (int)TypeCodeDocumentOgedEnum.FichesComptageEtPhotosSoumises, ["TypeCodeDocId"] = (int)TypeCodeDocumentOgedEnum.FichesComptageEtPhotosSoumises,
+			["Modele"] = "doss_tech_rac_net_doc", ["TypeDoc"] = "doss_tech_rac_net_doc", ["TypeDocLabel"] = "Fiche de comptage", ["Email"] = J.Str(u, "Mail"),
+			["Date"] = DateTime.Now, ["DateC"] = DateTime.Now, ["Size"] = summary.Length,
+		};
+		store.Set("OgedDocuments").Add(doc);
+		store.SaveBlob("OgedDocuments", J.Str(doc, "Id"), summary);
 		return Validity(true, "Fiche comptage soumise");
 	}
 
@@ -1064,6 +1073,8 @@ sealed class Api(Store store)
 			&& (J.Str(p, "DestinatairesA") ?? "").Split(';').Any(m => J.Same(m.Trim(), J.Str(u, "Mail")) || J.Same(m.Trim(), J.Str(u, "Id")))));
 		return new JsonObject { ["Items"] = items };
 	}
+
+	public string NewOgedId() => "OG-" + Enumerable.Range(store.Set("OgedDocuments").Count + 1, 1000).First(n => !store.Set("OgedDocuments").Any(d => J.Str(d, "Id") == "OG-" + n));
 
 	public IResult Serve(string set, string id, string name)
 	{
