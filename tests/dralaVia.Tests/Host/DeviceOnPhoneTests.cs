@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -12,15 +13,22 @@ namespace dralaVia.Tests.Host
     public class DeviceOnPhoneTests
     {
         [Fact]
-        public void Map_CarteTab_ShowsThePinsAround_AndAMarkerTapShowsItsCard()
+        public void Map_CarteTab_ShowsThePinsAround_AndAMarkerTapShowsItsCard_WhosePositionMoves()
         {
-            using var phone = new AppOnPhone(gps: "50.631,3.057");
+            // The phone a little off the affaire, so that the tap moves the camera and the pins are built again.
+            using var phone = new AppOnPhone(gps: "50.628,3.052");
             phone.ToHome();
             phone.Do("tap Carte");
             phone.Shows("marker 1: DA-2024-0101 (50.631, 3.057)");
             Assert.DoesNotContain("Extension réseau BT rue des Lilas", phone.Screen.Render());
             phone.Do("marker 1");
             phone.Shows("RESEAU · DA-2024-0101 · Extension réseau BT rue des Lilas");
+            phone.Screen.Pump(() => false, TimeSpan.FromSeconds(2)); // the zone's refresh, a second after the move
+            phone.Do("tap FaArrows");
+            phone.Shows("(movable)");
+            phone.Do("drag 1 50.64 3.07", "tap FaCheck");
+            phone.Shows("La position de l'affaire a été mise à jour.");
+            Assert.Equal(50.64, (double)phone.Get("/0/Affaire/One/101")["Lat"]);
             Assert.Empty(phone.Screen.Errors);
         }
 
