@@ -65,6 +65,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage {
             this.Title = "Type de Marquage Piquetage";
             this.BindingContext = _vm;
             this.InitializeComponent();
+            this.MessageBoxContainer = this.MessageBox;
         }
         
         /// <summary>
