@@ -24,7 +24,7 @@ namespace dralaVia.Mobile.ViewModels.MarquagePiquetage
 
         public int TypeStatutEnum => MarquagePiquetage.Status;
 
-        public bool IsLocal => MarquagePiquetage.SyncStatus != SyncStatus.Synced;
+        public bool IsLocal => MarquagePiquetage.SyncStatus is SyncStatus.New or SyncStatus.Modified or SyncStatus.Deleted;
 
         public string TypeMPForDisplay => MarquagePiquetage.TypeMarquagePiquetage == (int) TypeMarquagePiquetage.Etude ? "Étude" : "Travaux";
 
