@@ -15,7 +15,7 @@ namespace belvaRix.Contracts.Enum.MarquagePiquetage
         EnAttente = 2,
 
         [EnumDisplayName("Validée")]
-        Valide = 3,
+        Valide = 1,
 
         [EnumDisplayName("En attente de validation")]
         Soumis = EnAttente,
