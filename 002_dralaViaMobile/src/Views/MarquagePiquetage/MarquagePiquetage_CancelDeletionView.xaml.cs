@@ -49,7 +49,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
             if (TapLock) return;
             TapLock = true;
             await AnimationHelper.TapButtonAnimation(sender);
-            await PopAllMarquagePiquetage();
+            await Navigation.PopAsync();
             TapLock = false;
         }
 
@@ -60,7 +60,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
             await AnimationHelper.TapButtonAnimation(sender);
             // The deletion is cancelled before the screens are left.
             _vm.CancelDeletion();
-            await PopAllMarquagePiquetage();
+            await Navigation.PopAsync();
             TapLock = false;
         }
     }
