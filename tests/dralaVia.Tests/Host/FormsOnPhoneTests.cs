@@ -110,6 +110,8 @@ namespace dralaVia.Tests.Host
             phone.Shows("FaPlus");
             phone.Do("tap FaPlus");
             phone.Shows("Type de Marquage Piquetage");
+            phone.Do("tap Valider");
+            phone.Shows("Type du Marquage Piquetage non défini");
             phone.Do("tap Travaux", "tap Valider");
             phone.Shows("Référence GU");
             phone.Do("type 1 DICT2026120001", "tap DT/DICT conjointe");
@@ -182,7 +184,7 @@ namespace dralaVia.Tests.Host
         }
 
         [Fact]
-        public void Aat_ForANewTranche_IsSavedAsADraftOnTheServer()
+        public void Aat_ForANewTranche_IsSavedAsADraft_ThenSignedAndSentToAValidator()
         {
             using var phone = new AppOnPhone();
             phone.ToHome();
@@ -198,6 +200,146 @@ namespace dralaVia.Tests.Host
             Assert.True(phone.Screen.Pump(() => Get(phone, "/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101") is JArray { Count: 2 }, TimeSpan.FromSeconds(30)));
             var draft = Get(phone, "/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101").Last;
             Assert.Equal(("Tranche 2 - impasse des Roses", 1), ((string)draft["TrancheName"], (int)draft["Status"]));
+            phone.Do("tap Signer et envoyer");
+            phone.Shows("Choix du Valideur");
+            phone.Do("tap 1");
+            phone.Shows("Luc Valideur");
+            phone.Do("tap Luc Valideur", "tap Signer et Envoyer");
+            phone.Shows("Tranche 2 - impasse des Roses · A valider");
+            var sent = Get(phone, "/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101").Last;
+            Assert.Equal((2, "33333333-3333-3333-3333-333333333333"), ((int)sent["Status"], (string)sent["FkIdValideurVoulu"]));
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        /// <summary>Job 25 up to the home of BR-2024-0201's consommation sheets.</summary>
+        static void ToFicheComptageHome(AppOnPhone phone)
+        {
+            phone.ToHome();
+            phone.Do("tap BRANCHEMENT");
+            phone.Shows("BR-2024-0201");
+            phone.Do("tap BR-2024-0201");
+            phone.Shows("Fiche comptage Consommation");
+            phone.Do("tap Fiche comptage Consommation");
+            phone.Shows("Fiches Comptage Consommation");
+        }
+
+        [Fact]
+        public void FicheComptage_CompletedAndSubmitted_IsListedAmongTheSubmittedPdfs()
+        {
+            using var phone = new AppOnPhone();
+            ToFicheComptageHome(phone);
+            phone.Do("tap PDL n° 14250000000001");
+            phone.Shows("Sélectionnez les tâches à effectuer :");
+            phone.Do("tap Suivant");
+            phone.Shows("Choisissez la tâche à compléter :");
+            phone.Do("tap Organe de coupure");
+            phone.Shows("Sélectionnez son intensité");
+            phone.Do("tap 60A", "tap T00", "tap SUIVANT", "tap 2 fils", "tap SUIVANT");
+            phone.Shows("Coupure la plus accessible");
+            phone.Do("pick 6 CCPI", "tap SUIVANT", "tap VALIDER", "tap CONSUEL");
+            phone.Shows("Quel est le numéro de CONSUEL ?");
+            phone.Do("type 4 12345678901234", "tap SUIVANT", "tap SUIVANT", "tap VALIDER");
+            phone.Shows("Terminer");
+            phone.Do("tap Terminer", "tap Confirmer et Valider");
+            phone.Shows("Complétée");
+            phone.Do("tap Soumettre", "alert yes");
+            phone.Shows("Soumise");
+            phone.Do("tap Accéder aux PDF des fiches soumises");
+            phone.Shows("Solrenor");
+            // Opened, the list is the one the affaire's page cached; pulled down, it is the server's.
+            phone.Do("refresh");
+            phone.Shows("Fiche de comptage 1");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        /// <summary>From the MP home (job 27), an MP's four steps up to its attestations (jdupont may validate).</summary>
+        static void ToMarquagePiquetageRecap(AppOnPhone phone, string card)
+        {
+            phone.Shows(card);
+            phone.Do("tap " + card);
+            foreach (var (shown, next) in new[] { ("Type de déclaration", "ÉTAPE SUIVANTE"), ("Nature des travaux", "ÉTAPE SUIVANTE"),
+                         ("Zone du marquage", "ÉTAPE SUIVANTE"), ("Réseaux et exploitants retenus", "SUIVANT") })
+            {
+                phone.Shows(shown);
+                phone.Do("tap " + next);
+            }
+            phone.Shows("pièce(s) jointe(s)");
+        }
+
+        static void ToMarquagePiquetageHome(AppOnPhone phone)
+        {
+            phone.Do("tap DA-2024-0101");
+            phone.Shows("Marquage piquetage");
+            phone.Do("tap Marquage piquetage");
+            phone.Shows("Marquage et Piquetage");
+        }
+
+        [Fact]
+        public void MarquagePiquetage_RefusedSubmittedAgainThenValidated_OpensReadOnly()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            ToMarquagePiquetageHome(phone);
+            ToMarquagePiquetageRecap(phone, "Rue des Lilas, Lille · En attente de validation");
+            phone.Do("tap Refuser", "alert yes");
+            ToMarquagePiquetageRecap(phone, "Rue des Lilas, Lille · Brouillon");
+            phone.Do("tap Réseau gaz (GRDF)");
+            phone.Shows("Le marquage doit-il être fait par l'exploitant ?");
+            phone.Do("tap Non", "tap Flexible", "tap A", "tap Enregistrer");
+            phone.Shows("Soumettre");
+            phone.Do("tap Soumettre");
+            phone.Shows("Choix du Valideur");
+            phone.Do("tap 1");
+            phone.Shows("Luc Valideur");
+            phone.Do("tap Luc Valideur", "tap Soumettre", "alert yes");
+            ToMarquagePiquetageRecap(phone, "Rue des Lilas, Lille · En attente de validation");
+            var sent = Get(phone, "/0/MarquagePiquetage/One?id=1");
+            Assert.Equal((2, "33333333-3333-3333-3333-333333333333"), ((int)sent["Status"], (string)sent["FkIdValideur"]));
+            phone.Do("tap Sauvegarder et valider", "alert yes");
+            phone.Shows("Rue des Lilas, Lille · Validée");
+            Assert.DoesNotContain("Inconnu", phone.Screen.Render());
+            phone.Do("tap Rue des Lilas, Lille");
+            phone.Shows("Nom du valideur : Jean Dupont");
+            Assert.Equal(1, (int)Get(phone, "/0/MarquagePiquetage/One?id=1")["Status"]);
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void MarquagePiquetage_DeletionUndoneOffline_ThenDeleted()
+        {
+            using var phone = new AppOnPhone();
+            phone.ToHome();
+            ToMarquagePiquetageHome(phone);
+            ToMarquagePiquetageRecap(phone, "Rue des Lilas, Lille");
+            phone.Do("network off", "tap Supprimer", "alert yes");
+            phone.Shows("Supprimé · ");
+            phone.Do("tap Supprimé · ");
+            phone.Shows("Souhaitez-vous annuler la suppression?");
+            phone.Do("tap Oui");
+            phone.Shows("Modifié · ");
+            phone.Do("network on");
+            ToMarquagePiquetageRecap(phone, "Rue des Lilas, Lille");
+            phone.Do("tap Supprimer", "alert yes");
+            Assert.True(phone.Screen.Pump(() => Get(phone, "/0/MarquagePiquetage/ByAffaire?idAffaire=101") is JArray { Count: 0 }, TimeSpan.FromSeconds(30)));
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void MarquagePiquetage_AwaitingValidation_OpensReadOnlyForItsAuthor_AndItsAttestationsAreListed()
+        {
+            using var phone = new AppOnPhone();
+            phone.Do("tap Externe à Solrenor");
+            phone.Shows("browser: Connexion");
+            phone.Do("type 1 mmartin", "type 2 mmartin", "tap Se connecter");
+            phone.Shows("Me le Rappeler");
+            phone.Do("tap Me le Rappeler");
+            ToMarquagePiquetageHome(phone);
+            phone.Do("tap Rue des Lilas, Lille");
+            phone.Shows("Date de soumission");
+            phone.Do("back");
+            phone.Shows("Attestation de marquage piquetage");
+            phone.Do("tap Attestation de marquage piquetage");
+            phone.Shows("attestation-mp-tranche1.txt");
             Assert.Empty(phone.Screen.Errors);
         }
     }
