@@ -8,6 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Android.App;
 using dralaVia.AndroidHost;
+using dralaVia.Mobile.Core.Helpers;
 using dralaVia.Mobile.Core.WebServices;
 using dralaVia.Tests.Core;
 using Newtonsoft.Json.Linq;
@@ -108,6 +109,11 @@ namespace dralaVia.Tests.Host
                 for (var i = list.Count - 1; i >= 0; i--)
                     if (((WeakReference)list[i].GetType().GetProperty("Subscriber").GetValue(list[i])).Target is Element)
                         list.RemoveAt(i);
+            // Nor does it remember which server requests this app made lately.
+            foreach (var type in typeof(WebApiCacheHistory<>).Assembly.GetTypes())
+                foreach (var field in type.GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+                    if (!type.ContainsGenericParameters && field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(WebApiCacheHistory<>))
+                        field.SetValue(null, null);
             Server.Dispose();
             // The host set the device's folders for the process (Screen.Launch).
             for (var i = 0; i < Variables.Length; i++)
