@@ -83,15 +83,21 @@ namespace dralaVia.Tests.Host
             Shows("Accueil *");
         }
 
+        /// <summary>A client of the server signed in as that user.</summary>
+        public HttpClient As(string user)
+        {
+            var http = new HttpClient();
+            var login = http.PostAsync(Server.Url + "/0/Auth/LoginNew",
+                new StringContent($"{{\"Username\":\"{user}\",\"Password\":\"{user}\"}}", Encoding.UTF8, "application/json")).Result;
+            http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
+            return http;
+        }
+
         /// <summary>What the server holds, read as jdupont.</summary>
         public JToken Get(string path)
         {
-            using var http = new HttpClient();
-            var login = http.PostAsync(Server.Url + "/0/Auth/LoginNew",
-                new StringContent("{\"Username\":\"jdupont\",\"Password\":\"jdupont\"}", Encoding.UTF8, "application/json")).Result;
-            var request = new HttpRequestMessage(HttpMethod.Get, Server.Url + path);
-            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
-            return JToken.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
+            using var http = As("jdupont");
+            return JToken.Parse(http.GetAsync(Server.Url + path).Result.Content.ReadAsStringAsync().Result);
         }
 
         public void Dispose()

@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace dralaVia.Tests.Host
@@ -86,7 +83,7 @@ namespace dralaVia.Tests.Host
             phone.Shows("2 point(s) d'arrêt");
             phone.Shows("Travaux tranche 2 · DA-2024-0101 · Regard bouché · Jean Dupont");
 
-            var pas = Get(phone, "/0/EchangePointArret/ByAffaire?idAffaire=101");
+            var pas = phone.Get("/0/EchangePointArret/ByAffaire?idAffaire=101");
             Assert.Contains(pas, p => (string)p["Objet"] == "Regard bouché" && (string)p["Probleme"] == "Le regard de la chambre 3 est rempli de gravats.");
             Assert.Empty(phone.Screen.Errors);
         }
@@ -109,7 +106,7 @@ namespace dralaVia.Tests.Host
             phone.Shows("2 contact(s)");
             phone.Shows("Clôture de la tranchée");
 
-            var contacts = Get(phone, "/0/Contact/Affaire/101");
+            var contacts = phone.Get("/0/Contact/Affaire/101");
             Assert.Contains(contacts, c => (string)c["Objet"] == "Clôture de la tranchée" && (string)c["Message"] == "La tranchée sera refermée jeudi.");
             Assert.Empty(phone.Screen.Errors);
         }
@@ -142,7 +139,7 @@ namespace dralaVia.Tests.Host
             phone.Shows("La réponse est obligatoire");
             phone.Do("alert yes", "type 1 Tranchée déviée de 2 m.", "tap Envoyer votre réponse");
             phone.Shows("1 point(s) d'arrêt");
-            Assert.Contains(Get(phone, "/0/EchangePointArret/ByAffaire?idAffaire=101"), p => (string)p["Reponse"] == "Tranchée déviée de 2 m.");
+            Assert.Contains(phone.Get("/0/EchangePointArret/ByAffaire?idAffaire=101"), p => (string)p["Reponse"] == "Tranchée déviée de 2 m.");
             Assert.Empty(phone.Screen.Errors);
         }
 
@@ -151,7 +148,7 @@ namespace dralaVia.Tests.Host
         {
             using var phone = new AppOnPhone();
             // Marie Martin sends Jean Dupont a contact with two files.
-            using (var http = As(phone, "mmartin"))
+            using (var http = phone.As("mmartin"))
                 Assert.True(http.PostAsync(phone.Server.Url + "/0/Contact/DeposeMultipart", new MultipartFormDataContent
                 {
                     { new StringContent("{\"FkIdAffaireEtape\":1002,\"Objet\":\"Plans de la tranchée\",\"Message\":\"Les plans sont joints.\",\"DestinataireId\":\"11111111-1111-1111-1111-111111111111\"}"), "contact" },
@@ -172,25 +169,8 @@ namespace dralaVia.Tests.Host
             phone.Shows("Réponse envoyée avec succès");
             phone.Do("alert yes");
             phone.Shows("0 contact(s)");
-            Assert.Contains(Get(phone, "/0/Contact/Affaire/101"), c => (string)c["Objet"] == "Plans de la tranchée" && (string)c["Closed"] != null);
+            Assert.Contains(phone.Get("/0/Contact/Affaire/101"), c => (string)c["Objet"] == "Plans de la tranchée" && (string)c["Closed"] != null);
             Assert.Empty(phone.Screen.Errors);
-        }
-
-        /// <summary>A client of the server signed in as that user.</summary>
-        static HttpClient As(AppOnPhone phone, string user)
-        {
-            var http = new HttpClient();
-            var login = http.PostAsync(phone.Server.Url + "/0/Auth/LoginNew",
-                new StringContent($"{{\"Username\":\"{user}\",\"Password\":\"{user}\"}}", Encoding.UTF8, "application/json")).Result;
-            http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
-            return http;
-        }
-
-        /// <summary>What the server answers jdupont on that address.</summary>
-        static JArray Get(AppOnPhone phone, string path)
-        {
-            using var http = As(phone, "jdupont");
-            return JArray.Parse(http.GetStringAsync(phone.Server.Url + path).Result);
         }
     }
 }

@@ -1,7 +1,4 @@
 using System;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using Newtonsoft.Json.Linq;
 using dralaVia.Mobile.Core.Configuration;
 using Xunit;
@@ -28,17 +25,6 @@ namespace dralaVia.Tests.Host
             // The date is set only once every step of the sync has gone through.
             Assert.True(phone.Screen.Pump(() => Settings.Current.LastSyncDate > signedIn, TimeSpan.FromSeconds(30)));
             Assert.Empty(phone.Screen.Errors);
-        }
-
-        /// <summary>What the server holds, read as jdupont.</summary>
-        static JToken Get(AppOnPhone phone, string path)
-        {
-            using var http = new HttpClient();
-            var login = http.PostAsync(phone.Server.Url + "/0/Auth/LoginNew",
-                new StringContent("{\"Username\":\"jdupont\",\"Password\":\"jdupont\"}", Encoding.UTF8, "application/json")).Result;
-            var request = new HttpRequestMessage(HttpMethod.Get, phone.Server.Url + path);
-            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
-            return JToken.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result);
         }
 
         /// <summary>Job 22 up to the contrôle's page: a VPS on tranche 2 of DA-2024-0101, its question answered.</summary>
@@ -73,7 +59,7 @@ namespace dralaVia.Tests.Host
             phone.Do("tap Enregistrer brouillon");
             phone.Shows("# Brouillons");
             phone.Shows("Contrôle fouille");
-            var draft = (JObject)Get(phone, "/0/ControleChantier/Me")[0];
+            var draft = (JObject)phone.Get("/0/ControleChantier/Me")[0];
             Assert.Equal(("Contrôle fouille", 0, 2, 26), ((string)draft["Libelle"], (int)draft["Status"], (int)draft["Tranche"], (int)draft["FkIdGammeControle"]));
             Assert.Equal(1, (int)draft["Items"][0]["Value"]);
             Assert.Empty(phone.Screen.Errors);
@@ -97,7 +83,7 @@ namespace dralaVia.Tests.Host
             phone.Shows("Vous ne pourrez plus le modifier");
             phone.Do("alert yes");
             Assert.True(phone.Screen.Pump(() => !phone.Screen.Render().Contains("Choix du valideur"), TimeSpan.FromSeconds(30)));
-            var sent = Get(phone, "/0/ControleChantier/Me")[0];
+            var sent = phone.Get("/0/ControleChantier/Me")[0];
             Assert.Equal(2, (int)sent["Status"]);
             Assert.Equal("33333333-3333-3333-3333-333333333333", (string)sent["FkIdValideurVoulu"]);
             Assert.Empty(phone.Screen.Errors);
@@ -137,7 +123,7 @@ namespace dralaVia.Tests.Host
             phone.Shows("Sauvegarder en brouillon");
             phone.Do("tap Sauvegarder en brouillon");
             phone.Shows("Rue des Lilas, côté pair · Brouillon · Travaux");
-            var draft = Get(phone, "/0/MarquagePiquetage/ByAffaire?idAffaire=101").Last;
+            var draft = phone.Get("/0/MarquagePiquetage/ByAffaire?idAffaire=101").Last;
             Assert.Equal(("DICT2026120001", "Rue des Lilas, côté pair", "Enedis"),
                 ((string)draft["GuichetUnique"], (string)draft["Lieu"], (string)draft["Exploitants"][0]["Libelle"]));
             Assert.Empty(phone.Screen.Errors);
@@ -147,20 +133,14 @@ namespace dralaVia.Tests.Host
         public void FicheComptage_NewConsommationSheet_IsSavedOnTheServer()
         {
             using var phone = new AppOnPhone();
-            phone.ToHome();
-            phone.Do("tap BRANCHEMENT");
-            phone.Shows("BR-2024-0201");
-            phone.Do("tap BR-2024-0201");
-            phone.Shows("Fiche comptage Consommation");
-            phone.Do("tap Fiche comptage Consommation");
-            phone.Shows("Fiches Comptage Consommation");
+            ToFicheComptageHome(phone);
             phone.Do("tap FaPlus");
             phone.Shows("Sélectionnez les tâches à effectuer :");
             phone.Do("tap Suivant");
             phone.Shows("Choisissez la tâche à compléter :");
             phone.Do("tap Enregistrer");
             phone.Shows("Rédigée par jean.dupont@solrenor.example · Brouillon");
-            var saved = Get(phone, "/0/FicheComptage/ByAffaire?idAffaire=201&typeUtilisation=1").Last;
+            var saved = phone.Get("/0/FicheComptage/ByAffaire?idAffaire=201&typeUtilisation=1").Last;
             Assert.Equal("BR-2024-0201", (string)saved["InformationsGenerales"]["NumeroAffaire"]);
             Assert.Equal(1, (int)saved["Disjoncteurs"][0]["TypeGeste"]);
             Assert.Empty(phone.Screen.Errors);
@@ -200,8 +180,8 @@ namespace dralaVia.Tests.Host
             phone.Do("tap Tranche 2 - impasse des Roses");
             phone.Shows("Sauvegarder en Brouillon");
             phone.Do("tap Sauvegarder en Brouillon");
-            Assert.True(phone.Screen.Pump(() => Get(phone, "/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101") is JArray { Count: 2 }, TimeSpan.FromSeconds(30)));
-            var draft = Get(phone, "/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101").Last;
+            Assert.True(phone.Screen.Pump(() => phone.Get("/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101") is JArray { Count: 2 }, TimeSpan.FromSeconds(30)));
+            var draft = phone.Get("/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101").Last;
             Assert.Equal(("Tranche 2 - impasse des Roses", 1), ((string)draft["TrancheName"], (int)draft["Status"]));
             phone.Do("tap Signer et envoyer");
             phone.Shows("Choix du Valideur");
@@ -209,7 +189,7 @@ namespace dralaVia.Tests.Host
             phone.Shows("Luc Valideur");
             phone.Do("tap Luc Valideur", "tap Signer et Envoyer");
             phone.Shows("Tranche 2 - impasse des Roses · A valider");
-            var sent = Get(phone, "/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101").Last;
+            var sent = phone.Get("/0/AttestationAchevementTravaux/ByAffaire?idAffaire=101").Last;
             Assert.Equal((2, "33333333-3333-3333-3333-333333333333"), ((int)sent["Status"], (string)sent["FkIdValideurVoulu"]));
             Assert.Empty(phone.Screen.Errors);
         }
@@ -296,14 +276,14 @@ namespace dralaVia.Tests.Host
             phone.Shows("Luc Valideur");
             phone.Do("tap Luc Valideur", "tap Soumettre", "alert yes");
             ToMarquagePiquetageRecap(phone, "Rue des Lilas, Lille · En attente de validation");
-            var sent = Get(phone, "/0/MarquagePiquetage/One?id=1");
+            var sent = phone.Get("/0/MarquagePiquetage/One?id=1");
             Assert.Equal((2, "33333333-3333-3333-3333-333333333333"), ((int)sent["Status"], (string)sent["FkIdValideur"]));
             phone.Do("tap Sauvegarder et valider", "alert yes");
             phone.Shows("Rue des Lilas, Lille · Validée");
             Assert.DoesNotContain("Inconnu", phone.Screen.Render());
             phone.Do("tap Rue des Lilas, Lille");
             phone.Shows("Nom du valideur : Jean Dupont");
-            Assert.Equal(1, (int)Get(phone, "/0/MarquagePiquetage/One?id=1")["Status"]);
+            Assert.Equal(1, (int)phone.Get("/0/MarquagePiquetage/One?id=1")["Status"]);
             Assert.Empty(phone.Screen.Errors);
         }
 
@@ -323,7 +303,7 @@ namespace dralaVia.Tests.Host
             phone.Do("network on");
             ToMarquagePiquetageRecap(phone, "Rue des Lilas, Lille");
             phone.Do("tap Supprimer", "alert yes");
-            Assert.True(phone.Screen.Pump(() => Get(phone, "/0/MarquagePiquetage/ByAffaire?idAffaire=101") is JArray { Count: 0 }, TimeSpan.FromSeconds(30)));
+            Assert.True(phone.Screen.Pump(() => phone.Get("/0/MarquagePiquetage/ByAffaire?idAffaire=101") is JArray { Count: 0 }, TimeSpan.FromSeconds(30)));
             Assert.Empty(phone.Screen.Errors);
         }
 

@@ -1,13 +1,9 @@
 using System;
 using System.IO;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using System.Text.RegularExpressions;
 using Autofac;
 using belvaRix.Contracts.Api;
 using dralaVia.Mobile.Core.Configuration;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace dralaVia.Tests.Host
@@ -83,12 +79,7 @@ namespace dralaVia.Tests.Host
             phone.Do("tap Ne plus afficher");
             phone.Shows("Accueil *");
 
-            using var http = new HttpClient();
-            var login = http.PostAsync(phone.Server.Url + "/0/Auth/LoginNew",
-                new StringContent("{\"Username\":\"jdupont\",\"Password\":\"jdupont\"}", Encoding.UTF8, "application/json")).Result;
-            var request = new HttpRequestMessage(HttpMethod.Get, phone.Server.Url + "/0/Info/Me");
-            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", (string)JObject.Parse(login.Content.ReadAsStringAsync().Result)["JsonWebToken"]);
-            Assert.Empty(JArray.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result));
+            Assert.Empty(phone.Get("/0/Info/Me"));
         }
 
         [Fact]
