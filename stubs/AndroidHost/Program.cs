@@ -9,6 +9,7 @@
 // The app finds its server through its own setting (002 AppConfig.xml, Url). DRALAVIA_DEVICE_DIR: the
 // device's storage (default: dralavia-device in the temp folder), where the app keeps its data.
 // DRALAVIA_APPS: the other apps installed besides the phone's own, by the URI scheme they open (e.g. waze,erc).
+// DRALAVIA_LOCALE: the phone's locale (default fr-FR).
 using System;
 using System.Text;
 using System.Threading.Tasks;

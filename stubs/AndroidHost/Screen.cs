@@ -85,6 +85,9 @@ namespace dralaVia.AndroidHost
             System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
             // A phone starts on its Wi-Fi.
             CrossConnectivity.Current.Set(ConnectionType.WiFi);
+            // Android runs the app's process in the phone's locale: French, or DRALAVIA_LOCALE.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture
+                = CultureInfo.CurrentUICulture = new CultureInfo(System.Environment.GetEnvironmentVariable("DRALAVIA_LOCALE") ?? "fr-FR");
             var application = ActivityThread.Start(app);
             created?.Invoke(application);
             var screen = new Screen();

@@ -994,7 +994,8 @@ sealed class Api(Store store)
 	}
 
 	/// <summary>Stores a fiche comptage; a "full" save (SaveIfFullyCompleted) checks the meter and
-	/// breaker identifiers and marks it completed. A submitted one can no longer be saved: the reply
+	/// breaker identifiers and marks it completed, and with SubmitFicheComptage submits it as
+	/// FicheComptage/Submit does. A submitted one can no longer be saved: the reply
 	/// then carries the contract's message instead of the fiche.</summary>
 	public JsonObject SaveFicheComptage(JsonObject u, JsonObject fc, string saveType)
 	{
@@ -1027,6 +1028,8 @@ sealed class Api(Store store)
 			var next = max;
 			Number(J.Objs(fc, list), "FkIdFicheComptage", id, ref next);
 		}
+		if (J.Bool(fc, "CompletedByUser") && st.HasFlag(TypeSaveFichesComptages.SubmitFicheComptage))
+			SubmitFicheComptage(u, id);
 		return new JsonObject { ["FicheComptage"] = fc.DeepClone(), ["Messages"] = messages };
 	}
 

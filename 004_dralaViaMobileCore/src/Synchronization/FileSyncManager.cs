@@ -38,7 +38,8 @@ namespace dralaVia.Mobile.Core.Synchronization
 
         public AffaireFileStoragePathGenerator AffaireFileStoragePathGenerator { get; set; }
 
-        public event EventHandler<IAffaireFileLocal> OnAffaireDocumentDownloaded;
+        // Static: the page listening and the download receiver each resolve their own manager.
+        public static event EventHandler<IAffaireFileLocal> OnAffaireDocumentDownloaded;
 
         public IBackgroundDownloadService DownloadService { get; set; }
 

@@ -42,8 +42,7 @@ namespace dralaVia.Mobile.Core.Modules.Externes
             }).AsSelf().AsImplementedInterfaces();
 
             // The file system is a constructor argument here, while the other dependencies are set
-            // as properties after construction, so the constructor cannot use them. One instance,
-            // so that a page listening to OnAffaireDocumentDownloaded hears the download receiver.
+            // as properties after construction, so the constructor cannot use them.
             builder.Register(b => new FileSyncManager(b.Resolve<IFileSystem>())
             {
                 AffairesService = b.Resolve<AffairesService>(),
@@ -57,7 +56,7 @@ namespace dralaVia.Mobile.Core.Modules.Externes
                 AffaireFileStoragePathGenerator = b.Resolve<AffaireFileStoragePathGenerator>(),
                 DownloadService = b.Resolve<IBackgroundDownloadService>(),
                 Logger = b.ResolveOptional<CategoryLoggerWrapper>(new NamedParameter("type", "FileSyncManager"))
-            }).AsSelf().AsImplementedInterfaces().SingleInstance();
+            }).AsSelf().AsImplementedInterfaces();
         }
     }
 }
