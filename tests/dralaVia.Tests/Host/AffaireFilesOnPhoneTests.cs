@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Autofac;
 using dralaVia.Mobile.Core.Services;
 using dralaVia.Mobile.Core.Services.Files;
@@ -24,11 +25,15 @@ namespace dralaVia.Tests.Host
             phone.Do("tap DA-2024-0101", "tap Télécharger");
             phone.Shows("Les documents de l'affaire sont téléchargés.");
             Assert.Equal(3, AppScope.Resolve<AffaireFilesService>().AllDownloaded(101).Count);
+            // Opened again, the affaire finds its documents on the phone and fetches none.
+            phone.Do("back", "tap DA-2024-0101", "tap Télécharger");
+            phone.Shows("Tous les documents de l'affaire sont déjà téléchargés.");
+            Assert.Empty(AppScope.Resolve<PendingDownloadService>().All());
             Assert.Empty(phone.Screen.Errors);
         }
 
         [Fact]
-        public void Storage_TwoAffairesDownloaded_EveryFileIsRecordedWithItsSize()
+        public void Storage_TwoAffairesDownloaded_EveryFileIsRecordedWithItsSize_AndDeletedFromThePhone()
         {
             using var phone = new AppOnPhone();
             phone.ToHome();
@@ -40,8 +45,13 @@ namespace dralaVia.Tests.Host
             var files = AppScope.Resolve<AffaireFilesService>();
             Assert.True(phone.Screen.Pump(() => files.AllDownloaded().Count == 4, TimeSpan.FromSeconds(30)));
             Assert.Empty(AppScope.Resolve<PendingDownloadService>().All());
+            // On the same page, DA-2024-0101's documents, downloaded since it listed them, are deleted.
+            phone.Do("tap BR-2024-0201", "tap Supprimer", "alert yes");
+            var folder = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, "Download", "belvaRix", "DA-2024-0101");
+            Assert.True(phone.Screen.Pump(() => Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Length == 0, TimeSpan.FromSeconds(10)));
+            Assert.Empty(AppScope.Resolve<AffaireFilesService>().AllDownloaded(101));
             phone.Do("back", "tap Configurer", "tap Espace utilisé");
-            phone.Shows("Extension réseau BT rue des Lilas · Documents · 165 o");
+            phone.Shows("Extension réseau BT rue des Lilas · Aucune données");
             phone.Shows("Raccordement individuel 12 kVA · Documents · 38 o");
             Assert.Empty(phone.Screen.Errors);
         }

@@ -98,6 +98,8 @@ namespace dralaVia.Tests.Host
             phone.Shows("Commande N°CMD-101-01");
             phone.Do("tap Commande N°CMD-101-01");
             phone.Shows("Relevé n°RC-101-01-001");
+            // The amount in the phone's locale (French).
+            Assert.Matches(@"Commande N°CMD-101-01 - 48\s500,00\s€", phone.Screen.Render());
             phone.Do("tap Relevé n°RC-101-01-001");
             phone.Shows("other app started: android.intent.action.VIEW erc://?NoRC=RC-101-01-001");
             Assert.Empty(phone.Screen.Errors);

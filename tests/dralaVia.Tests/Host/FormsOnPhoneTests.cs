@@ -206,10 +206,9 @@ namespace dralaVia.Tests.Host
             phone.Shows("Fiches Comptage Consommation");
         }
 
-        [Fact]
-        public void FicheComptage_CompletedAndSubmitted_IsListedAmongTheSubmittedPdfs()
+        /// <summary>From that home, BR-2024-0201's sheet filled up to its last step (Terminer).</summary>
+        static void ToFicheComptageTerminer(AppOnPhone phone)
         {
-            using var phone = new AppOnPhone();
             ToFicheComptageHome(phone);
             phone.Do("tap PDL n° 14250000000001");
             phone.Shows("Sélectionnez les tâches à effectuer :");
@@ -223,6 +222,13 @@ namespace dralaVia.Tests.Host
             phone.Shows("Quel est le numéro de CONSUEL ?");
             phone.Do("type 4 12345678901234", "tap SUIVANT", "tap SUIVANT", "tap VALIDER");
             phone.Shows("Terminer");
+        }
+
+        [Fact]
+        public void FicheComptage_CompletedAndSubmitted_IsListedAmongTheSubmittedPdfs()
+        {
+            using var phone = new AppOnPhone();
+            ToFicheComptageTerminer(phone);
             phone.Do("tap Terminer", "tap Confirmer et Valider");
             phone.Shows("Complétée");
             phone.Do("tap Soumettre", "alert yes");
@@ -232,6 +238,20 @@ namespace dralaVia.Tests.Host
             // Opened, the list is the one the affaire's page cached; pulled down, it is the server's.
             phone.Do("refresh");
             phone.Shows("Fiche de comptage 1");
+            Assert.Empty(phone.Screen.Errors);
+        }
+
+        [Fact]
+        public void FicheComptage_FinishedOfflineWithTheLr_IsSubmittedAtTheSync()
+        {
+            using var phone = new AppOnPhone();
+            ToFicheComptageTerminer(phone);
+            phone.Do("network off", "tap Terminer", "tap Oui", "tap Confirmer et Valider");
+            phone.Shows("Non synchronisée");
+            phone.Do("network on", "back", "back", "tap Configurer", "tap Préférences", "tap Synchroniser maintenant");
+            phone.Shows("Synchronisation en tache de fond démarrée");
+            Assert.True(phone.Screen.Pump(() => (int)phone.Get("/0/FicheComptage/One?id=1")["TypeStatutEnum"] == 2, TimeSpan.FromSeconds(30)));
+            Assert.Contains("fiche-comptage-1.txt", phone.Get("/0/Branchement/Documents?id=201").ToString());
             Assert.Empty(phone.Screen.Errors);
         }
 

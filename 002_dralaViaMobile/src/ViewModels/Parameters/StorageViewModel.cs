@@ -30,13 +30,12 @@ namespace dralaVia.Mobile.ViewModels.Parameters
         private BranchementPjFilesService BranchementPjFilesService => _scope.Resolve<BranchementPjFilesService>();
         private readonly ILifetimeScope _scope;
 
-        private FileSyncManager _fileSyncManager;
         private IAffaireService AffairesService => _scope?.Resolve<IAffaireService>();
         /// <summary>
-        /// Resolved once and cached; the other services are resolved from the scope on every
-        /// access.
+        /// Resolved from the scope on every access, as the other services, so that its file
+        /// services read the files that downloads have completed since.
         /// </summary>
-        private FileSyncManager FileSyncManager => _fileSyncManager ?? (_fileSyncManager = _scope.Resolve<FileSyncManager>());
+        private FileSyncManager FileSyncManager => _scope.Resolve<FileSyncManager>();
         protected IConnectivityService InternetConnectivityService => _connectivityService ?? (_connectivityService = _scope?.Resolve<IConnectivityService>());
 
         public StorageViewModel() : base()
