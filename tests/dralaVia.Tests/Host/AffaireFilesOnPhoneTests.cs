@@ -45,6 +45,7 @@ namespace dralaVia.Tests.Host
             var files = AppScope.Resolve<AffaireFilesService>();
             Assert.True(phone.Screen.Pump(() => files.AllDownloaded().Count == 4, TimeSpan.FromSeconds(30)));
             Assert.Empty(AppScope.Resolve<PendingDownloadService>().All());
+            Assert.Equal(165, AppScope.Resolve<AffaireFilesService>().TotalForAffaire(101));
             // On the same page, DA-2024-0101's documents, downloaded since it listed them, are deleted.
             phone.Do("tap BR-2024-0201", "tap Supprimer", "alert yes");
             var folder = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, "Download", "belvaRix", "DA-2024-0101");
