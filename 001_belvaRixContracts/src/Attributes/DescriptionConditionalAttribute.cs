@@ -43,7 +43,7 @@ namespace belvaRix.Contracts.Attributes
         {
             var isValidValue = !string.IsNullOrEmpty(
                 valueToTest.GetType().GetRuntimeFields()
-                .FirstOrDefault(c => c.Name == valueToTest.ToString()).GetCustomAttributes(typeof(DescriptionConditionalAttribute), false)
+                .FirstOrDefault(c => c.Name == valueToTest.ToString())?.GetCustomAttributes(typeof(DescriptionConditionalAttribute), false)
                 .OfType<DescriptionConditionalAttribute>()
                 .SingleOrDefault(c => Equals(c.Condition, criteria))?.Description
                 );
