@@ -22,6 +22,9 @@ namespace belvaRix.Contracts.Enum.FicheComptage
         [DescriptionConditional("--", "C5A15T", order: 0)]
         [DescriptionConditional("--", "C10A30T", order: 0)]
         [DescriptionConditional("--", "C30A60T", order: 0)]
+        [DescriptionConditional("--", "C60A60M", order: 0)]
+        [DescriptionConditional("--", "C60A60T", order: 0)]
+        [DescriptionConditional("--", "C90A90M", order: 0)]
         None = 0,
 
         /// <summary>
