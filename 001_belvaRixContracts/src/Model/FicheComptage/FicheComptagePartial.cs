@@ -64,6 +64,8 @@ namespace belvaRix.Contracts.Model.FicheComptage
             Modified = ficheComptage.Modified;
             Created = ficheComptage.Created;
             Author = ficheComptage.Author;
+            J7Di = ficheComptage.J7Di;
+            J7Lr = ficheComptage.J7Lr;
         }
     }
 }
