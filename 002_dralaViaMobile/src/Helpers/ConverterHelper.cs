@@ -11,9 +11,9 @@ namespace dralaVia.Mobile.Helpers
 
 			if (value != null && (value is int || value.GetType().IsEnum))
 			{
-				// parameter cannot be null here: a null parameter fails the int cast, then GetType
-				// throws.
-				return typedParameter.HasValue || parameter.GetType().IsEnum;
+				// parameter may be null here: a null parameter fails the int cast and is rejected
+				// before GetType.
+				return typedParameter.HasValue || (parameter != null && parameter.GetType().IsEnum);
 			}
 
 			return false;
