@@ -32,9 +32,8 @@ namespace dralaVia.Mobile.Helpers
 
         public void Add(object target, MethodInfo methodInfo)
         {
-            // A static handler passes a null target; it is still wrapped, so Subscriber is never
-            // null from Add.
-            _listeners.Add(new Subscription(new WeakReference(target), methodInfo));
+            // A static handler passes a null target; it is stored with a null Subscriber.
+            _listeners.Add(new Subscription(target == null ? null : new WeakReference(target), methodInfo));
         }
 
         public void HandleEvent(object sender, object[] parameters)
@@ -95,8 +94,8 @@ namespace dralaVia.Mobile.Helpers
 
         public override string ToString()
         {
-            // Throws if Subscriber itself is null.
-            return Subscriber.Target?.ToString() ?? base.ToString();
+            // Falls back to the default text when there is no live subscriber.
+            return Subscriber?.Target?.ToString() ?? base.ToString();
         }
     }
 }
