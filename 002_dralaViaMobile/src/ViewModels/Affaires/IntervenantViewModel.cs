@@ -89,9 +89,9 @@ namespace dralaVia.Mobile.ViewModels.Affaires
             unchecked
             {
                 var hash = 17;
-                // A null Title throws here, even though the contact constructor allows a null
+                // A null Title hashes as 0, since the contact constructor allows a null
                 // title.
-                hash = hash * 31 + Title.GetHashCode();
+                hash = hash * 31 + (Title?.GetHashCode() ?? 0);
                 hash = hash * 31 + (PhoneNumber?.GetHashCode() ?? 0);
                 return hash;
             }
