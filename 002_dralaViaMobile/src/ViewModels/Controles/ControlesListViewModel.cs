@@ -141,9 +141,9 @@ namespace dralaVia.Mobile.ViewModels.Controles
             CanCreateControl = IsAffaire && Affaire.CanDoControleChantier;
 
             var valuesResults = result as IControleChantierControle[] ?? result.ToArray();
-            // An empty result leaves the previous Controles and GroupedControles in place instead
-            // of clearing them.
-            if (valuesResults.Any()) LoadInspections(valuesResults);
+            // An empty result replaces the previous Controles and GroupedControles with empty
+            // lists.
+            LoadInspections(valuesResults);
 
 
             if (forceRefresh) await Task.Delay(100);
@@ -169,7 +169,7 @@ namespace dralaVia.Mobile.ViewModels.Controles
                     Affaire = await AffairesService.OneAsync(_affaireId, _cancellationTokenSource.Token);
                     // Project mode takes the contractor list from the single project; the
                     // all-pending mode below merges the lists of every project it finds.
-                    PrestatairesMapping = Affaire.IntervenantsAffaire;
+                    PrestatairesMapping = Affaire?.IntervenantsAffaire;
                     var result = await ControlesService.AffaireAsyncV2(_affaireId, _cancellationTokenSource.Token);
                     controles = result;
                 }
