@@ -46,6 +46,7 @@ namespace dralaVia.Mobile.ViewModels.FicheComptage
             CompteurDepose = new Compteur(other, _typeIntervention);
             IsBranchementProvisoire = other.IsBranchementProvisoire;
             Technologie = other.Technologie;
+            SetLastStepFromTechno();
             Matricule = other.Matricule;
             Identifiant = other.Identifiant;
             IdentifiantCle = other.IdentifiantCle;
