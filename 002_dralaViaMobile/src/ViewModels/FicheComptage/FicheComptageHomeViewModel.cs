@@ -247,7 +247,8 @@ namespace dralaVia.Mobile.ViewModels.FicheComptage
                     NumPdlFcList = FicheComptageService.FicheComptageListIdAndNumPdl(IdAffaire);
                     // The warning stays visible only when the sync failed. A successful pass hides
                     // any message left from an earlier failure.
-                    MessageBox.Visible = false;
+                    if (!synchroReferentialFailed)
+                        MessageBox.Visible = false;
                 });
             }
             finally
