@@ -1035,6 +1035,7 @@ namespace dralaVia.Mobile.ViewModels.FicheComptage
                 return;
 
             var ficheComptageConsuels = FicheComptage.Consuels ?? new List<Consuel>();
+            FicheComptage.Consuels = ficheComptageConsuels;
             // The model list is cleared and refilled, so it mirrors the consuel view models one
             // for one.
             ficheComptageConsuels.Clear();
