@@ -44,17 +44,23 @@ namespace dralaVia.Mobile.ViewModels.InfoUtilisateur
         public bool InfoUpdateBlockUser => _infos[_infoIndex].UpdateBlockUser;
 
         /// <summary>
-        /// IsBusy is not reset if the service call throws, since there is no finally.
+        /// IsBusy is reset in a finally, so it is cleared even if the service call throws.
         /// </summary>
         internal async Task<bool> MarkAsReadCurrentAndGoToNext()
         {
             IsBusy = true;
 
-            await _service.InfoDone(_infos[_infoIndex].Id);
+            bool result;
+            try
+            {
+                await _service.InfoDone(_infos[_infoIndex].Id);
 
-            bool result = GoToNext();
-
-            IsBusy = false;
+                result = GoToNext();
+            }
+            finally
+            {
+                IsBusy = false;
+            }
 
             return result;
         }
@@ -63,11 +69,17 @@ namespace dralaVia.Mobile.ViewModels.InfoUtilisateur
         {
             IsBusy = true;
 
-            await _service.InfoRemindMe(_infos[_infoIndex].Id);
+            bool result;
+            try
+            {
+                await _service.InfoRemindMe(_infos[_infoIndex].Id);
 
-            bool result = GoToNext();
-
-            IsBusy = false;
+                result = GoToNext();
+            }
+            finally
+            {
+                IsBusy = false;
+            }
 
             return result;
         }
