@@ -80,7 +80,7 @@ namespace dralaVia.Mobile.ViewModels.Login
                 // never returns.
                 WebAuthenticatorResult authResult = await WebAuthenticator.AuthenticateAsync(url: new System.Uri(url), callbackUrl: new System.Uri("e-plans-login://"));
                 // A missing "token" property throws KeyNotFoundException here, which the bare
-                // catch below turns into a silent return.
+                // catch below reports as a sign-in error.
                 tokenJson = authResult?.Properties["token"];
             }
             catch(System.Threading.Tasks.TaskCanceledException)
@@ -91,6 +91,7 @@ namespace dralaVia.Mobile.ViewModels.Login
             catch
             {
                 Core.Configuration.Settings.Current.UserType = null;
+                await DisplayErrorMessage("Une erreur est survenue pendant la tentative de connexion.\nVeuillez rééssayer plus tard.");
                 return;
             }
 
