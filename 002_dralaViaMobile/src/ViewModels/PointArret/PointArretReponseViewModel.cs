@@ -422,16 +422,22 @@ namespace dralaVia.Mobile.ViewModels.PointArret
         public async Task<System.Collections.Generic.IDictionary<string, string>> Reply()
         {
             IsBusy = true;
-            // The attachments are copied with ToList so later changes to PiecesJointes do not
-            // alter what was sent.
-            System.Collections.Generic.IDictionary<string, string> errors = await PointArretService.ReplyPointArret(new PointArretApi()
+            try
             {
-                Id = pointArretApi.Id,
-                Reponse = Reponse
-            }, PiecesJointes.ToList());
-            // Not reset if the service call throws, which leaves IsBusy set.
-            IsBusy = false;
-            return errors;
+                // The attachments are copied with ToList so later changes to PiecesJointes do not
+                // alter what was sent.
+                System.Collections.Generic.IDictionary<string, string> errors = await PointArretService.ReplyPointArret(new PointArretApi()
+                {
+                    Id = pointArretApi.Id,
+                    Reponse = Reponse
+                }, PiecesJointes.ToList());
+                return errors;
+            }
+            finally
+            {
+                // Reset even if the service call throws.
+                IsBusy = false;
+            }
         }
 
         #endregion
