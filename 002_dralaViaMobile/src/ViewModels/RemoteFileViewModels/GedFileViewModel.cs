@@ -45,9 +45,9 @@ namespace dralaVia.Mobile.ViewModels.RemoteFileViewModels
 
         protected override void SetFileInfo(string toPath)
         {
-            // Path and size are always stored under id 0, not under the document Id.
-            CommandeFilesService.SetLocalPath(0, toPath);
-            CommandeFilesService.SizeSet(0, FileService.FileLength(toPath));
+            // Path and size are stored under the document Id.
+            CommandeFilesService.SetLocalPath(_gedDocument.Id, toPath);
+            CommandeFilesService.SizeSet(_gedDocument.Id, FileService.FileLength(toPath));
         }
     }
 }
