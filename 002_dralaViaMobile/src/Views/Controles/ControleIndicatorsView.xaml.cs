@@ -49,6 +49,8 @@ namespace dralaVia.Mobile.Views.Controles {
 
             if (!controleViewModel.IsReseau) {
                 RemoveConformiteOuvrageTachometer();
+            } else {
+                RestoreConformiteOuvrageTachometer();
             }
         }
 
@@ -58,11 +60,23 @@ namespace dralaVia.Mobile.Views.Controles {
             }
         }
 
+        private ColumnDefinitionCollection originalColumnDefinitions;
+
+        private void RestoreConformiteOuvrageTachometer() {
+            if (TachometersGrid.Children.IndexOf(ConformiteOuvrageTachometer) == -1) {
+                TachometersGrid.ColumnDefinitions = originalColumnDefinitions;
+                TachometersGrid.Children.Add(ConformiteOuvrageTachometer);
+            }
+
+            ConformiteOuvrageTachometer.IsVisible = true;
+        }
+
         private void RemoveConformiteOuvrageTachometer() {
             // Checking membership first lets this run on every update: the gauge is removed and
             // the grid cut to two columns only once, and later calls just skip ahead.
             if (TachometersGrid.Children.IndexOf(ConformiteOuvrageTachometer) != -1) {
                 TachometersGrid.Children.Remove(ConformiteOuvrageTachometer);
+                originalColumnDefinitions = TachometersGrid.ColumnDefinitions;
 
                 // repositionnement des tachymètres dans la grille
                 TachometersGrid.ColumnDefinitions = new ColumnDefinitionCollection {
@@ -72,7 +86,7 @@ namespace dralaVia.Mobile.Views.Controles {
             }
 
             // This runs even when the gauge was already removed, so a repeat call still leaves it
-            // hidden. Nothing in this view shows it again.
+            // hidden. RestoreConformiteOuvrageTachometer shows it again.
             ConformiteOuvrageTachometer.IsVisible = false;
         }
     }
