@@ -219,9 +219,12 @@ namespace dralaVia.Mobile.Views.Home
         {
             // Every zone change restarts a one-second wait. Pins are reloaded only after the view
             // has stayed still that long, not on every intermediate frame of a pan or zoom.
-            _mapDebouncer.Debounce(async () =>
+            _mapDebouncer.Debounce(() =>
             {
-                await _mapViewModel.UpdatePins();
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await _mapViewModel.UpdatePins();
+                });
             });
         }
 
