@@ -23,7 +23,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
         private MarquagePiquetageViewModel _vm;
         private readonly string _numeroAffaire;
         private readonly bool _haveValideurRole;
-        private readonly bool _cameFromError;
+        private bool _cameFromError;
         private readonly Dictionary<TypeMarquagePiquetage, bool> _canWrite;
         private readonly bool _isEtude;
         /// <summary>
@@ -121,6 +121,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
                 // this one are removed from the stack.
                 if (_cameFromError)
                 {
+                    _cameFromError = false;
                     _vm.Etape = FormStep.Etape1;
                     this.RemovePagesTo<MarquagePiquetage_ReferenceGU>(this, true);
                 }
