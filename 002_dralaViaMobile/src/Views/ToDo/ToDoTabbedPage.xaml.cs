@@ -71,7 +71,7 @@ namespace dralaVia.Mobile.Views.ToDo
 
 
             // The three non-conformity kinds share the marking/staking tab. If the target tab is
-            // disabled by settings, First in SetPage throws because no tab item holds that button.
+            // disabled by settings, SetPage does nothing because no tab item holds that button.
             switch (toDo)
             {
                 case ToDoType.PointDArret:
@@ -128,6 +128,7 @@ namespace dralaVia.Mobile.Views.ToDo
         /// </summary>
         private void SetPage(Button button)
         {
+            if (!TabItems.Any(x => x.Button == button)) return;
             var item = TabItems.First(x => x.Button == button);
             Carousel.Position = item.Position;
             SelectTab(item.Position);
