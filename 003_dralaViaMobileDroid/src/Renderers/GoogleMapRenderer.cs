@@ -271,7 +271,7 @@ namespace dralaVia.Mobile.Droid.Renderers
             await _pinUpdateSemaphore.WaitAsync();
             try
             {
-                if (!(Element is CustomMap map))
+                if (!(Element is CustomMap map) || _mapView == null)
                     return;
 
                 // Remembers whether the selected info window was open, because Clear removes it;
