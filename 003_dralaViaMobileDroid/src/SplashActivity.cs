@@ -8,12 +8,13 @@ namespace dralaVia.Mobile.Droid
 	public class SplashActivity : AppCompatActivity
     {
 		/// <summary>
-		/// Fires on every resume, so coming back to this screen opens the main screen again.
+		/// Opens the main screen and closes this one, so it does not stay on the back stack.
 		/// </summary>
 		protected override void OnResume()
 		{
 			StartActivity(new Intent(Application.Context, typeof(MainActivity)));
 			base.OnResume();
+			Finish();
 		}
 
         /// <summary>
