@@ -73,9 +73,12 @@ namespace dralaVia.Mobile.Core.Calendars
 
             // An existing event whose note lost its alarm is deleted and null is returned, so the
             // caller can clear the stored id.
-            if (!string.IsNullOrWhiteSpace(externalId) && !note!.Alarme!.HasValue && evenement != null)
+            if (!string.IsNullOrWhiteSpace(externalId) && note?.Alarme == null)
             {
-                await _impl.DeleteEventAsync(cl, evenement);
+                if (evenement != null)
+                {
+                    await _impl.DeleteEventAsync(cl, evenement);
+                }
                 return null;
             }
 
@@ -83,6 +86,10 @@ namespace dralaVia.Mobile.Core.Calendars
             if (evt == null)
             {
                 return null;
+            }
+            if (evenement != null)
+            {
+                evt.ExternalID = evenement.ExternalID;
             }
             // Zero-minute reminder, so the alert fires at the alarm time itself.
             evt.Reminders.Add(new CalendarEventReminder
