@@ -63,7 +63,7 @@ namespace dralaVia.Mobile.Core.Configuration
             }
             try
             {
-                var svalue = await SecureStorage.GetAsync(name);
+                var svalue = await SecureStorage.GetAsync(name).ConfigureAwait(false);
                 // A missing key returns the default without parsing.
                 if (svalue == null) return defaultValue;
                 var typeCode = Type.GetTypeCode(returnedType);
@@ -110,7 +110,7 @@ namespace dralaVia.Mobile.Core.Configuration
             try
             {
                 var ret = new List<int>();
-                var svalue = await SecureStorage.GetAsync(name);
+                var svalue = await SecureStorage.GetAsync(name).ConfigureAwait(false);
                 // A missing key returns an empty list, not defaultValue; defaultValue is only
                 // returned when reading fails.
                 if (svalue == null) return ret;
@@ -146,10 +146,10 @@ namespace dralaVia.Mobile.Core.Configuration
                 // them back.
                 case IList<int> list:
                     var strList = string.Join(_listSeparator.ToString(), list);
-                    await SecureStorage.SetAsync(name, strList);
+                    await SecureStorage.SetAsync(name, strList).ConfigureAwait(false);
                     return;
                 default:
-                    await SecureStorage.SetAsync(name, value.ToString());
+                    await SecureStorage.SetAsync(name, value.ToString()).ConfigureAwait(false);
                     break;
             }
         }
