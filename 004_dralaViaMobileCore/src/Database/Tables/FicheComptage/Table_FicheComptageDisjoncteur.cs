@@ -34,8 +34,8 @@ namespace dralaVia.Mobile.Core.Database.Tables.FicheComptage
             TypeReglage = other.TypeReglage;
             TypeCalibre = other.TypeCalibre;
             TypeNatureProtection = other.TypeNatureProtection;
-            // ReglageMiniTyped and ReglageMaxiTyped are not copied by this constructor, so they
-            // keep their defaults.
+            ReglageMiniTyped = other.ReglageMiniTyped;
+            ReglageMaxiTyped = other.ReglageMaxiTyped;
             TypeEmplacement = other.TypeEmplacement;
             IsModified = other.IsModified ?? !forTemplate;
         }
