@@ -19,6 +19,13 @@ namespace dralaVia.Mobile.Core.Database.Tables
         public int Id { get; set; }
 
         public int ReleveContradictoireId { get; set; }
+
+        int IRelevesContradictoiresBasicInfo.Id
+        {
+            get => ReleveContradictoireId;
+            set => ReleveContradictoireId = value;
+        }
+
         public int CommandeId { get; set; }
         public string NumeroRc { get; set; }
         public DateTime Created { get; set; }
