@@ -42,12 +42,12 @@ namespace dralaVia.Mobile.Core.Database.Tables
         [NotMapped]
         IList<IMesurePrevention> IRisque.MesurePrevention => ToInterface();
         /// <summary>
-        /// ToList throws when no measures were given, because GetMesurePrevention then returns
-        /// null.
+        /// Yields an empty list when no measures were given, because GetMesurePrevention then
+        /// returns null.
         /// </summary>
         IList<IMesurePrevention> ToInterface()
         {
-            return GetMesurePrevention().ToList<IMesurePrevention>();
+            return (GetMesurePrevention() ?? Enumerable.Empty<IMesurePreventionFAR>()).ToList<IMesurePrevention>();
         }
 
         /// <summary>
