@@ -43,12 +43,12 @@ namespace dralaVia.Mobile.Core.Database.Tables
         [NotMapped]
         IList<IMesurePrevention> IRisque.MesurePrevention => ToInterface();
         /// <summary>
-        /// ToList throws when no measures were given, because GetMesurePrevention then returns
+        /// Yields an empty list when no measures were given, because GetMesurePrevention then returns
         /// null.
         /// </summary>
         IList<IMesurePrevention> ToInterface()
         {
-            return GetMesurePrevention().ToList<IMesurePrevention>();
+            return GetMesurePrevention()?.ToList<IMesurePrevention>() ?? new List<IMesurePrevention>();
         }
 
         /// <summary>
