@@ -256,7 +256,7 @@ namespace dralaVia.Mobile.Core.Repositories
                     }
 
                     var filesToRemoveIds = currentGedFiles.Select(x => x.Id).ToArray();
-                    Context.AffaireFiles.RemoveRange(x => filesToRemoveIds.Contains(x.Id));
+                    Context.CommandeFiles.RemoveRange(x => filesToRemoveIds.Contains(x.Id));
                 }
 
                 // Only documents unknown locally are added here. Known ones were updated in place.
