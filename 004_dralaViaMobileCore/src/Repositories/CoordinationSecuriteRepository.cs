@@ -111,8 +111,8 @@ namespace dralaVia.Mobile.Core.Repositories
             {
                 var bddIcp = Context.InspectionCommunePrealables.FirstOrDefault(_ => _.Id == icp.Id);
                 var tableIcp = new Table_InspectionCommunePrealable(icp);
-                // Intervenants may be null. In that case idIntervs and idPhases stay null and are
-                // passed to AddRange as they are.
+                // Intervenants may be null. In that case idIntervs and idPhases stay null and no
+                // participant or phase row is added.
                 var idIntervs = icp.Intervenants?.Select(b => new Table_IntervenantICP(b)).ToArray();
                 // Risques is dereferenced without a null check, so the inspection must carry a
                 // risk list, even an empty one.
@@ -137,10 +137,12 @@ namespace dralaVia.Mobile.Core.Repositories
                 // sets are then written by the single SaveChanges below.
                 CleanRelations(tableIcp);
 
-                Context.IntervenantsICP.AddRange(idIntervs);
+                if (idIntervs != null)
+                    Context.IntervenantsICP.AddRange(idIntervs);
                 // Phases link to participants through FkIdIntervenantHasIcp, so the participant
                 // ids in the incoming data must match those foreign keys.
-                Context.PhasesPlanningICP.AddRange(idPhases);
+                if (idPhases != null)
+                    Context.PhasesPlanningICP.AddRange(idPhases);
 
                 foreach (var c in idRisques)
                 {
@@ -255,7 +257,8 @@ namespace dralaVia.Mobile.Core.Repositories
                         Context.MesuresPreventionFAR.AddRange(mp);
 
                 }
-                Context.IntervenantsFAR.AddRange(idIntervs);
+                if (idIntervs != null)
+                    Context.IntervenantsFAR.AddRange(idIntervs);
                 Context.SaveChanges();
             }
             return far;
@@ -827,9 +830,8 @@ namespace dralaVia.Mobile.Core.Repositories
 
         public void DeletePhase(int id)
         {
-            // This locks on the repository instance, not on RepositoryLock, so it does not exclude
-            // the other methods.
-            lock (this)
+            // This locks on RepositoryLock, so it excludes the other methods.
+            lock (RepositoryLock)
             {
                 DeletePhases(new[] {id});
                 Context.SaveChanges();
