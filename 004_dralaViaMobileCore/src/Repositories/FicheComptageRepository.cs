@@ -355,6 +355,7 @@ namespace dralaVia.Mobile.Core.Repositories
                 IReadOnlyList<IDisjoncteur>? disjoncteurs = fc.Disjoncteurs;
                 IOrganeCoupure? organeCoupure = fc.OrganeCoupure;
                 IReadOnlyList<IConsuel>? consuel = fc.Consuels;
+                int ficheComptageId = fc.Id;
 
                 if (infoGe != null)
                 {
@@ -364,9 +365,9 @@ namespace dralaVia.Mobile.Core.Repositories
                 // Foreach elt with id 0 => create new id and set foreign key
                 if (compteurs != null)
                 {
-                    // Only meters with id 0 get an id and a foreign key. Meters that already have
-                    // an id keep their current FkIdFicheComptage.
-                    IEnumerable<ICompteur> idLessCompteur = compteurs.Where(b => b.Id == 0);
+                    // Meters with id 0, or linked to another form id, get a new id and the foreign
+                    // key. Other meters keep their current id and FkIdFicheComptage.
+                    IEnumerable<ICompteur> idLessCompteur = compteurs.Where(b => b.Id == 0 || b.FkIdFicheComptage != ficheComptageId);
                     // The starting id is read once and then decremented in memory. Two new meters
                     // therefore get, for example, -3 and -4 when -2 is the lowest id in the table,
                     // without querying the table between them.
@@ -388,7 +389,7 @@ namespace dralaVia.Mobile.Core.Repositories
                 if (disjoncteurs != null)
                 {
                     int nextIdDisjoncteur = NextFreeLocalOnlyDisjoncteurId();
-                    IEnumerable<IDisjoncteur> idLessDisjoncteur = disjoncteurs.Where(b => b.Id == 0);
+                    IEnumerable<IDisjoncteur> idLessDisjoncteur = disjoncteurs.Where(b => b.Id == 0 || b.FkIdFicheComptage != ficheComptageId);
                     foreach (IDisjoncteur disjoncteur in idLessDisjoncteur)
                     {
                         disjoncteur.FkIdFicheComptage = fc.Id;
@@ -405,7 +406,7 @@ namespace dralaVia.Mobile.Core.Repositories
                 if (consuel != null)
                 {
                     int nextIdConsuel = NextFreeLocalOnlyConsuelId();
-                    IEnumerable<IConsuel> idLessConsuel = consuel.Where(b => b.Id == 0);
+                    IEnumerable<IConsuel> idLessConsuel = consuel.Where(b => b.Id == 0 || b.FkIdFicheComptage != ficheComptageId);
                     foreach (IConsuel consu in idLessConsuel)
                     {
                         consu.FkIdFicheComptage = fc.Id;
