@@ -185,10 +185,10 @@ namespace dralaVia.Mobile.Core.Repositories.FileRepositories
                     }
                     if (mustClean)
                     {
-                        // Deletion goes by server Id, so leftover rows with a null Id are matched
-                        // only by other rows whose Id is also null.
-                        var toDelete = forDelete.Select(x => x.Id).ToList();
-                        Context.OgedDocuments.RemoveRange(x => toDelete.Contains(x.Id));
+                        // Deletion goes by IdLocal and skips rows without a server Id, which are
+                        // still waiting to be sent.
+                        var toDelete = forDelete.Where(x => x.Id != null).Select(x => x.IdLocal).ToList();
+                        Context.OgedDocuments.RemoveRange(x => toDelete.Contains(x.IdLocal));
                     }
                 }
                 finally
