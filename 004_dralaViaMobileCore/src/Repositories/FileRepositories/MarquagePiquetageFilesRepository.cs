@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.EntityFrameworkCore;
 using belvaRix.Contracts.Interfaces;
 using dralaVia.EfCore;
 using dralaVia.Mobile.Core.Database.Tables.Externe;
@@ -114,8 +115,12 @@ namespace dralaVia.Mobile.Core.Repositories.FileRepositories
             var newMpfl = new Table_MarquagePiquetageFile(mpf);
             lock (RepositoryLock)
             {
-                if (Context.MarquagePiquetageFiles.FirstOrDefault(_ => _.Id == mpf.Id) != null)
+                var existing = Context.MarquagePiquetageFiles.FirstOrDefault(_ => _.Id == mpf.Id);
+                if (existing != null)
+                {
+                    Context.Entry(existing).State = EntityState.Detached;
                     Context.MarquagePiquetageFiles.Update(newMpfl);
+                }
                 else
                     Context.MarquagePiquetageFiles.Add(newMpfl);
                 Context.SaveChanges();
