@@ -546,7 +546,7 @@ namespace dralaVia.Mobile.Core.Services
             IDictionary<int, IReadOnlyList<IUploadPieceJointe>> pjs,
             IDictionary<int, IReadOnlyList<IUploadPieceJointe>> pjsRisque)
         {
-            icp.Touch(SyncStatus.Loaded);
+            icp.Touch(SyncStatus.Pending);
             var savedIcp = _store.FullInsertOrUpdate(icp);
             _pieceJointeStore.FullInsertPendingForICP(savedIcp, pjs);
             // Each key is passed to the store as the owner of that list of pending risk
@@ -565,7 +565,7 @@ namespace dralaVia.Mobile.Core.Services
             IFicheAnalyseRisques far,
             IDictionary<int, IReadOnlyList<IUploadPieceJointe>> pjsRisque)
         {
-            far.Touch(SyncStatus.Loaded);
+            far.Touch(SyncStatus.Pending);
             var savedFar = _store.FullInsertOrUpdate(far);
             foreach (var kvp in pjsRisque)
             {
