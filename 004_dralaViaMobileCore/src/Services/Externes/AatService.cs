@@ -150,7 +150,7 @@ namespace dralaVia.Mobile.Core.Services.Externes
             catch (Exception e)
             {
                 Logger?.Warning(e);
-                LocalSave(aat);
+                return LocalSave(aat);
             }
 
             aat.Touch(SyncStatus.None);
