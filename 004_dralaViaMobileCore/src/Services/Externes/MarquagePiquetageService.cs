@@ -170,7 +170,7 @@ namespace dralaVia.Mobile.Core.Services.Externes
                 Logger?.Warning(e);
                 // On failure the record is queued locally as pending and mp keeps the caller's
                 // object.
-                LocalSave(mp, piecesJointes);
+                return LocalSave(mp, piecesJointes);
             }
 
             mp.Touch(SyncStatus.Synced);
@@ -309,7 +309,13 @@ namespace dralaVia.Mobile.Core.Services.Externes
                         .ToList();
                     attestationAchevementTravaux.PieceJointeToDelete = toDelete;
 
-                    await SaveAsync(attestationAchevementTravaux, toAdd, ctk);
+                    var saved = await _webServiceAttestationAchevementTravaux.Save(attestationAchevementTravaux, toAdd, ctk);
+                    _fileStore.DeleteTempFiles(attestationAchevementTravaux.Id);
+                    saved.Touch(SyncStatus.Synced);
+                    if (saved != null)
+                    {
+                        _store.ForceInsertOrUpdate(saved);
+                    }
 
                     // After the push the pending row is removed; the second argument is true only
                     // for locally created records with negative ids.
