@@ -148,6 +148,7 @@ namespace dralaVia.Mobile.Core.Services.Files
             var fetchedIds = new HashSet<int>();
             var locals = _repo.AllByIdMarquage(id).ToList();
             var localIds = new HashSet<int>(locals.Select(x => x.Id));
+            var pendingIds = new HashSet<int>(locals.Where(x => x.SyncStatus == SyncStatus.Created).Select(x => x.Id));
 
             // The fetched sequence is enumerated only once, even if it is lazy.
             foreach (var file in fetched.ToArray())
@@ -163,12 +164,15 @@ namespace dralaVia.Mobile.Core.Services.Files
                 locals.Add(_repo.Add(file));
             }
 
-            // The ids are snapshotted before the loop, so the in-memory list and the repository
-            // row are both removed for each id.
+            // The ids are snapshotted before the loop, so the in-memory list entry is removed for
+            // each id. The repository row is removed too, unless it is still marked Created.
             foreach (var delId in localIds.Where(b => !fetchedIds.Contains(b)).ToArray())
             {
                 locals.RemoveAll(b => b.Id == delId);
-                _repo.DeleteById(delId);
+                if (!pendingIds.Contains(delId))
+                {
+                    _repo.DeleteById(delId);
+                }
             }
 
             return locals;
