@@ -15,9 +15,9 @@ namespace dralaVia.Mobile.Core.WebServices
         /// </summary>
         public static Task<T> ReadObjectValue<T>(this HttpContent c, IProtobufSerializer ser)
         {
-            // Throws if the content carries no Content-Type header, since ContentType is then
+            // Content without a Content-Type header falls through to JSON, since ContentType is then
             // null.
-            if (c.Headers.ContentType.MediaType == "application/x-protobuf")
+            if (c.Headers.ContentType?.MediaType == "application/x-protobuf")
             {
                 if (ser == null)
                 {
