@@ -176,7 +176,7 @@ namespace dralaVia.Mobile.ViewModels.Affaires
                     // The search is a case-insensitive substring match on the upper-cased title,
                     // and matches are sorted by Title. Without search text the group keeps its
                     // source order.
-                    linqGroup = linqGroup.Where(a => a.TitleUpper.Contains(SearchText.ToUpper())).OrderBy(a => a.Title);
+                    linqGroup = linqGroup.Where(a => a.TitleUpper?.Contains(SearchText.ToUpper()) == true).OrderBy(a => a.Title);
                 }
 
                 var filteredGroup = linqGroup.ToList();
