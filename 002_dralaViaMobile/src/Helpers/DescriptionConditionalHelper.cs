@@ -78,9 +78,10 @@ namespace dralaVia.Mobile.Helpers
         private static IEnumerable<DescriptionConditionalAttribute> GetAttributs<TEnum>(TEnum value)
         {
             // GetField(value.ToString()) returns null for values not declared by name, such as
-            // combined flags, and this line then throws.
+            // combined flags, which then have no attribute.
             return value.GetType().GetField(value.ToString())
-                .GetCustomAttributes<DescriptionConditionalAttribute>(false);
+                ?.GetCustomAttributes<DescriptionConditionalAttribute>(false)
+                ?? Enumerable.Empty<DescriptionConditionalAttribute>();
         }
         #endregion
 
