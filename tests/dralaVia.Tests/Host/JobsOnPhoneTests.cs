@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using Autofac;
 using belvaRix.Contracts.Api;
 using dralaVia.Mobile.Core.Configuration;
+using dralaVia.Mobile.Core.Services.Files;
 using Xunit;
 
 namespace dralaVia.Tests.Host
@@ -28,6 +29,8 @@ namespace dralaVia.Tests.Host
             phone.Shows("Accueil *");
             Assert.Contains("tabs: [1] Accueil * | [2] Carte | [3] Recherche | [4] À traiter", phone.Screen.Render());
             Assert.Empty(phone.Screen.Errors);
+            phone.Do("back");
+            Assert.True(phone.Screen.Closed);
         }
 
         [Fact]
@@ -156,6 +159,7 @@ namespace dralaVia.Tests.Host
             phone.Do("tap releve-vierge-cmd1.txt");
             phone.Shows("other app started: android.intent.action.VIEW content://");
             Assert.Contains("/DA-2024-0101/Commandes/CMD-101-01/releve-vierge-cmd1.txt", phone.Screen.Render());
+            Assert.EndsWith("releve-vierge-cmd1.txt", AppScope.Resolve<CommandeFilesService>().LocalPathGet(7004));
             Assert.Empty(phone.Screen.Errors);
         }
 
