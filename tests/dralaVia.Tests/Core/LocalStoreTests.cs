@@ -7,6 +7,7 @@ using belvaRix.Contracts.Model.AAT;
 using dralaVia.EfCore;
 using dralaVia.Mobile.Core.Repositories;
 using dralaVia.Mobile.Core.Services.Externes;
+using dralaVia.Mobile.Core.WebServices;
 using Microsoft.EntityFrameworkCore;
 using Xunit;
 
@@ -93,7 +94,8 @@ namespace dralaVia.Tests.Core
 
         /// <summary>
         /// Saved offline, a new marking-staking and its operator and certificate take local ids
-        /// below zero and wait to be sent; deleting a local one removes all three rows.
+        /// below zero and wait to be sent; deleting a local one removes all three rows, and one
+        /// that the server does not take stays to be sent.
         /// </summary>
         [Fact]
         public async Task Offline_marquage_piquetage_gets_local_ids_and_local_delete_removes_its_rows()
@@ -118,6 +120,11 @@ namespace dralaVia.Tests.Core
             Assert.Equal(new[] { -2 }, ctx.MarquagesPiquetages.ToList().Select(m => m.Id).ToArray());
             Assert.Single(ctx.ExploitantsReseau.ToList());
             Assert.Single(ctx.AttestationsMarquagePiquetage.ToList());
+
+            host.Device.IsConnected = true;
+            ApiRequestBuilder.OverrideUrl("http://127.0.0.1:9");
+            await service.PushPending(default);
+            Assert.Equal(new[] { -2 }, service.AllPending().Select(m => m.Id).ToArray());
         }
 
         internal static Affaire Affaire(int id, string libelle, params string[] intervenants)
