@@ -1,11 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
 using belvaRix.Contracts.Enum;
+using belvaRix.Contracts.Enum.FicheComptage;
+using belvaRix.Contracts.Model.FicheComptage;
+using dralaVia.Mobile.Core.Database.Tables.FicheComptage;
 using dralaVia.Mobile.Core.Models;
 using dralaVia.Mobile.Models;
 using dralaVia.Mobile.Services;
 using dralaVia.Mobile.ViewModels.Affaires;
 using dralaVia.Mobile.ViewModels.Controles;
+using dralaVia.Mobile.ViewModels.FicheComptage;
 using dralaVia.Mobile.ViewModels.MarquagePiquetage;
 using dralaVia.Mobile.ViewModels.Parameters;
 using dralaVia.Mobile.Views.Controles;
@@ -132,6 +136,18 @@ namespace dralaVia.Tests.Mobile
             vm.GammeSelected();
             Assert.Empty(vm.Levels);
             Assert.False(vm.CanCreateControle());
+        }
+
+        /// <summary>
+        /// Job 24: a removed Linky meter opened again ends at the distributor grid, the last step of
+        /// its technology, as when the technology was first chosen.
+        /// </summary>
+        [Fact]
+        public void Removed_meter_opened_again_ends_at_the_step_of_its_technology()
+        {
+            var compteur = new Compteur { Technologie = TypeTechnologieCompteur.Linky };
+            var vm = new CompteurDeposeViewModel(compteur, new Table_TypeCompteur[0], TypeOperation.None, TypeIntervention.BranchementNeuf);
+            Assert.Equal(FormStep.Etape5, vm.LastStep);
         }
 
         /// <summary>
