@@ -8,7 +8,7 @@ namespace dralaVia.Mobile.Views.AAT
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AAT_Blocs : ContentPageBase
     {
-        private bool bzl;
+        private bool _tapLock;
 
         /// <summary>
         /// Raises a change notification only when the value actually flips, so bindings are not
@@ -16,14 +16,14 @@ namespace dralaVia.Mobile.Views.AAT
         /// </summary>
         public override bool TapLock
         {
-            get => bzl;
+            get => _tapLock;
             protected set
             {
-                if (bzl == value)
+                if (_tapLock == value)
                 {
                     return;
                 }
-                bzl = value;
+                _tapLock = value;
                 OnPropertyChanged("TapLock");
             }
         }

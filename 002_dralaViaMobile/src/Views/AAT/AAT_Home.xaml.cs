@@ -16,15 +16,15 @@ namespace dralaVia.Mobile.Views.AAT
         private readonly bool _popPrevious;
         private readonly bool _canWrite;
 
-        private bool cbx = false;
+        private bool _tapLock = false;
         public override bool TapLock
         {
-            get => cbx;
+            get => _tapLock;
             protected set
             {
-                if (cbx == value)
+                if (_tapLock == value)
                     return;
-                cbx = value;
+                _tapLock = value;
                 OnPropertyChanged(nameof(TapLock));
             }
         }

@@ -22,15 +22,15 @@ namespace dralaVia.Mobile.Views.Affaires
         /// <summary>
         /// Backing field for TapLock; false means a step tap may start navigation.
         /// </summary>
-        private bool btf = false;
+        private bool _tapLock = false;
         public bool TapLock
         {
-            get => btf;
+            get => _tapLock;
             protected set
             {
                 // Skipping equal values keeps PropertyChanged from firing when nothing changed.
-                if (btf == value) return;
-                btf = value;
+                if (_tapLock == value) return;
+                _tapLock = value;
                 OnPropertyChanged();
             }
         }

@@ -15,16 +15,16 @@ namespace dralaVia.Mobile.Views.FicheComptage
 	public partial class FicheComptageInfosGe : ContentPageBase
 	{
 		private readonly FicheComptageViewModel _fcVm;
-		private bool beg;
+		private bool _tapLock;
 
 		public override bool TapLock
 		{
-			get => beg;
+			get => _tapLock;
 			protected set
 			{
-				if (beg == value) return;
+				if (_tapLock == value) return;
 
-				beg = value;
+				_tapLock = value;
 				OnPropertyChanged(nameof(TapLock));
 			}
 		}

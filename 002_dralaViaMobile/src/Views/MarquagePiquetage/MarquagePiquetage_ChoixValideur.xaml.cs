@@ -12,14 +12,14 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
     public partial class MarquagePiquetage_ChoixValideur : ContentPageBase
     {
         MarquagePiquetageViewModel _vm;
-        bool ale;
+        bool _tapLock;
         public override bool TapLock
         {
-            get => ale;
+            get => _tapLock;
             protected set
             {
-                if (ale == value) return;
-                ale = value;
+                if (_tapLock == value) return;
+                _tapLock = value;
                 OnPropertyChanged(nameof(TapLock));
             }
 

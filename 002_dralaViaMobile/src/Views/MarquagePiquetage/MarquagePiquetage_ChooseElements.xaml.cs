@@ -12,16 +12,16 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MarquagePiquetage_ChooseElements : PopupPage
     {
-        private bool _loadingSpinnerVisible;
+        private bool _tapLock;
 
         public override bool TapLock
         {
-            get => _loadingSpinnerVisible;
+            get => _tapLock;
             protected set
             {
-                if (_loadingSpinnerVisible != value)
+                if (_tapLock != value)
                 {
-                    _loadingSpinnerVisible = value;
+                    _tapLock = value;
                     OnPropertyChanged(nameof(TapLock));
                 }
             }

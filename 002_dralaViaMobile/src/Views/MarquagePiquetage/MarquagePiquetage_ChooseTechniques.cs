@@ -12,8 +12,8 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MarquagePiquetage_ChooseTechniques : CustomViews.PopupPage
     {
-        bool _IsTapLoked = false;
-        public override bool TapLock { get => _IsTapLoked; protected set { if (value == _IsTapLoked) return; _IsTapLoked = value; OnPropertyChanged(); } }
+        bool _tapLock = false;
+        public override bool TapLock { get => _tapLock; protected set { if (value == _tapLock) return; _tapLock = value; OnPropertyChanged(); } }
 
        
         public MarquagePiquetage_ChooseTechniques(MarquagePiquetageViewModel vm, TypeNatureTravauxEnum typeNature)

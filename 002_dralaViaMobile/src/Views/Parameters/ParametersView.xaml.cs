@@ -10,7 +10,7 @@ namespace dralaVia.Mobile.Views.Parameters
 
         #region boolean state
 
-        private bool aip;
+        private bool _tapLock;
 
         #endregion
 
@@ -25,13 +25,13 @@ namespace dralaVia.Mobile.Views.Parameters
 
         public override bool TapLock
         {
-            get => aip;
+            get => _tapLock;
 
             protected set
             {
                 // Raise no change notice when the value is unchanged.
-                if (aip == value) return;
-                aip = value;
+                if (_tapLock == value) return;
+                _tapLock = value;
                 OnPropertyChanged(nameof(TapLock));
             }
         }

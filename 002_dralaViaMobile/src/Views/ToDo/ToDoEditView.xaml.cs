@@ -13,19 +13,19 @@ namespace dralaVia.Mobile.Views.ToDo
 	{
 		private readonly ToDoEditViewModel _toDoEditViewModel;
 
-		private bool act;
+		private bool _tapLock;
 
 		private ToDoItemViewModel _toDoItemViewModel;
 
 		public override bool TapLock
 		{
-			get { return act; }
+			get { return _tapLock; }
 			protected set
 			{
 				// Unchanged values raise no change notification.
-				if (act == value)
+				if (_tapLock == value)
 					return;
-				act = value;
+				_tapLock = value;
 				OnPropertyChanged(nameof(TapLock));
 			}
 		}
