@@ -33,29 +33,27 @@ namespace dralaVia.Mobile.Helpers
         }
 
         /// <summary>
-        /// Spherical law of cosines; lon1 and lon2 hold the cosines of the latitudes despite their
+        /// Spherical law of cosines; cosLat1 and cosLat2 hold the cosines of the latitudes despite their
         /// names.
         /// </summary>
         public double DistanceBetweenPlaces(GpsPosition target)
         {
             const double R = 6371; // Rayon de la terre. (En km)
 
-            var lat1 = Math.Sin(ToRadian(Latitude));
-            var lat2 = Math.Sin(ToRadian(target.Latitude));
+            var sinLat1 = Math.Sin(ToRadian(Latitude));
+            var sinLat2 = Math.Sin(ToRadian(target.Latitude));
 
-            var lon1 = Math.Cos(ToRadian(Latitude));
-            var lon2 = Math.Cos(ToRadian(target.Latitude));
+            var cosLat1 = Math.Cos(ToRadian(Latitude));
+            var cosLat2 = Math.Cos(ToRadian(target.Latitude));
 
-            var lon1_2 = Math.Cos(ToRadian(Longitude) - ToRadian(target.Longitude));
+            var cosDeltaLon = Math.Cos(ToRadian(Longitude) - ToRadian(target.Longitude));
 
             // Clamped to [-1, 1] because rounding can push the cosine just outside, where Acos
             // returns NaN; identical points then give 0.
-            var distanceRadian = Math.Acos(Math.Max(-1, Math.Min(1, lat1 * lat2 + lon1 * lon2 * lon1_2)));
+            var distanceRadian = Math.Acos(Math.Max(-1, Math.Min(1, sinLat1 * sinLat2 + cosLat1 * cosLat2 * cosDeltaLon)));
 
             // Example: one degree of arc, about 0.01745 rad, gives 6371 × 0.01745 ≈ 111.2 km.
-            var result = (R * distanceRadian);
-
-            return result;
+            return R * distanceRadian;
         }
 
         private static double ToRadian(double deg)

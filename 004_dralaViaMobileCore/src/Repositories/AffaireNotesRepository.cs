@@ -12,7 +12,7 @@ namespace dralaVia.Mobile.Core.Repositories
 {
     public class AffaireNotesRepository : RepositoryBase
     {
-        public AffaireNotesRepository(ApplicationDbContext ddb) : base(ddb)
+        public AffaireNotesRepository(ApplicationDbContext dbContext) : base(dbContext)
         {
         }
 

@@ -46,12 +46,7 @@ namespace dralaVia.Mobile.Core.Repositories
         {
             lock (RepositoryLock)
             {
-                return Context.Contacts.Where(_ => _.SyncStatus == SyncStatus.New).ToArray().Select(
-                    b =>
-                        {
-                            var mr = new Contact(b);
-                            return mr;
-                        });
+                return Context.Contacts.Where(_ => _.SyncStatus == SyncStatus.New).ToArray().Select(b => new Contact(b));
             }
         }
 
@@ -59,12 +54,7 @@ namespace dralaVia.Mobile.Core.Repositories
         {
             lock (RepositoryLock)
             {
-                return Context.Contacts.Where(_ => _.SyncStatus == SyncStatus.Modified).ToArray().Select(
-                    b =>
-                        {
-                            var mr = new Contact(b);
-                            return mr;
-                        });
+                return Context.Contacts.Where(_ => _.SyncStatus == SyncStatus.Modified).ToArray().Select(b => new Contact(b));
             }
         }
 

@@ -200,9 +200,9 @@ namespace dralaVia.Mobile.Core.Repositories
 		private IReadOnlyList<EchangePointArret> BuildPointsArrets(IEnumerable<Table_EchangePointArret> found)
 		{
 			var result = new List<EchangePointArret>();
-			foreach (var found1 in found)
+			foreach (var row in found)
 			{
-				result.Add(new EchangePointArret((IEchangePointArret)found1));
+				result.Add(new EchangePointArret(row));
 			}
 
 			return result;

@@ -206,7 +206,7 @@ namespace dralaVia.Mobile.ViewModels.Controles
 
         private void LoadInspections(IEnumerable<IControleChantierControle> controles)
         {
-            var controlesCollecion = new List<ControleViewModel>();
+            var controleViewModels = new List<ControleViewModel>();
 
             var serviceProviders = GenerateServiceProviders();
             var gammeMapping = GenerateGammeMapping();
@@ -228,17 +228,17 @@ namespace dralaVia.Mobile.ViewModels.Controles
                         ? Affaire
                         : Affaires?.FirstOrDefault(x => x.Id == chantierControle.FkIdAffaire);
 
-                    controlesCollecion.Add(new ControleViewModel(controle, chantierControle, serviceProviders, gammeMapping, affaire));
+                    controleViewModels.Add(new ControleViewModel(controle, chantierControle, serviceProviders, gammeMapping, affaire));
                 }
 
             }
 
-            Controles = controlesCollecion;
+            Controles = controleViewModels;
 
 
             // Groups are ordered by the key's Order; inside a group, higher SyncStatus comes
             // first, then earlier dates. The group header is built from the group's first item.
-            GroupedControles = controlesCollecion
+            GroupedControles = controleViewModels
                 .GroupBy(x => x.Status)
                 .Select(x => new Grouping<ControleGroupViewModel, ControleViewModel>(new ControleGroupViewModel(x.First()), x.OrderByDescending(y => y.SyncStatus)
                                                                                                                                                      .ThenBy(y => y.Date)))

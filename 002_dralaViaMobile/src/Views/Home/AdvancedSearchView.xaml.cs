@@ -42,7 +42,7 @@ namespace dralaVia.Mobile.Views.Home
             ((CustomViews.SurroundedEntry)sender).FocusElement();
         }
         
-        private async void ButtonLocked_OnClickedLocked(object arg1, EventArgs arg2)
+        private async void ButtonLocked_OnClickedLocked(object sender, EventArgs e)
         {
             if (_advancedSearchViewModel.CanSearch())
             {

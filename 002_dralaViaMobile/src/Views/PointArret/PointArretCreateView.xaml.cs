@@ -75,24 +75,24 @@ namespace dralaVia.Mobile.Views.PointArret
         /// </summary>
         private void DisplayErrors(IDictionary<string, string> errors)
         {
-            if (errors.TryGetValue("Destinataires", out var errorValue))
+            if (errors.TryGetValue("Destinataires", out var destinatairesError))
             {
-                ValidationHelper.CallErrorManager(DestinatairesEntry, errorValue);
+                ValidationHelper.CallErrorManager(DestinatairesEntry, destinatairesError);
             }
 
-            if (errors.TryGetValue("Objet", out var errorValue1))
+            if (errors.TryGetValue("Objet", out var objetError))
             {
-                ValidationHelper.CallErrorManager(ObjetEntry, errorValue1);
+                ValidationHelper.CallErrorManager(ObjetEntry, objetError);
             }
 
-            if (errors.TryGetValue("Probleme", out var errorValue2))
+            if (errors.TryGetValue("Probleme", out var problemeError))
             {
-                ValidationHelper.CallErrorManager(ProblemeEntry, errorValue2);
+                ValidationHelper.CallErrorManager(ProblemeEntry, problemeError);
             }
 
-            if (errors.TryGetValue("Objet2", out var errorValue3))
+            if (errors.TryGetValue("Objet2", out var objet2Error))
             {
-                ValidationHelper.CallErrorManager(Objet2Entry, errorValue3);
+                ValidationHelper.CallErrorManager(Objet2Entry, objet2Error);
             }
 
             // An entry keyed by string.Empty is not tied to a field, so it is shown in an alert.

@@ -10,7 +10,7 @@ namespace dralaVia.Mobile.Views.PointArret
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PointArretReponseView : ContentPageBase
     {
-        private readonly IEchangePointArret pAVm;
+        private readonly IEchangePointArret _echange;
         private bool _isInitialized;
 
         public bool IsDeleteButtonVisible
@@ -34,7 +34,7 @@ namespace dralaVia.Mobile.Views.PointArret
 
         public PointArretReponseView(IEchangePointArret pa)
         {
-            pAVm = pa;
+            _echange = pa;
 
             InitializeComponent();
         }
@@ -81,7 +81,7 @@ namespace dralaVia.Mobile.Views.PointArret
             // attachments.
             if (!_isInitialized)
             {
-                await ((PointArretReponseViewModel) BindingContext).InitializeReponse(pAVm, pAVm.PiecesJointesReponse);
+                await ((PointArretReponseViewModel) BindingContext).InitializeReponse(_echange, _echange.PiecesJointesReponse);
 
                 IsDeleteButtonVisible = false;
             }
