@@ -19,7 +19,7 @@ namespace dralaVia.Mobile.Models
 
             // Group 14 is slotted in at position 6 and every key above 5 moves up one, e.g. key 6
             // gets Order 7, key 14 gets 6.
-            if (key == 14)
+            if (key == (int)EtapeGroupeEnum.CoordinationSecurite)
             {
                 Order = 6;
             }

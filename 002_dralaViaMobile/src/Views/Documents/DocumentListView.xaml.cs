@@ -81,7 +81,7 @@ namespace dralaVia.Mobile.Views.Documents
                     {
                         // With EnableErc on, only these two stage keys open an order list; every
                         // other entry, and every entry when it is off, opens the section view.
-                        if (document.EtapeKey == 108 || document.EtapeKey == 109)
+                        if (document.EtapeKey == AppConfig.WorkflowEtapeCommandesDematerialiseesEtude || document.EtapeKey == AppConfig.WorkflowEtapeCommandesDematerialiseesTravaux)
                         {
                             await Navigation.PushAsync(new Commandes.CommandesListView(_affaireId, document.EtapeKey, document.Libelle));
                         }

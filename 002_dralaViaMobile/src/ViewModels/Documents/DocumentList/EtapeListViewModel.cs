@@ -22,7 +22,7 @@ namespace dralaVia.Mobile.ViewModels.Documents.DocumentList
         /// <summary>
         /// Group key 14 is the one that triggers the three safety coordination counts.
         /// </summary>
-        private bool IsCoordSecuChoosen => _etapeKey == 14;
+        private bool IsCoordSecuChoosen => _etapeKey == (int)EtapeGroupeEnum.CoordinationSecurite;
         
         private CoordinationSecuriteService CoordinationSecuriteService
         {
@@ -66,7 +66,7 @@ namespace dralaVia.Mobile.ViewModels.Documents.DocumentList
                 var etapes = EtapeWorkflows
                     .Where(x => (x.FkIdTypeWorkflowProcessus & 1) != 0)
                     .Where(x => x.FkIdWorkflowGroupe == _etapeKey)
-                    .Where(a => a.Id != 238)
+                    .Where(a => a.Id != AppConfig.WorkflowsReglementationGenerale)
                     .OrderBy(x => x.Priorite).ToList();
 
                 // Steps sharing a label are merged into one row. Their file counts are summed by
@@ -75,7 +75,7 @@ namespace dralaVia.Mobile.ViewModels.Documents.DocumentList
                     .ToDictionary(x => x.Key, 
                         x => x.OrderBy(i => i.Priorite).ToArray());
 
-                var commandeEtapes = new List<int>() {108, 109};
+                var commandeEtapes = new List<int>() {AppConfig.WorkflowEtapeCommandesDematerialiseesEtude, AppConfig.WorkflowEtapeCommandesDematerialiseesTravaux};
 
                 // Orders are fetched only when step 108 or 109 is present, which spares a call for
                 // other groups.
@@ -111,12 +111,12 @@ namespace dralaVia.Mobile.ViewModels.Documents.DocumentList
 
                     // Steps 108 and 109 add the document counts of orders linked to that step.
                     // Once one has matched, the step is not checked for 109 and gets no plain row.
-                    if (anyCommandeEtape && AddCommandeCountToEtape(etapeswf, count, 108, _documents))
+                    if (anyCommandeEtape && AddCommandeCountToEtape(etapeswf, count, AppConfig.WorkflowEtapeCommandesDematerialiseesEtude, _documents))
                     {
                         continue;
                     }
 
-                    if (anyCommandeEtape && AddCommandeCountToEtape(etapeswf, count, 109, _documents))
+                    if (anyCommandeEtape && AddCommandeCountToEtape(etapeswf, count, AppConfig.WorkflowEtapeCommandesDematerialiseesTravaux, _documents))
                     {
                         continue;
                     }
