@@ -1,3 +1,4 @@
+using belvaRix.Contracts.Enum;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,7 +50,7 @@ namespace dralaVia.Mobile.Core.Repositories
             {
                 // To-do means drafts the user authored (status 0) or items at status 50 assigned
                 // to the user as inspector.
-                return Context.ControlesChantiers.Where(_ => (_.AuthorId == userId && _.Status == 0) || (_.Status == 50 && _.FkIdControleur == userId)).ToArray().Select(BuildOneControleChantier).Where(b => b != null).ToArray();
+                return Context.ControlesChantiers.Where(_ => (_.AuthorId == userId && _.Status == (int)TypeStatusControle.Brouillon) || (_.Status == (int)TypeStatusControle.ControleARealiser && _.FkIdControleur == userId)).ToArray().Select(BuildOneControleChantier).Where(b => b != null).ToArray();
             }
         }
 

@@ -1,3 +1,4 @@
+using belvaRix.Models;
 using belvaRix.Contracts.Interfaces;
 using dralaVia.Mobile.Core.Traits;
 
@@ -35,12 +36,12 @@ namespace dralaVia.Mobile.Core.ViewModels
             this.Entreprise = ctl.Entreprise;
             this.Libelle = ctl.Libelle;
             // Falls back to 1 when there is no project.
-            this.AffaireTypeDossier = aff?.TypeDossier ?? 1;
+            this.AffaireTypeDossier = aff?.TypeDossier ?? (int)TypeDossierEnum.Reseau;
             this.AffaireNumero = aff?.NumAffaire;
             this.AffaireLibelle = aff?.Libelle;
             // The lifted comparison gives false when aff is null, so IsReseau stays false even
             // though AffaireTypeDossier has just fallen back to 1.
-            this.IsReseau = aff?.TypeDossier == 1;
+            this.IsReseau = aff?.TypeDossier == (int)TypeDossierEnum.Reseau;
             // EntrepriseString is only assigned when the project lists at least one participant;
             // otherwise it keeps its previous value, null for a new instance.
             if (aff?.IntervenantsAffaire?.Any() == true)

@@ -1,3 +1,4 @@
+using belvaRix.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -22,7 +23,7 @@ namespace dralaVia.Mobile.ViewModels.Affaires
         /// Affaires of this type keep their people in InterlocuteursAffaire rather than in
         /// IntervenantsAffaire (see AffaireIntervenantsViewModel).
         /// </summary>
-        private const int TypeDossierPposr = 5;
+        private const int TypeDossierPposr = (int)TypeDossierEnum.BranchementPposr;
 
         protected readonly ILifetimeScope Scope = ((App)Application.Current).ApplicationScope;
         protected readonly CancellationTokenSource CancellationTokenSource = new CancellationTokenSource();

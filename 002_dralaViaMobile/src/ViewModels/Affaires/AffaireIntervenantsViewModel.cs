@@ -1,3 +1,4 @@
+using belvaRix.Models;
 using Autofac;
 using belvaRix.Contracts.Enum;
 using belvaRix.Contracts.Enum.Branchement;
@@ -24,7 +25,7 @@ namespace dralaVia.Mobile.ViewModels.Affaires
         /// Jobs whose TypeDossier equals this value take their people from InterlocuteursAffaire,
         /// not from IntervenantsAffaire.
         /// </summary>
-        private const short TypeDossierPposr = 5;
+        private const short TypeDossierPposr = (short)TypeDossierEnum.BranchementPposr;
 
         private readonly ILifetimeScope _scope = ((App)Application.Current).ApplicationScope;
         private IAffaire _affaire;

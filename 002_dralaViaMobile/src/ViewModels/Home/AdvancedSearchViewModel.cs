@@ -1,3 +1,4 @@
+using belvaRix.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -151,17 +152,17 @@ namespace dralaVia.Mobile.ViewModels.Home
                 // again.
                 var list = (await AffaireExterneService.CompteGestion(_cancellationToken, forceRefresh)).ToArray();
                 // Only entries with FkIdTypeDossier 1 feed the lists.
-                AllCp = list.Where(x => !string.IsNullOrEmpty(x.NomCA) && x.FkIdTypeDossier == 1)
+                AllCp = list.Where(x => !string.IsNullOrEmpty(x.NomCA) && x.FkIdTypeDossier == (int)TypeDossierEnum.Reseau)
                             .Select(x => x.NomCA)
                             .Distinct()
                             .Select(x => x).OrderBy(x => x).ToList();
-                AllRip = list.Where(x => !string.IsNullOrEmpty(x.NomRIP) && x.FkIdTypeDossier == 1)
+                AllRip = list.Where(x => !string.IsNullOrEmpty(x.NomRIP) && x.FkIdTypeDossier == (int)TypeDossierEnum.Reseau)
                              .Select(x => x.NomRIP)
                              .Distinct()
                              .Select(x => x).OrderBy(x => x).ToList();
                 // File numbers are not de-duplicated, unlike the names above, so a number may
                 // appear more than once.
-                AllAffaireNum = list.Where(x => !string.IsNullOrEmpty(x.NumeroIEP) && x.FkIdTypeDossier == 1)
+                AllAffaireNum = list.Where(x => !string.IsNullOrEmpty(x.NumeroIEP) && x.FkIdTypeDossier == (int)TypeDossierEnum.Reseau)
                                     .Select(x => x.NumeroIEP)
                                     .Select(x => x).OrderBy(x => x).ToList();
                 // Offers a manual refresh when any of the three lists came back empty.

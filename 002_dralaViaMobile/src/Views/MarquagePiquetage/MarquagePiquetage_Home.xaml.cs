@@ -1,3 +1,4 @@
+using belvaRix.Contracts.Enum.MarquagePiquetage;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -90,7 +91,7 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
             try
             {
                 var data = (MarquagePiquetageCardViewModel)((VisualElement)sender).BindingContext;
-                if (data.TypeStatutEnum == 1 || (data.TypeStatutEnum == 2 && _canValid == false))
+                if (data.TypeStatutEnum == (int)TypeStatusMarquagePiquetageEnum.Valide || (data.TypeStatutEnum == (int)TypeStatusMarquagePiquetageEnum.EnAttente && _canValid == false))
                     await Navigation.PushAsync(new MarquagePiquetageVisualisation(data.Id));
                 else if (data.MarquagePiquetage.SyncStatus == SyncStatus.DeletedRequest)
                     await Navigation.PushAsync(new MarquagePiquetage_CancelDeletionView(data.Id));
