@@ -8,7 +8,7 @@ using Xunit;
 namespace dralaVia.Tests.Host
 {
     /// <summary>
-    /// Jobs 13, 36 and 37 (jobs.md): an affaire's documents brought onto the phone, from its page, from
+    /// An affaire's documents brought onto the phone, from its page, from
     /// the storage page and by the periodic sync, on the phone's screen (stubs/AndroidHost) against the
     /// server replacement.
     /// </summary>

@@ -5,7 +5,7 @@ using Xunit;
 namespace dralaVia.Tests.Host
 {
     /// <summary>
-    /// Jobs that reach what the phone does besides the app (jobs.md 7, 8, 9, 11, 14, 16, 23): its map,
+    /// What the app does through the phone besides itself: its map,
     /// other apps, chosen files and page transitions, run on the phone's screen (stubs/AndroidHost)
     /// against the server replacement.
     /// </summary>

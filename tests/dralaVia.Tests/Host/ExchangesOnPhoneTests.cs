@@ -7,7 +7,7 @@ using Xunit;
 namespace dralaVia.Tests.Host
 {
     /// <summary>
-    /// Jobs 6, 10, 12, 17 to 21 of the app run from its start as a user does them on the phone's
+    /// The affaire's pages, documents and exchanges, run from the app's start as a user does them on the phone's
     /// screen (stubs/AndroidHost), against the server replacement.
     /// </summary>
     [Collection("Host")]

@@ -6,7 +6,7 @@ using Xunit;
 namespace dralaVia.Tests.Host
 {
     /// <summary>
-    /// Jobs of the app's forms and settings (jobs.md 22 to 34) run as a user does them on the phone's
+    /// The app's forms and settings, run as a user does them on the phone's
     /// screen (stubs/AndroidHost), against the server replacement.
     /// </summary>
     [Collection("Host")]
@@ -27,7 +27,7 @@ namespace dralaVia.Tests.Host
             Assert.Empty(phone.Screen.Errors);
         }
 
-        /// <summary>Job 22 up to the contrôle's page: a VPS on tranche 2 of DA-2024-0101, its question answered.</summary>
+        /// <summary>Up to a new contrôle's page: a VPS on tranche 2 of DA-2024-0101, its question answered.</summary>
         static void NewControle(AppOnPhone phone)
         {
             phone.ToHome();
@@ -194,7 +194,7 @@ namespace dralaVia.Tests.Host
             Assert.Empty(phone.Screen.Errors);
         }
 
-        /// <summary>Job 25 up to the home of BR-2024-0201's consommation sheets.</summary>
+        /// <summary>Up to the home of BR-2024-0201's consommation sheets.</summary>
         static void ToFicheComptageHome(AppOnPhone phone)
         {
             phone.ToHome();
@@ -255,7 +255,7 @@ namespace dralaVia.Tests.Host
             Assert.Empty(phone.Screen.Errors);
         }
 
-        /// <summary>From the MP home (job 27), an MP's four steps up to its attestations (jdupont may validate).</summary>
+        /// <summary>From the MP home, an MP's four steps up to its attestations (jdupont may validate).</summary>
         static void ToMarquagePiquetageRecap(AppOnPhone phone, string card)
         {
             phone.Shows(card);

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace dralaVia.Tests.Host
 {
-    /// <summary>Job 26, the connection photo album, done on the phone's screen against the server replacement.</summary>
+    /// <summary>The connection photo album, done on the phone's screen against the server replacement.</summary>
     [Collection("Host")]
     public class PhotoAlbumOnPhoneTests
     {

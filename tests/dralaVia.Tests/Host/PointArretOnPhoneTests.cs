@@ -3,7 +3,7 @@ using Xunit;
 
 namespace dralaVia.Tests.Host
 {
-    /// <summary>Job 17 on a branchement affaire, done on the phone's screen against the server replacement.</summary>
+    /// <summary>Points d'arrêt on a branchement affaire, done on the phone's screen against the server replacement.</summary>
     [Collection("Host")]
     public class PointArretOnPhoneTests
     {

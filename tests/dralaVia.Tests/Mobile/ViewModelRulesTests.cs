@@ -31,7 +31,7 @@ namespace dralaVia.Tests.Mobile
     public class ViewModelRulesTests
     {
         /// <summary>
-        /// Job 22: a "non conforme" answer without justification is refused and leaves the question
+        /// A "non conforme" answer without justification is refused and leaves the question
         /// as it was; once justified it is given to the question, with its justification.
         /// </summary>
         [Fact]
@@ -55,7 +55,7 @@ namespace dralaVia.Tests.Mobile
         }
 
         /// <summary>
-        /// Job 27: an MP attestation can't be submitted with a GU reference shorter than 14
+        /// An MP attestation can't be submitted with a GU reference shorter than 14
         /// characters (spaces aside), nor, once the reference is right, without an attachment.
         /// </summary>
         [Fact]
@@ -81,7 +81,7 @@ namespace dralaVia.Tests.Mobile
         }
 
         /// <summary>
-        /// Job 11: the affaire's contributors are filtered by the chosen tag (Solrenor / others)
+        /// The affaire's contributors are filtered by the chosen tag (Solrenor / others)
         /// and by the text typed, which leaves only the matching names of the tag.
         /// </summary>
         [Fact]
@@ -106,7 +106,7 @@ namespace dralaVia.Tests.Mobile
         }
 
         /// <summary>
-        /// Job 22: a new contrôle offers only the levels of the gamme the user's rights allow: a
+        /// A new contrôle offers only the levels of the gamme the user's rights allow: a
         /// level-1 inspector gets level 1 of a N1/N2 gamme (taken at once), and nothing of the VPS
         /// gamme, which then can't be started.
         /// </summary>
@@ -139,7 +139,7 @@ namespace dralaVia.Tests.Mobile
         }
 
         /// <summary>
-        /// Job 24: a removed Linky meter opened again ends at the distributor grid, the last step of
+        /// A removed Linky meter opened again ends at the distributor grid, the last step of
         /// its technology, as when the technology was first chosen.
         /// </summary>
         [Fact]
@@ -151,7 +151,7 @@ namespace dralaVia.Tests.Mobile
         }
 
         /// <summary>
-        /// Job 32: choosing "1 heure" in the frequency popup stores 60 minutes for the sync and the
+        /// Choosing "1 heure" in the frequency popup stores 60 minutes for the sync and the
         /// choice itself, which the preferences page shows again after a restart.
         /// </summary>
         [Fact]

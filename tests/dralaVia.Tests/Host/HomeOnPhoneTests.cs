@@ -10,11 +10,11 @@ using Xunit;
 namespace dralaVia.Tests.Host
 {
     /// <summary>
-    /// Jobs 1 to 5, 15 and 34 of the app run from its start as a user does them on the phone's screen
+    /// Sign-in, the home page and what it opens, run from the app's start as a user does them on the phone's screen
     /// (stubs/AndroidHost), against the server replacement.
     /// </summary>
     [Collection("Host")]
-    public class JobsOnPhoneTests
+    public class HomeOnPhoneTests
     {
         static ILifetimeScope AppScope => ((dralaVia.Mobile.App)Xamarin.Forms.Application.Current).ApplicationScope;
 
