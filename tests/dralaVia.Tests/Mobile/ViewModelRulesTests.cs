@@ -145,6 +145,7 @@ namespace dralaVia.Tests.Mobile
         [Fact]
         public void Removed_meter_opened_again_ends_at_the_step_of_its_technology()
         {
+            using var host = new MobileHost();
             var compteur = new Compteur { Technologie = TypeTechnologieCompteur.Linky };
             var vm = new CompteurDeposeViewModel(compteur, new Table_TypeCompteur[0], TypeOperation.None, TypeIntervention.BranchementNeuf);
             Assert.Equal(FormStep.Etape5, vm.LastStep);
