@@ -485,9 +485,7 @@ namespace dralaVia.Mobile.Core.Repositories
                     // Min over an empty sequence of non-nullable ints throws
                     // InvalidOperationException. The catch below turns that case into the first
                     // local id, -1.
-                    var final = Context.IntervenantsICP.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
-
-                    return final;
+                    return Context.IntervenantsICP.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
                 }
             }
             catch (InvalidOperationException)
@@ -535,9 +533,7 @@ namespace dralaVia.Mobile.Core.Repositories
             lock (RepositoryLock)
             {
                 Context.IntervenantsICP.Add(tp);
-                var result = Context.SaveChanges();
-
-                return result;
+                return Context.SaveChanges();
             }
         }
 
@@ -622,9 +618,7 @@ namespace dralaVia.Mobile.Core.Repositories
             {
                 lock (RepositoryLock)
                 {
-                    var final = Context.RisquesICP.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
-
-                    return final;
+                    return Context.RisquesICP.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
                 }
             }
             catch (InvalidOperationException)
@@ -640,9 +634,7 @@ namespace dralaVia.Mobile.Core.Repositories
             {
                 lock (RepositoryLock)
                 {
-                    var final = Context.RisquesFAR.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
-
-                    return final;
+                    return Context.RisquesFAR.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
                 }
             }
             catch (InvalidOperationException)
@@ -659,12 +651,8 @@ namespace dralaVia.Mobile.Core.Repositories
                 var bddRisque = Context.RisquesICP.FirstOrDefault(_ => _.Id == risque.Id);
                 if (bddRisque != null)
                 {
-                    int result;
-
                     Context.RisquesICP.Update(new Table_RisqueICP(risque));
-                    result = Context.SaveChanges();
-
-                    return result;
+                    return Context.SaveChanges();
                 }
             }
 
@@ -678,12 +666,8 @@ namespace dralaVia.Mobile.Core.Repositories
                 var bddRisque = Context.RisquesFAR.FirstOrDefault(_ => _.Id == risque.Id);
                 if (bddRisque != null)
                 {
-                    int result;
-
                     Context.RisquesFAR.Update(new Table_RisqueFAR(risque));
-                    result = Context.SaveChanges();
-
-                    return result;
+                    return Context.SaveChanges();
                 }
             }
 
@@ -716,9 +700,7 @@ namespace dralaVia.Mobile.Core.Repositories
             lock (RepositoryLock)
             {
                 Context.RisquesICP.Add(tp);
-                var result = Context.SaveChanges();
-
-                return result;
+                return Context.SaveChanges();
             }
         }
 
@@ -734,9 +716,7 @@ namespace dralaVia.Mobile.Core.Repositories
             lock (RepositoryLock)
             {
                 Context.RisquesFAR.Add(tp);
-                var result = Context.SaveChanges();
-
-                return result;
+                return Context.SaveChanges();
             }
         }
 
@@ -858,9 +838,7 @@ namespace dralaVia.Mobile.Core.Repositories
             {
                 lock (RepositoryLock)
                 {
-                    var final = Context.PhasesPlanningICP.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
-
-                    return final;
+                    return Context.PhasesPlanningICP.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
                 }
             }
             catch (InvalidOperationException)
@@ -897,9 +875,7 @@ namespace dralaVia.Mobile.Core.Repositories
             lock (RepositoryLock)
             {
                 Context.PhasesPlanningICP.Add(tp);
-                var result = Context.SaveChanges();
-
-                return result;
+                return Context.SaveChanges();
             }
         }
 
@@ -937,12 +913,8 @@ namespace dralaVia.Mobile.Core.Repositories
                 var bddMesure = Context.MesuresPreventionICP.FirstOrDefault(_ => _.Id == mesure.Id);
                 if (bddMesure != null)
                 {
-                    int result;
-
                     Context.MesuresPreventionICP.Update(new Table_MesurePreventionICP(mesure));
-                    result = Context.SaveChanges();
-
-                    return result;
+                    return Context.SaveChanges();
                 }
             }
 
@@ -956,12 +928,8 @@ namespace dralaVia.Mobile.Core.Repositories
                 var bddMesure = Context.MesuresPreventionFAR.FirstOrDefault(_ => _.Id == mesure.Id);
                 if (bddMesure != null)
                 {
-                    int result;
-
                     Context.MesuresPreventionFAR.Update(new Table_MesurePreventionFAR(mesure));
-                    result = Context.SaveChanges();
-
-                    return result;
+                    return Context.SaveChanges();
                 }
             }
 
@@ -990,9 +958,7 @@ namespace dralaVia.Mobile.Core.Repositories
             {
                 lock (RepositoryLock)
                 {
-                    var final = Context.MesuresPreventionICP.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
-
-                    return final;
+                    return Context.MesuresPreventionICP.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
                 }
             }
             catch (InvalidOperationException)
@@ -1008,9 +974,7 @@ namespace dralaVia.Mobile.Core.Repositories
             {
                 lock (RepositoryLock)
                 {
-                    var final = Context.MesuresPreventionFAR.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
-
-                    return final;
+                    return Context.MesuresPreventionFAR.Where(_ => _.Id < 0).Min(_ => _.Id) - 1;
                 }
             }
             catch (InvalidOperationException)
@@ -1032,9 +996,7 @@ namespace dralaVia.Mobile.Core.Repositories
             lock (RepositoryLock)
             {
                 Context.MesuresPreventionICP.Add(tp);
-                var result = Context.SaveChanges();
-
-                return result;
+                return Context.SaveChanges();
             }
         }
 
@@ -1050,9 +1012,7 @@ namespace dralaVia.Mobile.Core.Repositories
             lock (RepositoryLock)
             {
                 Context.MesuresPreventionFAR.Add(tp);
-                var result = Context.SaveChanges();
-
-                return result;
+                return Context.SaveChanges();
             }
         }
 

@@ -155,16 +155,16 @@ namespace dralaVia.Mobile.ViewModels.Home
                 AllCp = list.Where(x => !string.IsNullOrEmpty(x.NomCA) && x.FkIdTypeDossier == (int)TypeDossierEnum.Reseau)
                             .Select(x => x.NomCA)
                             .Distinct()
-                            .Select(x => x).OrderBy(x => x).ToList();
+                            .OrderBy(x => x).ToList();
                 AllRip = list.Where(x => !string.IsNullOrEmpty(x.NomRIP) && x.FkIdTypeDossier == (int)TypeDossierEnum.Reseau)
                              .Select(x => x.NomRIP)
                              .Distinct()
-                             .Select(x => x).OrderBy(x => x).ToList();
+                             .OrderBy(x => x).ToList();
                 // File numbers are not de-duplicated, unlike the names above, so a number may
                 // appear more than once.
                 AllAffaireNum = list.Where(x => !string.IsNullOrEmpty(x.NumeroIEP) && x.FkIdTypeDossier == (int)TypeDossierEnum.Reseau)
                                     .Select(x => x.NumeroIEP)
-                                    .Select(x => x).OrderBy(x => x).ToList();
+                                    .OrderBy(x => x).ToList();
                 // Offers a manual refresh when any of the three lists came back empty.
                 CanRefreshAutocomplete = !AllCp.Any() || !AllRip.Any() || !AllAffaireNum.Any();
             }
