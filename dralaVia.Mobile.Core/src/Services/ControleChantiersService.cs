@@ -239,9 +239,8 @@ namespace dralaVia.Mobile.Core.Services
 
             await Task.Run(() =>
             {
-                // The affaire's local entries are wiped before the server list is written, so
-                // entries no longer on the server disappear. This includes local-only pending
-                // entries for that affaire.
+                // The affaire's server copies are wiped before the server list is written, so
+                // entries no longer on the server disappear. Local-only and pending entries stay.
                 _store.DeleteByIdAffaire(id);
 
                 foreach (var controleChantierControle in ret)
