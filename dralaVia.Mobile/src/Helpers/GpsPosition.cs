@@ -33,8 +33,7 @@ namespace dralaVia.Mobile.Helpers
         }
 
         /// <summary>
-        /// Spherical law of cosines; cosLat1 and cosLat2 hold the cosines of the latitudes despite their
-        /// names.
+        /// Spherical law of cosines.
         /// </summary>
         public double DistanceBetweenPlaces(GpsPosition target)
         {

@@ -47,7 +47,7 @@ namespace dralaVia.Mobile.Core.Database.Tables
         /// </summary>
         IList<IMesurePrevention> ToInterface()
         {
-            return (GetMesurePrevention() ?? Enumerable.Empty<IMesurePreventionFAR>()).ToList<IMesurePrevention>();
+            return GetMesurePrevention()?.ToList<IMesurePrevention>() ?? new List<IMesurePrevention>();
         }
 
         /// <summary>

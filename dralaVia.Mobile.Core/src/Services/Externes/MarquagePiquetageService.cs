@@ -173,6 +173,11 @@ namespace dralaVia.Mobile.Core.Services.Externes
                 return LocalSave(mp, piecesJointes);
             }
 
+            return StoreSynced(mp);
+        }
+
+        private IMarquagePiquetage StoreSynced(IMarquagePiquetage mp)
+        {
             mp.Touch(SyncStatus.Synced);
             if (mp != null)
             {
@@ -311,11 +316,7 @@ namespace dralaVia.Mobile.Core.Services.Externes
 
                     var saved = await _webServiceAttestationAchevementTravaux.Save(attestationAchevementTravaux, toAdd, ctk);
                     _fileStore.DeleteTempFiles(attestationAchevementTravaux.Id);
-                    saved.Touch(SyncStatus.Synced);
-                    if (saved != null)
-                    {
-                        _store.ForceInsertOrUpdate(saved);
-                    }
+                    StoreSynced(saved);
 
                     // After the push the pending row is removed; the second argument is true only
                     // for locally created records with negative ids.
