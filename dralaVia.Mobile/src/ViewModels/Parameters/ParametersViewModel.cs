@@ -127,13 +127,12 @@ namespace dralaVia.Mobile.ViewModels.Parameters
             var scope = ((App) Application.Current).ApplicationScope?.BeginLifetimeScope();
             if (scope == null) return;
 
-            // The flag is set inside the task, so two taps before it starts can both pass the
-            // check above and run two syncs.
+            // The flag is set before the task starts, so a second tap is refused at once.
+            _isBackgroundSyncing = true;
             Task.Run(async () =>
             {
                 try
                 {
-                    _isBackgroundSyncing = true;
                     var syncManager = scope.Resolve<IDataSyncManagerBase>();
                     await syncManager.DefaultSynchronization();
 
