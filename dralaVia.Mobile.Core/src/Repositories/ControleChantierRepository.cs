@@ -145,14 +145,13 @@ namespace dralaVia.Mobile.Core.Repositories
                     var newFreeChildId = NextFreeReponseLocalOnlyId();
                     foreach (var rep in childs)
                     {
-                        // Only answers with id 0 are added in this branch; answers that already
-                        // have a nonzero id are returned in the result but are not re-inserted,
-                        // even though DeleteById removed them.
+                        // Answers with id 0 get a fresh local id; every answer is inserted again,
+                        // since DeleteById removed them.
                         if (rep.Id == 0)
                         {
                             rep.Id = newFreeChildId--;
-                            Context.ControlesChantiersReponses.AddRange(new Table_ControleChantierReponse[] { rep });
                         }
+                        Context.ControlesChantiersReponses.AddRange(new Table_ControleChantierReponse[] { rep });
                         listParentAndChilds.Add(new ControleChantierReponse(rep));
                     }
                 }

@@ -21,14 +21,15 @@ namespace dralaVia.Mobile.Core.Repositories
         }
 
         /// <summary>
-        /// A checklist with no stored questions comes back as a null entry in the list, because
-        /// BuildGammeControle returns null for it.
+        /// A checklist with no stored questions is left out, because BuildGammeControle returns
+        /// null for it.
         /// </summary>
         public IReadOnlyList<IGammeControle> All()
         {
             lock (RepositoryLock)
                 return (from x in Context.GammesControles.ToArray()
                     select BuildGammeControle(x))
+                    .Where(_ => _ != null)
                     .ToArray();
         }
 
