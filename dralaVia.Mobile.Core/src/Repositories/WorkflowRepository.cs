@@ -40,8 +40,8 @@ namespace dralaVia.Mobile.Core.Repositories
 		public T FullInsertUpdate<T>(T wf)
 			where T : IEtapeWorkflow
 		{
-			// The step and its expected files are deleted before the null check, so a step whose
-			// file list is null ends up removed and is not re-inserted.
+			// The step and its expected files are replaced; a step whose file list is null is
+			// stored without files.
 			DeleteById(wf.Id);
 			// Each expected file is tied to the step through its id.
 			var files = wf.Fichiers?.Select(_ => new Table_EtapeWorkflowFichierAttendu(_)
@@ -49,15 +49,12 @@ namespace dralaVia.Mobile.Core.Repositories
 					FkIdWorkflow = wf.Id
 				})
 				.ToArray();
-			if (files == null)
-			{
-				return wf;
-			}
 
 			lock (RepositoryLock)
 			{
 				Context.EtapeWorkflows.Add(new Table_EtapeWorkflow(wf));
-				Context.EtapeWorkflowFichierAttendus.AddRange(files);
+				if (files != null)
+					Context.EtapeWorkflowFichierAttendus.AddRange(files);
 				Context.SaveChanges();
 			}
 

@@ -86,8 +86,7 @@ namespace dralaVia.Mobile.Core.Services
 
         public async Task<AffaireWorkflowWithFiles> WorkflowsWithFilesByIdAffaire(int idAffaire, bool force, CancellationToken ctk = default)
         {
-            // When the cache is used, the result can be null if no workflows are stored, and it
-            // never includes Etapes.
+            // When the cache is used, the result can be null if no workflows are stored.
             if (_workflowsRequestsHistory.ShouldReturnCache(force, idAffaire))
                 return WorkflowsWithFilesByIdAffaireFromCache(idAffaire);
 
@@ -130,6 +129,7 @@ namespace dralaVia.Mobile.Core.Services
             return new AffaireWorkflowWithFiles
             {
                 Workflows = etapeWorkflows,
+                Etapes = affaireEtapes.Select(x => new AffaireEtape(x)).ToArray(),
                 Files = files,
             };
         }
