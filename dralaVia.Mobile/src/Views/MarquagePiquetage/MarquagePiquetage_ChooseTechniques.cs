@@ -78,17 +78,6 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
         /// </summary>
         static void SetAutreFromTemp(MarquagePiquetageViewModel vm)
         {
-            // The flag is cleared only when no nature holds any free text; text saved for another
-            // nature keeps it set.
-            if (!string.IsNullOrWhiteSpace(vm.TemporaryAutreTechnique))
-                vm.AnyAutreTechniqueSaisie = true;
-            else if (string.IsNullOrWhiteSpace(vm.MarquagePiquetage.AutreTechniqueAutre)
-                     && string.IsNullOrWhiteSpace(vm.MarquagePiquetage.AutreTechniqueForageHorizontal)
-                     && string.IsNullOrWhiteSpace(vm.MarquagePiquetage.AutreTechniqueForageVertical)
-                     && string.IsNullOrWhiteSpace(vm.MarquagePiquetage.AutreTechniquePose)
-                     && string.IsNullOrWhiteSpace(vm.MarquagePiquetage.AutreTechniqueTFE))
-                vm.AnyAutreTechniqueSaisie = false;
-
             switch (vm.NatureSelected)
             {
                 case TypeNatureTravauxEnum.ForageHorizontal:
@@ -107,6 +96,17 @@ namespace dralaVia.Mobile.Views.MarquagePiquetage
                     vm.MarquagePiquetage.AutreTechniqueAutre=vm.TemporaryAutreTechnique;
                     break;
             } 
+
+            // Read after the switch, so it sees the text just saved: the flag is cleared only when
+            // no nature holds any free text; text saved for another nature keeps it set.
+            if (!string.IsNullOrWhiteSpace(vm.TemporaryAutreTechnique))
+                vm.AnyAutreTechniqueSaisie = true;
+            else if (string.IsNullOrWhiteSpace(vm.MarquagePiquetage.AutreTechniqueAutre)
+                     && string.IsNullOrWhiteSpace(vm.MarquagePiquetage.AutreTechniqueForageHorizontal)
+                     && string.IsNullOrWhiteSpace(vm.MarquagePiquetage.AutreTechniqueForageVertical)
+                     && string.IsNullOrWhiteSpace(vm.MarquagePiquetage.AutreTechniquePose)
+                     && string.IsNullOrWhiteSpace(vm.MarquagePiquetage.AutreTechniqueTFE))
+                vm.AnyAutreTechniqueSaisie = false;
         }
 
         /// <summary>
