@@ -435,6 +435,7 @@ namespace dralaVia.Mobile.Core.Repositories
             try
             {
                 lock (RepositoryLock)
+                using (var transaction = Context.Database.BeginTransaction())
                 {
                     // Template saves reuse the existing template id for this affaire and usage
                     // type; otherwise an id of 0 gets a fresh negative local id. This must run
@@ -446,9 +447,8 @@ namespace dralaVia.Mobile.Core.Repositories
                     int idToDelete = oldIdFc ?? fc.Id; // Id will change if new FC and we need to delete it
                                                        // when did not completed it on last try
                     bool isReadyToSubmit = GetReadyForSubmissionState(idToDelete);
-                    // This delete commits on its own SaveChanges. If a later step throws, the old
-                    // form is already gone and the new one is not stored; the error is logged and
-                    // rethrown.
+                    // The delete and the insert commit together, so if a later step throws the old
+                    // form stays stored; the error is logged and rethrown.
                     DeleteById(idToDelete);
 
                     // Child ids and foreign keys are set only after the parent id is final, so
@@ -459,6 +459,7 @@ namespace dralaVia.Mobile.Core.Repositories
                     InsertFicheComptageElements(fc, isTemplate);
                     Context.FichesComptage.Add(new ITable_FicheComptage(ret, isTemplate, completedByUser, isReadyToSubmit));
                     Context.SaveChanges();
+                    transaction.Commit();
                 }
             }
             catch (Exception e)
