@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace dralaVia.Mobile.Views.MarquagePiquetage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MarquagePiquetage_AttestationFormulaire : ContentPageBase
     {
         public MarquagePiquetage_AttestationFormulaire()
