@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using belvaRix.Contracts.Api;
 using belvaRix.Contracts.Interfaces;
 using belvaRix.Contracts.Model;
 using belvaRix.Contracts.Model.AAT;
+using belvaRix.Contracts.Model.FicheComptage;
 using dralaVia.EfCore;
 using dralaVia.Mobile.Core.Repositories;
+using dralaVia.Mobile.Core.Services;
 using dralaVia.Mobile.Core.Services.Externes;
 using dralaVia.Mobile.Core.WebServices;
 using Microsoft.EntityFrameworkCore;
@@ -126,6 +130,71 @@ namespace dralaVia.Tests.Core
             await service.PushPending(default);
             Assert.Equal(new[] { -2 }, service.AllPending().Select(m => m.Id).ToArray());
         }
+
+        /// <summary>
+        /// A local contrôle stored again keeps its answers; a checklist stored without questions
+        /// is left out of the list a new contrôle offers.
+        /// </summary>
+        [Fact]
+        public void Local_controle_stored_again_keeps_its_answers_and_checklists_without_questions_are_left_out()
+        {
+            using var host = new CoreHost();
+            var controles = host.Get<ControleChantierRepository>();
+            var controle = new ControleChantierControle { Id = -1, FkIdAffaire = 101 };
+            controle.Items.Add(new ControleChantierReponse { FkIdQuestion = 261, Value = 1 });
+            controles.FullForceInsertOrUpdate(controles.FullForceInsertOrUpdate(controle));
+            Assert.Equal(new[] { 261 }, controles.AllByIdAffaire(101).Single().Items.Select(i => i.FkIdQuestion));
+
+            var gammes = host.Get<GammeControleRepository>();
+            var gamme = new GammeControle { Id = 26 };
+            gamme.Questions.Add(new GammeControleQuestion { Id = 261 });
+            gammes.FullInsertUpdate(gamme);
+            gammes.FullInsertUpdate(new GammeControle { Id = 27 });
+            Assert.Equal(new[] { 26 }, gammes.All().Select(g => g.Id));
+        }
+
+        /// <summary>
+        /// An affaire's workflows read again from the device come with the affaire's steps, as
+        /// from the server; a workflow step sent without expected files is stored.
+        /// </summary>
+        [Fact]
+        public async Task Workflows_from_the_device_keep_the_affaire_steps_and_a_step_without_files_is_stored()
+        {
+            using var server = new StubServer();
+            using var host = new CoreHost(connected: true);
+            ApiRequestBuilder.OverrideUrl(server.Url);
+            await host.Get<IWebServiceAuthentification>().AuthLoginNew("jdupont", "jdupont");
+            var service = host.Get<WorkflowService>();
+
+            var online = await service.WorkflowsWithFilesByIdAffaire(101, false);
+            host.Device.IsConnected = false;
+            var stored = await service.WorkflowsWithFilesByIdAffaire(101, false);
+            Assert.Equal(online.Etapes.Select(e => e.Id).OrderBy(i => i), stored.Etapes.Select(e => e.Id).OrderBy(i => i));
+
+            var workflows = host.Get<WorkflowRepository>();
+            workflows.FullInsertUpdate(new EtapeWorkflow { Id = 60, Fichiers = null });
+            Assert.Contains(60, workflows.All().Select(w => w.Id));
+        }
+
+        /// <summary>
+        /// A fiche comptage stored again is replaced whole or not at all: when its new meter
+        /// clashes with another sheet's, the sheet keeps its old meter.
+        /// </summary>
+        [Fact]
+        public void Fiche_comptage_stored_again_stays_as_it_was_when_the_new_copy_cannot_be_stored()
+        {
+            using var host = new CoreHost();
+            var repository = host.Get<FicheComptageRepository>();
+            repository.InsertOrUpdate(Fiche(10, 1), false, false);
+            repository.InsertOrUpdate(Fiche(11, 2), false, false);
+
+            Assert.ThrowsAny<Exception>(() => repository.InsertOrUpdate(Fiche(11, 1), false, false));
+            using var ctx = host.Get<ApplicationDbContext>();
+            Assert.Equal(new[] { 2 }, ctx.Compteurs.ToList().Where(c => c.FkIdFicheComptage == 11).Select(c => c.Id));
+        }
+
+        private static FicheComptage Fiche(int id, int compteur) =>
+            new FicheComptage { Id = id, FkIdAffaire = 201, Compteurs = new List<Compteur> { new Compteur { Id = compteur, FkIdFicheComptage = id } } };
 
         internal static Affaire Affaire(int id, string libelle, params string[] intervenants)
         {
